@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public static class ScriptableObjectModifier
+{
+	/// <summary>
+	/// Loads by resourceName only; if nothing loads, returns a new in-memory instance.
+	/// </summary>
+	public static T GetResourceInstance<T>(string settingsPathExceptFinalFolder, string settingsFinalFolder, string resourceName, string extension) where T : ScriptableObject
+	{
+		T val = Resources.Load(resourceName) as T;
+		if ((UnityEngine.Object)val == (UnityEngine.Object)null)
+		{
+			val = ScriptableObject.CreateInstance<T>();
+		}
+		return val;
+	}
+}

@@ -1,0 +1,18 @@
+using LitJson;
+using UnityEngine;
+
+public class SerializeGameObject : MonoBehaviour
+{
+	public GameObject testObject;
+
+	[TextArea(3, 15)]
+	public string desiredResult;
+
+	private void Start()
+	{
+		// Checks the live object's proxy against desiredResult, parsed with type hints.
+		GameObjectProxy gameObjectProxy = new GameObjectProxy(testObject);
+		GameObjectProxy gameObjectProxy2 = JsonMapper.ToObject<GameObjectProxy>(desiredResult, JsonOptions.UseTypeHinting);
+		IntegrationTestEx.PassIfEqual(gameObjectProxy2, gameObjectProxy);
+	}
+}
