@@ -104,7 +104,7 @@ public class AttackController : MonoBehaviour {
         // beside it not tagged Enemy hands control to TankIdle and the turret does not turn.
         if ( Physics.Raycast ( spawnPoint.transform.position , spawnPoint.transform.right * -1f , out hit , 2f ) || Physics.Raycast ( spawnPoint.transform.position , spawnPoint.transform.right , out hit , 2f ) )
         {
-            if ( GetComponent<TankStateController> ( ).myAIState == TankStateController.AIStates.ATTACK && hit.collider.tag != "Enemy" )
+            if ( GetComponent<TankStateController> ( ).myAIState == TankStateController.AIStates.Attacking && hit.collider.tag != "Enemy" )
             {
                 GetComponent <TankIdle> ( ).IsNotAiming ( ) ;
                 return;
@@ -214,7 +214,7 @@ public class AttackController : MonoBehaviour {
     {
         yield return new WaitForSeconds ( 3f ) ;
         GetComponent<TankStateController> ( ).isSearching = false;
-        GetComponent<TankStateController> ( ).myAIState = TankStateController.AIStates.IDLE;
+        GetComponent<TankStateController> ( ).myAIState = TankStateController.AIStates.Idle;
     }
 
     private IEnumerator IsLostCount ( )
@@ -223,7 +223,7 @@ public class AttackController : MonoBehaviour {
         yield return new WaitForSeconds ( isLostTime ) ;
         GetComponent<TankStateController> ( ).isSearching = true ;
         GhostObject2.position = lastPlayerPos ;
-        GetComponent<TankStateController> ( ).myAIState = TankStateController.AIStates.SEARCH ;
+        GetComponent<TankStateController> ( ).myAIState = TankStateController.AIStates.Search ;
     }
 
     private IEnumerator WaitAndShoot ( float waitTime , Vector3 dir )

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public static class ScriptableObjectModifier
+public static class AdNetworkSettingsHelper
 {
 	/// <summary>
 	/// Loads by resourceName only; if nothing loads, returns a new in-memory instance.

@@ -66,6 +66,6 @@ public class WeaponUpgrade
 
     public enum ID
     {
-        None = 0, Upgrade1, Upgrade2, Upgrade3
+        NONE = 0, Upgrade1, Upgrade2, Upgrade3
     }
 }

@@ -1,0 +1,66 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The player's health and state. Registered with Locator so pickups, zones and enemies can reach it.
+/// </summary>
+public class FPSPlayer : MonoBehaviour
+{
+    public float hitPoints = 100f;
+    public float maximumHitPoints = 100f;
+
+    /// <summary>
+    /// The weapon in hand. PlayerWeapons sets it when a weapon is selected; the scene sets the
+    /// empty-handed one.
+    /// </summary>
+    public WeaponBehavior WeaponBehaviorComponent;
+
+    [HideInInspector]
+    public bool zoomed;
+
+    public float slowMoTimeScale = 0.3f;
+    public float slowMoDuration = 1f;
+
+    private void Awake()
+    {
+        Locator.Add(this, true);
+    }
+
+    /// <summary>
+    /// At no hit points left the player dies and the save-me popup opens. A dead player takes no
+    /// more damage.
+    /// </summary>
+    public void ApplyDamage(int damage)
+    {
+        if (hitPoints <= 0f)
+            return;
+
+        hitPoints -= damage;
+
+        if (hitPoints <= 0f)
+            Die();
+    }
+
+    public void HealPlayer(float amount)
+    {
+        hitPoints = Mathf.Min(hitPoints + amount, maximumHitPoints);
+    }
+
+    public void SlowMo()
+    {
+        StartCoroutine(SlowMoRoutine());
+    }
+
+    private IEnumerator SlowMoRoutine()
+    {
+        Time.timeScale = slowMoTimeScale;
+        yield return new WaitForSecondsRealtime(slowMoDuration);
+        Time.timeScale = 1f;
+    }
+
+    private void Die()
+    {
+        hitPoints = 0f;
+        Locator.Get<UIManager>().saveMe.gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks an object that carries weapon attachments.
+/// </summary>
+public interface IWeaponAttachment
+{
+}

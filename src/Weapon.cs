@@ -1,0 +1,86 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// A weapon under PlayerWeapons. ammo is the reserve and bulletsLeft the loaded clip. While aiFire
+/// is true it fires every values.fireRate seconds; a melee weapon (meleeSwingDelay not 0) swings
+/// without using ammo.
+/// </summary>
+public class Weapon : WeaponBehavior
+{
+    public WeaponID id;
+    public int ammo;
+    public int maxAmmo;
+    public int bulletsLeft;
+    public bool unlocked;
+    public bool dropWillDupe;
+    public bool droppable = true;
+    public bool addsToTotalWeaps = true;
+    public float meleeSwingDelay;
+    public Values values;
+
+    [HideInInspector]
+    public bool aiFire;
+
+    private float nextFireTime;
+
+    [Serializable]
+    public struct Values
+    {
+        public float damage;
+        public float fireRate;
+        public float range;
+        public float fov;
+
+        public static Values operator +(Values a, Values b)
+        {
+            a.damage += b.damage;
+            a.fireRate += b.fireRate;
+            a.range += b.range;
+            a.fov += b.fov;
+            return a;
+        }
+    }
+
+    private void Update()
+    {
+        if (aiFire && Time.time >= nextFireTime)
+            Fire();
+    }
+
+    private void Fire()
+    {
+        if (meleeSwingDelay == 0)
+        {
+            if (bulletsLeft == 0)
+            {
+                Reload();
+                return;
+            }
+            bulletsLeft--;
+            nextFireTime = Time.time + values.fireRate;
+        }
+        else
+        {
+            nextFireTime = Time.time + meleeSwingDelay;
+        }
+
+        RaycastHit hit;
+        if (Physics.Raycast(transform.position, transform.forward, out hit, values.range))
+        {
+            Stats target = hit.collider.GetComponentInParent<Stats>();
+            if (target)
+                target.Damage(values.damage, transform.forward, transform.position);
+        }
+    }
+
+    /// <summary>
+    /// Fills the clip from the reserve; with no reserve left the weapon stays empty.
+    /// </summary>
+    private void Reload()
+    {
+        int bullets = Mathf.Min(bulletsPerClip, ammo);
+        bulletsLeft = bullets;
+        ammo -= bullets;
+    }
+}
