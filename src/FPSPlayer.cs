@@ -18,8 +18,8 @@ public class FPSPlayer : MonoBehaviour
     [HideInInspector]
     public bool zoomed;
 
-    public float slowMoTimeScale = 0.3f;
-    public float slowMoDuration = 1f;
+    private const float SlowMoTimeScale = 0.3f;
+    private const float SlowMoSeconds = 1f;
 
     private void Awake()
     {
@@ -53,8 +53,8 @@ public class FPSPlayer : MonoBehaviour
 
     private IEnumerator SlowMoRoutine()
     {
-        Time.timeScale = slowMoTimeScale;
-        yield return new WaitForSecondsRealtime(slowMoDuration);
+        Time.timeScale = SlowMoTimeScale;
+        yield return new WaitForSecondsRealtime(SlowMoSeconds);
         Time.timeScale = 1f;
     }
 

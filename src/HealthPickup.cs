@@ -7,9 +7,10 @@ using UnityEngine;
 public class HealthPickup : MonoBehaviour
 {
     public float healthToAdd = 25f;
-    public AudioClip pickupSound;
-    public AudioClip fullSound;
-    public bool removeOnUse = true;
+    [SerializeField]
+    private AudioClip pickupSound;
+    [SerializeField]
+    private AudioClip fullSound;
 
     private FPSPlayer player;
 
@@ -18,7 +19,7 @@ public class HealthPickup : MonoBehaviour
         player = Locator.Get<FPSPlayer>();
     }
 
-    public void PickUpItem()
+    private void PickUpItem()
     {
         if (player.hitPoints < player.maximumHitPoints)
         {
@@ -27,8 +28,7 @@ public class HealthPickup : MonoBehaviour
             if (pickupSound != null)
                 AudioSource.PlayClipAtPoint(pickupSound, transform.position, 0.75f);
 
-            if (removeOnUse)
-                Destroy(gameObject);
+            Destroy(gameObject);
         }
         else if (fullSound != null)
         {

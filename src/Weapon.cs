@@ -50,6 +50,8 @@ public class Weapon : WeaponBehavior
 
     private void Fire()
     {
+        nextFireTime = Time.time + (meleeSwingDelay == 0 ? values.fireRate : meleeSwingDelay);
+
         if (meleeSwingDelay == 0)
         {
             if (bulletsLeft == 0)
@@ -58,11 +60,6 @@ public class Weapon : WeaponBehavior
                 return;
             }
             bulletsLeft--;
-            nextFireTime = Time.time + values.fireRate;
-        }
-        else
-        {
-            nextFireTime = Time.time + meleeSwingDelay;
         }
 
         RaycastHit hit;
@@ -75,7 +72,8 @@ public class Weapon : WeaponBehavior
     }
 
     /// <summary>
-    /// Fills the clip from the reserve; with no reserve left the weapon stays empty.
+    /// Fills the clip from the reserve in place of a shot; with no reserve left the weapon stays
+    /// empty.
     /// </summary>
     private void Reload()
     {

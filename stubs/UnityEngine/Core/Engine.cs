@@ -43,7 +43,8 @@ namespace UnityEngine
             internal float repeat;
         }
 
-        // Runs every [RuntimeInitializeOnLoadMethod] of the loaded game assemblies, those before the scene load first.
+        // Starts the game as the player does: the [RuntimeInitializeOnLoadMethod]s marked BeforeSceneLoad, then the
+        // first scene in build order is loaded (a host builds its objects on sceneLoaded), then the others.
         public static void Start()
         {
             var assemblies = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
@@ -81,7 +82,13 @@ namespace UnityEngine
                         .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null));
                 }
             }
-            foreach (MethodInfo method in methods.OrderBy(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>().loadType == RuntimeInitializeLoadType.BeforeSceneLoad ? 0 : 1))
+            Func<MethodInfo, bool> before = m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>().loadType == RuntimeInitializeLoadType.BeforeSceneLoad;
+            foreach (MethodInfo method in methods.Where(before))
+            {
+                Invoke(method, null, new object[0]);
+            }
+            SceneManager.LoadFirst();
+            foreach (MethodInfo method in methods.Where(m => !before(m)))
             {
                 Invoke(method, null, new object[0]);
             }
@@ -684,6 +691,50 @@ namespace UnityEngine
             }
             Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsValueType || typeof(Object).IsAssignableFrom(type) || type.IsSerializable;
+        }
+
+        // As the engine's deserializer leaves them: no serialized string, array, list or serializable class is null.
+        internal static void FillSerializedFields(object target, int depth)
+        {
+            for (Type t = target.GetType(); t != null && !engineBases.Contains(t) && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type type = f.FieldType;
+                    if (Serialized(f) && type.IsValueType && !type.IsPrimitive && !type.IsEnum && type.IsSerializable && type.Assembly != typeof(Engine).Assembly && depth < 7)
+                    {
+                        object boxed = f.GetValue(target);
+                        FillSerializedFields(boxed, depth + 1);
+                        f.SetValue(target, boxed);
+                    }
+                    if (!Serialized(f) || f.GetValue(target) != null)
+                    {
+                        continue;
+                    }
+                    if (type == typeof(string))
+                    {
+                        f.SetValue(target, "");
+                    }
+                    else if (type.IsArray)
+                    {
+                        f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+                    }
+                    else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        f.SetValue(target, Activator.CreateInstance(type));
+                    }
+                    else if (type.IsClass && !type.IsAbstract && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && depth < 7)
+                    {
+                        object made = Activator.CreateInstance(type, true);
+                        FillSerializedFields(made, depth + 1);
+                        f.SetValue(target, made);
+                    }
+                }
+                if (t.IsValueType)
+                {
+                    break;
+                }
+            }
         }
 
         static object CopyValue(object value, Dictionary<Object, Object> map)

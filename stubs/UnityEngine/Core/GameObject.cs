@@ -107,6 +107,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            Engine.FillSerializedFields(component, 0);
             Attach(component);
             Engine.ComponentAdded(component);
             return component;

@@ -98,7 +98,13 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex)
         {
-            Load(sceneBuildIndex, null);
+            Load(sceneBuildIndex, null, true);
+        }
+
+        // The player's first scene: loaded at start, so no OnLevelWasLoaded.
+        internal static void LoadFirst()
+        {
+            Load(0, null, false);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
@@ -109,7 +115,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             var operation = new AsyncOperation();
-            Engine.pendingSceneLoad = () => Load(sceneBuildIndex, operation);
+            Engine.pendingSceneLoad = () => Load(sceneBuildIndex, operation, true);
             return operation;
         }
 
@@ -123,7 +129,7 @@ namespace UnityEngine.SceneManagement
             return index;
         }
 
-        static void Load(int index, AsyncOperation operation)
+        static void Load(int index, AsyncOperation operation, bool levelWasLoaded)
         {
             if (index < 0 || index >= buildScenes.Count)
             {
@@ -131,7 +137,7 @@ namespace UnityEngine.SceneManagement
             }
             if (Engine.inFrame && operation == null)
             {
-                Engine.pendingSceneLoad = () => Load(index, null);
+                Engine.pendingSceneLoad = () => Load(index, null, levelWasLoaded);
                 return;
             }
             foreach (GameObject root in Engine.Objects().Where(g => g.transform.parent == null && !g.keepOnLoad))
@@ -146,7 +152,7 @@ namespace UnityEngine.SceneManagement
             }
             Scene scene = GetActiveScene();
             sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
-            foreach (GameObject go in Engine.Objects().Where(g => g.activeInHierarchy))
+            foreach (GameObject go in Engine.Objects().Where(g => levelWasLoaded && g.activeInHierarchy))
             {
                 foreach (Component c in go.components.Where(c => !c.destroyed).ToList())
                 {

@@ -23,7 +23,6 @@ namespace UnityEngine.EventSystems
 
 	public class EventSystem : MonoBehaviour
 	{
-		public static EventSystem current { get; set; }
 	}
 
 	public class BaseEventData
@@ -35,10 +34,6 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public Vector2 position { get; set; }
-
-		public int pointerId { get; set; }
-
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{
 		}

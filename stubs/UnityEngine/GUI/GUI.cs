@@ -68,7 +68,7 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, Texture image)
 		{
-			return image != null && TakeClick(image);
+			return TakeClick(image);
 		}
 
 		public static int Toolbar(Rect position, int selected, string[] texts)

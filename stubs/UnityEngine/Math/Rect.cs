@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rect (engine 2D rectangle value type): position and size, edges, Contains.
+// Stand-in for UnityEngine.Rect (engine 2D rectangle value type): position and size.
 using System;
 using System.Globalization;
 

@@ -28,11 +28,8 @@ namespace UnityEngine
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			Task.Run(() => Send(url, postData, headers));
 		}
-
-		public string url { get; private set; }
 
 		public bool isDone
 		{

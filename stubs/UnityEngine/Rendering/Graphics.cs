@@ -4,7 +4,7 @@ namespace UnityEngine
 {
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest)
+		public static void Blit(Texture source, RenderTexture dest, Material mat)
 		{
 			if (source == null || dest == null || dest.width == 0 || dest.height == 0)
 			{
@@ -34,11 +34,6 @@ namespace UnityEngine
 					to[y * dest.width + x] = source.PixelAt(sx, sy);
 				}
 			}
-		}
-
-		public static void Blit(Texture source, RenderTexture dest, Material mat)
-		{
-			Blit(source, dest);
 		}
 	}
 }

@@ -6,13 +6,10 @@ namespace UnityEngine
 	{
 		public static RenderTexture active { get; set; }
 
-		public int depth { get; set; }
-
 		public RenderTexture(int width, int height, int depth)
 		{
 			m_Width = width;
 			m_Height = height;
-			this.depth = depth;
 		}
 	}
 }

@@ -57,7 +57,6 @@ namespace UnityEngine
 				m_Materials = list;
 				return (Material[])list.Clone();
 			}
-			set { sharedMaterials = value; }
 		}
 
 		private void SetFirst(Material value)

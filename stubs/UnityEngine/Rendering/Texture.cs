@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Texture, Texture2D and TextureFormat (image assets): a texture keeps real pixels,
 // allocated on first use, bottom row first as in the engine; Texture2D reads them back, copies from the active
-// RenderTexture and encodes them as a real PNG file.
+// RenderTexture and encodes them as a real PNG file (RGB, 8 bits a channel).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -9,8 +9,7 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		RGB24 = 3,
-		RGBA32 = 4
+		RGB24 = 3
 	}
 
 	public class Texture : Object
@@ -71,17 +70,10 @@ namespace UnityEngine
 	{
 		private static readonly uint[] s_CrcTable = MakeCrcTable();
 
-		public TextureFormat format { get; private set; }
-
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-		{
-		}
-
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			m_Width = width;
 			m_Height = height;
-			format = textureFormat;
 		}
 
 		public Color GetPixel(int x, int y)
@@ -133,9 +125,7 @@ namespace UnityEngine
 
 		public byte[] EncodeToPNG()
 		{
-			bool alpha = format != TextureFormat.RGB24;
-			int channels = alpha ? 4 : 3;
-			byte[] raw = new byte[(m_Width * channels + 1) * m_Height];
+			byte[] raw = new byte[(m_Width * 3 + 1) * m_Height];
 			int i = 0;
 			for (int row = 0; row < m_Height; row++)
 			{
@@ -148,10 +138,6 @@ namespace UnityEngine
 					raw[i++] = ToByte(c.r);
 					raw[i++] = ToByte(c.g);
 					raw[i++] = ToByte(c.b);
-					if (alpha)
-					{
-						raw[i++] = ToByte(c.a);
-					}
 				}
 			}
 			MemoryStream compressed = new MemoryStream();
@@ -166,7 +152,7 @@ namespace UnityEngine
 			WriteBigEndian(header, 0, (uint)m_Width);
 			WriteBigEndian(header, 4, (uint)m_Height);
 			header[8] = 8;
-			header[9] = (byte)(alpha ? 6 : 2);
+			header[9] = 2;
 			WriteChunk(png, "IHDR", header);
 			WriteChunk(png, "IDAT", compressed.ToArray());
 			WriteChunk(png, "IEND", new byte[0]);

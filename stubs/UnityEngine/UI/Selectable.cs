@@ -6,7 +6,6 @@ namespace UnityEngine.UI
 {
 	public class Selectable : MonoBehaviour
 	{
-		public bool interactable { get; set; } = true;
 	}
 
 	public class Button : Selectable
