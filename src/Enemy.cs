@@ -74,9 +74,9 @@ public class Enemy : BaseEnemy
                 StateTrackingEnter();
                 break;
             case State.Death:
-                DropCubes();
                 DeathEntered();
                 DeathRagdollEntered();
+                DropCubes();
                 break;
         }
     }

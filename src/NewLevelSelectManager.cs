@@ -266,7 +266,7 @@ public class NewLevelSelectManager : MonoBehaviour
             // a missing key, so a key that was never written counts as locked.
             levelUnlockned = string.Format("levelUnlocked{0}", i);
 
-            if (PlayerPrefs.GetInt(levelUnlockned) == 1 || i == 0) {//If the level is unlocked
+            if (PlayerPrefs.GetInt(levelUnlockned) == 1 || i == 1) {//If the level is unlocked
                 numLevelsUnlocked++; //1-6
                 levelAnimIndex = i;
                 LevelSelected levelSelected = levelsInScene[i - 1];

@@ -15,8 +15,6 @@ public class MenuJobsTests
         // other start methods log is not these tests' business.
         Engine.Start();
         Debug.messages.Clear();
-        // BackButton's popup stack is static; popups of an earlier test went with its world.
-        ((List<IPopup>)typeof(BackButton).GetField("popups", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
     // Sets fields the way a scene would, serialized private ones included: name, value, name, value...

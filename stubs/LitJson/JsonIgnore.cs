@@ -3,8 +3,8 @@ using System;
 
 namespace LitJson
 {
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
-	public class JsonIgnore : Attribute
-	{
-	}
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class JsonIgnore : Attribute
+    {
+    }
 }

@@ -4,15 +4,15 @@ using System.IO;
 
 namespace LitJson
 {
-	public class JsonReader
-	{
-		internal readonly Newtonsoft.Json.JsonTextReader reader;
+    public class JsonReader
+    {
+        internal readonly Newtonsoft.Json.JsonTextReader reader;
 
-		public bool TypeHinting { get; set; }
+        public bool TypeHinting { get; set; }
 
-		public JsonReader(string json_text)
-		{
-			reader = new Newtonsoft.Json.JsonTextReader(new StringReader(json_text));
-		}
-	}
+        public JsonReader(string json_text)
+        {
+            reader = new Newtonsoft.Json.JsonTextReader(new StringReader(json_text));
+        }
+    }
 }

@@ -5,51 +5,51 @@ using System.IO;
 
 namespace LitJson
 {
-	public class JsonWriter
-	{
-		private readonly StringWriter text;
-		internal readonly Newtonsoft.Json.JsonTextWriter writer;
+    public class JsonWriter
+    {
+        private readonly StringWriter text;
+        internal readonly Newtonsoft.Json.JsonTextWriter writer;
 
-		public bool TypeHinting { get; set; }
+        public bool TypeHinting { get; set; }
 
-		public JsonWriter()
-		{
-			text = new StringWriter(CultureInfo.InvariantCulture);
-			writer = new Newtonsoft.Json.JsonTextWriter(text);
-		}
+        public JsonWriter()
+        {
+            text = new StringWriter(CultureInfo.InvariantCulture);
+            writer = new Newtonsoft.Json.JsonTextWriter(text);
+        }
 
-		internal string Text
-		{
-			get
-			{
-				writer.Flush();
-				return text.ToString();
-			}
-		}
+        internal string Text
+        {
+            get
+            {
+                writer.Flush();
+                return text.ToString();
+            }
+        }
 
-		public void WritePropertyName(string name)
-		{
-			writer.WritePropertyName(name);
-		}
+        public void WritePropertyName(string name)
+        {
+            writer.WritePropertyName(name);
+        }
 
-		public void Write(long number)
-		{
-			writer.WriteValue(number);
-		}
+        public void Write(long number)
+        {
+            writer.WriteValue(number);
+        }
 
-		public void Write(string str)
-		{
-			writer.WriteValue(str);
-		}
+        public void Write(string str)
+        {
+            writer.WriteValue(str);
+        }
 
-		public void Write(bool boolean)
-		{
-			writer.WriteValue(boolean);
-		}
+        public void Write(bool boolean)
+        {
+            writer.WriteValue(boolean);
+        }
 
-		public void Write(double number)
-		{
-			writer.WriteValue(number);
-		}
-	}
+        public void Write(double number)
+        {
+            writer.WriteValue(number);
+        }
+    }
 }

@@ -152,16 +152,13 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        // Empties the world, time, PlayerPrefs and logs, for tests.
+        // Empties the world (its objects get OnDisable and OnDestroy, as when the player quits), time, PlayerPrefs
+        // and logs, for tests.
         public static void Reset()
         {
-            foreach (GameObject go in objects)
+            foreach (GameObject root in Objects().Where(g => g.transform.parent == null))
             {
-                go.destroyed = true;
-                foreach (Component c in go.components)
-                {
-                    c.destroyed = true;
-                }
+                DestroyNow(root);
             }
             objects.Clear();
             routines.Clear();
@@ -177,6 +174,7 @@ namespace UnityEngine
             Application.openedURLs.Clear();
             Physics.ResetState();
             Input.ResetState();
+            ServiceStandIns.ResetState();
         }
 
         internal static void Register(GameObject go)

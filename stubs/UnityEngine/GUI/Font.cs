@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Font (font asset): a named asset with no glyphs.
 namespace UnityEngine
 {
-	public class Font : Object
-	{
-	}
+    public class Font : Object
+    {
+    }
 }

@@ -2,14 +2,14 @@
 // the host or a test may set another device type.
 namespace UnityEngine
 {
-	public enum DeviceType
-	{
-		Handheld = 1,
-		Desktop = 3
-	}
+    public enum DeviceType
+    {
+        Handheld = 1,
+        Desktop = 3
+    }
 
-	public static class SystemInfo
-	{
-		public static DeviceType deviceType { get; set; } = DeviceType.Desktop;
-	}
+    public static class SystemInfo
+    {
+        public static DeviceType deviceType { get; set; } = DeviceType.Desktop;
+    }
 }

@@ -1,10 +1,10 @@
 // Stand-in for UnityEngine.Light (light component): keeps its color and culling mask; lights nothing.
 namespace UnityEngine
 {
-	public class Light : Behaviour
-	{
-		public Color color { get; set; } = Color.white;
+    public class Light : Behaviour
+    {
+        public Color color { get; set; } = Color.white;
 
-		public int cullingMask { get; set; } = -1;
-	}
+        public int cullingMask { get; set; } = -1;
+    }
 }

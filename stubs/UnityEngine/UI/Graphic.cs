@@ -2,22 +2,22 @@
 // the scripts set; nothing is drawn.
 namespace UnityEngine.UI
 {
-	public abstract class Graphic : MonoBehaviour
-	{
-		public Color color { get; set; } = Color.white;
+    public abstract class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = Color.white;
 
-		public bool raycastTarget { get; set; } = true;
-	}
+        public bool raycastTarget { get; set; } = true;
+    }
 
-	public class Text : Graphic
-	{
-		public string text { get; set; } = string.Empty;
+    public class Text : Graphic
+    {
+        public string text { get; set; } = string.Empty;
 
-		public int fontSize { get; set; } = 14;
-	}
+        public int fontSize { get; set; } = 14;
+    }
 
-	public class Image : Graphic
-	{
-		public Sprite sprite { get; set; }
-	}
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+    }
 }

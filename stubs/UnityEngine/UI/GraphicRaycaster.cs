@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.UI.GraphicRaycaster (UI hit testing): a component that scripts enable and disable.
 namespace UnityEngine.UI
 {
-	public class GraphicRaycaster : MonoBehaviour
-	{
-	}
+    public class GraphicRaycaster : MonoBehaviour
+    {
+    }
 }
