@@ -152,7 +152,7 @@ public class MenuJobsTests
 
         Input.SetKeyUp(KeyCode.Escape);
         Engine.Step();
-        Assert.True(Engine.QuitRequested);
+        Assert.Equal(0, Engine.Run(1));
         NoErrors();
     }
 

@@ -48,6 +48,7 @@ namespace LitJson
         {
             Newtonsoft.Json.JsonSerializer serializer = new Newtonsoft.Json.JsonSerializer();
             serializer.ContractResolver = resolver;
+            serializer.EqualityComparer = System.Collections.Generic.ReferenceEqualityComparer.Instance;
             // Members are always given new values, as LitJson builds each object afresh.
             serializer.ObjectCreationHandling = Newtonsoft.Json.ObjectCreationHandling.Replace;
             serializer.TypeNameHandling = typeHinting ? Newtonsoft.Json.TypeNameHandling.Objects : Newtonsoft.Json.TypeNameHandling.None;

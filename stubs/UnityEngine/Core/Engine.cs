@@ -110,11 +110,6 @@ namespace UnityEngine
             return ran;
         }
 
-        public static bool QuitRequested
-        {
-            get { return quitRequested; }
-        }
-
         public static void Step()
         {
             inFrame = true;
