@@ -12,6 +12,7 @@ using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
+using static TestScene;
 
 // Combat odds and ends: projectiles, damage relays, kill volumes, the free helicopter, climbing, the play-test bot.
 public class CombatJobsTests
@@ -19,25 +20,6 @@ public class CombatJobsTests
     public CombatJobsTests()
     {
         Engine.Reset();
-    }
-
-    // Sets fields the way a scene would, serialized private ones included: name, value, name, value...
-    static void Set(object target, params object[] namesAndValues)
-    {
-        for (int i = 0; i < namesAndValues.Length; i += 2)
-        {
-            FieldInfo field = null;
-            for (System.Type t = target.GetType(); field == null; t = t.BaseType)
-            {
-                field = t.GetField((string)namesAndValues[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            }
-            field.SetValue(target, namesAndValues[i + 1]);
-        }
-    }
-
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Error"));
     }
 
     static GameObject Child(GameObject parent, string name, Vector3 localPosition)
@@ -72,14 +54,6 @@ public class CombatJobsTests
         ui.saveMe.gameObject.SetActive(false);
         go.SetActive(true);
         return ui;
-    }
-
-    static T Painted<T>(GameObject go) where T : Renderer
-    {
-        T renderer = go.AddComponent<T>();
-        renderer.material = new Material((Shader)null);
-        renderer.material.mainTexture = new Texture2D(64, 64, TextureFormat.RGB24, false);
-        return renderer;
     }
 
     // The scene's main camera, which tells the level scripts who the player is.

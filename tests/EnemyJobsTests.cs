@@ -4,31 +4,13 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
+using static TestScene;
 
 public class EnemyJobsTests
 {
     public EnemyJobsTests()
     {
         Engine.Reset();
-    }
-
-    // Sets fields the way a scene would, serialized private ones included: name, value, name, value...
-    static void Set(object target, params object[] namesAndValues)
-    {
-        for (int i = 0; i < namesAndValues.Length; i += 2)
-        {
-            FieldInfo field = null;
-            for (System.Type t = target.GetType(); field == null; t = t.BaseType)
-            {
-                field = t.GetField((string)namesAndValues[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            }
-            field.SetValue(target, namesAndValues[i + 1]);
-        }
-    }
-
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Error"));
     }
 
     static FPSPlayer Player(Vector3 at)
@@ -46,14 +28,6 @@ public class EnemyJobsTests
         go.transform.SetParent(parent.transform);
         go.transform.localPosition = localPosition;
         return go;
-    }
-
-    static T Painted<T>(GameObject go) where T : Renderer
-    {
-        T renderer = go.AddComponent<T>();
-        renderer.material = new Material((Shader)null);
-        renderer.material.mainTexture = new Texture2D(64, 64, TextureFormat.RGB24, false);
-        return renderer;
     }
 
     // The scene's cube manager, which the vehicles fill with pickup cubes when they die.

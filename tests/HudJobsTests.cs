@@ -4,41 +4,13 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class HudJobsTests
 {
     public HudJobsTests()
     {
         Engine.Reset();
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Error"));
-    }
-
-    static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static UIManager Ui()
-    {
-        return new GameObject("UIManager").AddComponent<UIManager>();
     }
 
     // A player body that the physics step sees overlapping the triggers at the origin.

@@ -5,6 +5,7 @@ using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class MenuJobsTests
 {
@@ -17,64 +18,9 @@ public class MenuJobsTests
         Debug.messages.Clear();
     }
 
-    // Sets fields the way a scene would, serialized private ones included: name, value, name, value...
-    static void Set(object target, params object[] namesAndValues)
-    {
-        for (int i = 0; i < namesAndValues.Length; i += 2)
-        {
-            FieldInfo field = null;
-            for (System.Type t = target.GetType(); field == null; t = t.BaseType)
-            {
-                field = t.GetField((string)namesAndValues[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            }
-            field.SetValue(target, namesAndValues[i + 1]);
-        }
-    }
-
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Error"));
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static T[] Many<T>(int count, System.Func<int, T> make)
-    {
-        var items = new T[count];
-        for (int i = 0; i < count; i++)
-        {
-            items[i] = make(i);
-        }
-        return items;
-    }
-
     static Image NewImage(string name)
     {
         return new GameObject(name).AddComponent<Image>();
-    }
-
-    // The persistent UI root with its hidden loading overlay and power-up canvas.
-    static UIManager Ui()
-    {
-        var root = new GameObject("UIManager");
-        UIManager ui = root.AddComponent<UIManager>();
-        ui.Loader = Child(root, "Loader").AddComponent<Loader>();
-        ui.Loader.gameObject.SetActive(false);
-        ui.m_PowerUpCanvas = Child(root, "PowerUpCanvas");
-        ui.m_PowerUpCanvas.SetActive(false);
-        return ui;
     }
 
     static UIButton Press(UIButton button)

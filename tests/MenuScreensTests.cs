@@ -4,6 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
+using static TestScene;
 
 // The menu, level-select and end screens, the tutorial's end and the small UI helpers beside them.
 public class MenuScreensTests
@@ -16,52 +17,9 @@ public class MenuScreensTests
         Debug.messages.Clear();
     }
 
-    // Sets fields the way a scene would, serialized private ones included: name, value, name, value...
-    static void Set(object target, params object[] namesAndValues)
-    {
-        for (int i = 0; i < namesAndValues.Length; i += 2)
-        {
-            FieldInfo field = null;
-            for (System.Type t = target.GetType(); field == null; t = t.BaseType)
-            {
-                field = t.GetField((string)namesAndValues[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            }
-            field.SetValue(target, namesAndValues[i + 1]);
-        }
-    }
-
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Error"));
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
     static Text NewText(string name)
     {
         return new GameObject(name).AddComponent<Text>();
-    }
-
-    // The persistent UI root with its hidden loading overlay.
-    static UIManager Ui()
-    {
-        var root = new GameObject("UIManager");
-        UIManager ui = root.AddComponent<UIManager>();
-        ui.Loader = Child(root, "Loader").AddComponent<Loader>();
-        ui.Loader.gameObject.SetActive(false);
-        return ui;
     }
 
     static LaunchController Launch(int levels)

@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 // The player's jobs: pickups, damage and heal zones, the weapon shop and the tutorials' stages.
 public class PlayerJobsTests
@@ -14,37 +15,6 @@ public class PlayerJobsTests
     }
 
     // Scene setup -------------------------------------------------------------------------------------
-
-    // Sets a public or serialized field the way a loaded scene would.
-    static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new ArgumentException(field);
-    }
-
-    // A component on an inactive object: it wakes when the test activates it, after its fields are set.
-    static T Dormant<T>(string name, Transform parent = null) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        go.SetActive(false);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go;
-    }
 
     static FPSPlayer Player(float hitPoints)
     {

@@ -2,6 +2,7 @@ using System.Reflection;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 public class ProxyJobsTests
 {
@@ -13,11 +14,6 @@ public class ProxyJobsTests
     static bool Reported(string outcome)
     {
         return Debug.messages.Exists(m => m.Contains("Integration test " + outcome));
-    }
-
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Error"));
     }
 
     static void SetPrivate(object target, string field, object value)

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 // Rewards: the in-level suit upgrade panel (rewarded ads), the shop's free-cubes popup, the level's weapon
 // reward sprite, the C17 weapon pickup and the JSON array wrapper.
@@ -17,35 +18,6 @@ public class RewardJobsTests
     }
 
     // Scene setup -------------------------------------------------------------------------------------
-
-    // Sets a public or serialized field the way a loaded scene would.
-    static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new ArgumentException(field);
-    }
-
-    static T Dormant<T>(string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go;
-    }
 
     static void Click(UIButton button)
     {

@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class SdkJobsTests
 {
@@ -24,11 +25,6 @@ public class SdkJobsTests
         var effect = go.AddComponent<T>();
         effect.shader = Shader.Find("Hidden/Effect");
         return effect;
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
     static T[] Make<T>(int count) where T : Component

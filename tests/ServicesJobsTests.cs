@@ -20,6 +20,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
@@ -31,25 +32,6 @@ public class ServicesJobsTests
         Engine.Reset();
     }
 
-    // Sets fields the way a scene would, serialized private ones included: name, value, name, value...
-    static void Set(object target, params object[] namesAndValues)
-    {
-        for (int i = 0; i < namesAndValues.Length; i += 2)
-        {
-            FieldInfo field = null;
-            for (Type t = target.GetType(); field == null; t = t.BaseType)
-            {
-                field = t.GetField((string)namesAndValues[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            }
-            field.SetValue(target, namesAndValues[i + 1]);
-        }
-    }
-
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Error"));
-    }
-
     // Starts the game (scene list, BVC) and opens the named scene.
     static void Scene(string name)
     {
@@ -58,40 +40,9 @@ public class ServicesJobsTests
         Debug.messages.Clear();
     }
 
-    static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
     static Text NewText(string name, GameObject parent = null)
     {
         return (parent ? Child(parent, name) : new GameObject(name)).AddComponent<Text>();
-    }
-
-    // The persistent UI root with its hidden loading overlay.
-    static UIManager Ui()
-    {
-        var root = new GameObject("UIManager");
-        UIManager ui = root.AddComponent<UIManager>();
-        ui.Loader = Child(root, "Loader").AddComponent<Loader>();
-        ui.Loader.gameObject.SetActive(false);
-        ui.m_PowerUpCanvas = Child(root, "PowerUpCanvas");
-        ui.m_PowerUpCanvas.SetActive(false);
-        return ui;
-    }
-
-    static T[] Many<T>(int count, Func<int, T> make)
-    {
-        return Enumerable.Range(0, count).Select(make).ToArray();
     }
 
     static List<string> EventNames()

@@ -1,0 +1,87 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// What the tests share to build objects the way a scene holds them.
+static class TestScene
+{
+    // Sets fields the way a scene would, serialized private ones included: name, value, name, value...
+    public static void Set(object target, params object[] namesAndValues)
+    {
+        for (int i = 0; i < namesAndValues.Length; i += 2)
+        {
+            FieldInfo field = null;
+            for (Type t = target.GetType(); field == null; t = t.BaseType)
+            {
+                field = t.GetField((string)namesAndValues[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            }
+            field.SetValue(target, namesAndValues[i + 1]);
+        }
+    }
+
+    public static void NoErrors()
+    {
+        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Error"));
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
+    public static GameObject Inactive(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    public static GameObject Child(string name, Transform parent)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go;
+    }
+
+    // A component on an inactive object, so that its fields can be set before it wakes.
+    public static T Dormant<T>(string name, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        go.SetActive(false);
+        return go.AddComponent<T>();
+    }
+
+    public static T Painted<T>(GameObject go) where T : Renderer
+    {
+        T renderer = go.AddComponent<T>();
+        renderer.material = new Material((Shader)null);
+        renderer.material.mainTexture = new Texture2D(64, 64, TextureFormat.RGB24, false);
+        return renderer;
+    }
+
+    // The persistent UI root with its hidden loading overlay and power-up canvas.
+    public static UIManager Ui()
+    {
+        var root = new GameObject("UIManager");
+        UIManager ui = root.AddComponent<UIManager>();
+        ui.Loader = Child(root, "Loader").AddComponent<Loader>();
+        ui.Loader.gameObject.SetActive(false);
+        ui.m_PowerUpCanvas = Child(root, "PowerUpCanvas");
+        ui.m_PowerUpCanvas.SetActive(false);
+        return ui;
+    }
+
+    public static T[] Many<T>(int count, Func<int, T> make)
+    {
+        var items = new T[count];
+        for (int i = 0; i < count; i++)
+        {
+            items[i] = make(i);
+        }
+        return items;
+    }
+}
