@@ -305,6 +305,7 @@ public class MenuJobsTests
         SceneManager.LoadScene("LevelSelect");
         LevelSelectScene scene = LevelSelect();
         Engine.Step();
+        Assert.False(scene.levels[0].GetState());
         Assert.False(scene.levels[1].GetState());
         Assert.False(scene.levels[2].GetState());
         Assert.True(scene.levels[3].GetState());
