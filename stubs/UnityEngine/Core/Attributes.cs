@@ -42,11 +42,6 @@ namespace UnityEngine
     {
         public readonly float height;
 
-        public SpaceAttribute()
-        {
-            height = 8f;
-        }
-
         public SpaceAttribute(float height)
         {
             this.height = height;
@@ -69,12 +64,6 @@ namespace UnityEngine
     {
         public readonly int minLines;
         public readonly int maxLines;
-
-        public TextAreaAttribute()
-        {
-            minLines = 3;
-            maxLines = 3;
-        }
 
         public TextAreaAttribute(int minLines, int maxLines)
         {

@@ -43,34 +43,9 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return owner.GetComponents(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -88,11 +63,6 @@ namespace UnityEngine
             return owner.GetComponentInParent<T>();
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return owner.GetComponentsInParent<T>(includeInactive);
-        }
-
         public void SendMessage(string methodName)
         {
             owner.SendMessage(methodName);
@@ -103,11 +73,6 @@ namespace UnityEngine
             owner.SendMessage(methodName, value);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             owner.SendMessage(methodName, value, options);
@@ -116,26 +81,6 @@ namespace UnityEngine
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
             owner.SendMessageUpwards(methodName, value, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            owner.SendMessageUpwards(methodName, value);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            owner.BroadcastMessage(methodName);
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            owner.BroadcastMessage(methodName, value);
-        }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.BroadcastMessage(methodName, value, options);
         }
 
         // Whether the engine sends this component its frame messages.
@@ -180,11 +125,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal readonly List<Engine.Routine> routines = new List<Engine.Routine>();
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -26,10 +26,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     // Waits while keepWaiting is true; the scheduler runs it like a nested enumerator.
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -68,10 +64,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
             Write("Log", message);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Write("Log", message);
-        }
-
         public static void LogFormat(string format, params object[] args)
         {
             Write("Log", string.Format(format, args));
@@ -41,11 +36,6 @@ namespace UnityEngine
             Write("Warning", message);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            Write("Warning", message);
-        }
-
         public static void LogWarningFormat(string format, params object[] args)
         {
             Write("Warning", string.Format(format, args));
@@ -56,17 +46,7 @@ namespace UnityEngine
             Write("Error", message);
         }
 
-        public static void LogError(object message, Object context)
-        {
-            Write("Error", message);
-        }
-
         public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write("Error", string.Format(format, args));
-        }
-
-        public static void LogErrorFormat(Object context, string format, params object[] args)
         {
             Write("Error", string.Format(format, args));
         }

@@ -123,10 +123,9 @@ namespace UnityEngine
             {
                 Phase(all, "FixedUpdate");
                 Physics.Simulate(Time.deltaTime);
-                Resume(r => r.wait is WaitForFixedUpdate);
             }
             Phase(all, "Update");
-            Resume(r => !(r.wait is WaitForFixedUpdate) && !(r.wait is WaitForEndOfFrame) && Ready(r));
+            Resume(r => !(r.wait is WaitForEndOfFrame) && Ready(r));
             RunTimers();
             Phase(all, "LateUpdate");
             RenderImages();

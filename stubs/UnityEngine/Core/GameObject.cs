@@ -135,11 +135,6 @@ namespace UnityEngine
             return Live().FirstOrDefault(type.IsInstanceOfType);
         }
 
-        public Component GetComponent(string type)
-        {
-            return Live().FirstOrDefault(c => c.GetType().Name == type);
-        }
-
         public T[] GetComponents<T>()
         {
             return Live().OfType<T>().ToArray();
@@ -214,11 +209,6 @@ namespace UnityEngine
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Engine.Send(new[] { this }, methodName, value, options);
@@ -232,26 +222,6 @@ namespace UnityEngine
                 targets.Add(t.gameObject);
             }
             Engine.Send(targets, methodName, value, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            Engine.Send(SelfAndDescendants(false).ToList(), methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
         public static GameObject Find(string name)

@@ -36,11 +36,6 @@ namespace UnityEngine
 
         static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
 
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
         public static string ToJson(object obj, bool prettyPrint)
         {
             return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
@@ -49,11 +44,6 @@ namespace UnityEngine
         public static T FromJson<T>(string json)
         {
             return JsonSerializer.Deserialize<T>(json, options);
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            return JsonSerializer.Deserialize(json, type, options);
         }
     }
 }

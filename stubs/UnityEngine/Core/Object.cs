@@ -84,11 +84,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -108,29 +103,9 @@ namespace UnityEngine
             return (T)Engine.Clone(original, parent, false, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Engine.Clone(original, parent, worldPositionStays, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Engine.Clone(original, null, false, Tuple.Create(position, rotation));
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, parent, false, Tuple.Create(position, rotation));
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Clone(original, null, false, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Clone(original, null, false, Tuple.Create(position, rotation));
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -140,17 +115,12 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            return FindObjectsOfType(type).FirstOrDefault();
+            return Engine.FindObjects(type, false).FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return Engine.FindObjects(typeof(T), false).Cast<T>().ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Engine.FindObjects(type, false).ToArray();
         }
 
         // A plain copy of a non-scene object (materials, scriptable objects): the same fields, a new identity.

@@ -10,11 +10,6 @@ namespace UnityEngine
     {
         readonly byte[] content;
 
-        public TextAsset(string text)
-        {
-            content = System.Text.Encoding.UTF8.GetBytes(text);
-        }
-
         internal TextAsset(byte[] bytes)
         {
             content = bytes;
@@ -23,11 +18,6 @@ namespace UnityEngine
         public string text
         {
             get { return System.Text.Encoding.UTF8.GetString(content); }
-        }
-
-        public byte[] bytes
-        {
-            get { return content; }
         }
 
         public override string ToString()
@@ -47,11 +37,6 @@ namespace UnityEngine
             return Load(path, typeof(Object));
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             string file = textExtensions.Select(e => Path.Combine(root, path + e)).FirstOrDefault(File.Exists);
@@ -65,11 +50,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
             return Engine.FindObjects(typeof(T), true).Cast<T>().ToArray();
-        }
-
-        public static Object[] FindObjectsOfTypeAll(Type type)
-        {
-            return Engine.FindObjects(type, true).ToArray();
         }
     }
 }

@@ -28,16 +28,6 @@ namespace UnityEngine.SceneManagement
             get { return index; }
         }
 
-        public bool isLoaded
-        {
-            get { return this == SceneManager.GetActiveScene(); }
-        }
-
-        public bool IsValid()
-        {
-            return sceneName != null;
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             Scene self = this;
@@ -79,11 +69,6 @@ namespace UnityEngine.SceneManagement
         {
             buildScenes.Clear();
             buildScenes.AddRange(names);
-        }
-
-        public static int sceneCountInBuildSettings
-        {
-            get { return buildScenes.Count; }
         }
 
         public static Scene GetActiveScene()

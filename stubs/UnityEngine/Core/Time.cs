@@ -1,27 +1,18 @@
-// Stand-in for UnityEngine.Time: a fixed frame step times timeScale; unscaled and real time advance by the step.
+// Stand-in for UnityEngine.Time: a fixed frame step times timeScale; real time advances by the step.
 namespace UnityEngine
 {
     public static class Time
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
-        public static float fixedDeltaTime
-        {
-            get { return Engine.StepSeconds; }
-        }
-
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
-            unscaledTime += step;
             realtimeSinceStartup += step;
             deltaTime = step * timeScale;
             time += deltaTime;
@@ -35,7 +26,7 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+            time = deltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -208,11 +208,6 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         public void Translate(Vector3 translation)
         {
             Translate(translation, Space.Self);
@@ -221,11 +216,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
@@ -272,18 +262,6 @@ namespace UnityEngine
                 rotation = Quaternion.LookRotation(direction);
             }
         }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-            {
-                if (t == other)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
     }
 
     public class RectTransform : Transform
@@ -291,9 +269,5 @@ namespace UnityEngine
         public Vector2 anchorMin;
         public Vector2 anchorMax;
         public Vector2 offsetMin;
-        public Vector2 offsetMax;
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
     }
 }
