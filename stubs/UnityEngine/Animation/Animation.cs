@@ -26,10 +26,5 @@ namespace UnityEngine
         {
             return playing == name;
         }
-
-        public void Stop()
-        {
-            playing = null;
-        }
     }
 }

@@ -16,11 +16,6 @@ namespace UnityEngine
             SetPlaying(true, withChildren);
         }
 
-        public void Stop(bool withChildren = true)
-        {
-            SetPlaying(false, withChildren);
-        }
-
         void SetPlaying(bool value, bool withChildren)
         {
             if (!withChildren)

@@ -19,10 +19,5 @@ namespace UnityEngine
         {
             get { return collider.transform; }
         }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider.attachedRigidbody; }
-        }
     }
 }

@@ -8,12 +8,6 @@ namespace UnityEngine
 
         int mask;
 
-        public int value
-        {
-            get { return mask; }
-            set { mask = value; }
-        }
-
         public static implicit operator int(LayerMask layerMask)
         {
             return layerMask.mask;
@@ -46,25 +40,6 @@ namespace UnityEngine
                 }
             }
             return -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < names.Length ? names[layer] ?? "" : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int result = 0;
-            foreach (string layerName in layerNames)
-            {
-                int layer = NameToLayer(layerName);
-                if (layer >= 0)
-                {
-                    result |= 1 << layer;
-                }
-            }
-            return result;
         }
 
         static string[] CreateNames()
