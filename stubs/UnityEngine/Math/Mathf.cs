@@ -32,7 +32,6 @@ namespace UnityEngine
         // The engine returns 1 for zero.
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         // Halves go to the even number, as in the engine.
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
@@ -71,9 +70,5 @@ namespace UnityEngine
             return current + Sign(target - current) * maxDelta;
         }
 
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(0.000001f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
     }
 }
