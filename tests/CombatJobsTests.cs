@@ -363,19 +363,7 @@ public class CombatJobsTests
     {
         UIManager ui = Ui();
         new GameObject("Difficulty").AddComponent<DynamicDifficultyManager>();
-        var cube = new GameObject("Cube");
-        cube.SetActive(false);
-        Painted<MeshRenderer>(cube);
-        cube.AddComponent<Rigidbody>();
-        cube.AddComponent<BoxCollider>();
-        cube.AddComponent<CubePickup>();
-        var cubes = new GameObject("Cubes");
-        cubes.SetActive(false);
-        cubes.AddComponent<AudioSource>();
-        CubePickupManager manager = cubes.AddComponent<CubePickupManager>();
-        manager.CubePrefab = cube;
-        manager.poolTransform = cubes.transform;
-        cubes.SetActive(true);
+        Cubes();
         Box("Death", new Vector3(0, -20, 0), new Vector3(100, 2, 100)).AddComponent<Death>().GetComponent<Collider>().isTrigger = true;
 
         FPSPlayer player = Player(new Vector3(0, -5, 0));

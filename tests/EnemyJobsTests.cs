@@ -30,26 +30,6 @@ public class EnemyJobsTests
         return go;
     }
 
-    // The scene's cube manager, which the vehicles fill with pickup cubes when they die.
-    static CubePickupManager Cubes()
-    {
-        var cube = new GameObject("Cube");
-        cube.SetActive(false);
-        Painted<MeshRenderer>(cube);
-        cube.AddComponent<Rigidbody>();
-        cube.AddComponent<BoxCollider>();
-        cube.AddComponent<CubePickup>();
-
-        var go = new GameObject("CubePickupManager");
-        go.SetActive(false);
-        go.AddComponent<AudioSource>();
-        CubePickupManager manager = go.AddComponent<CubePickupManager>();
-        manager.poolTransform = new GameObject("Pool").transform;
-        manager.CubePrefab = cube;
-        go.SetActive(true);
-        return manager;
-    }
-
     static int ActiveCubes(CubePickupManager cubes)
     {
         return cubes.pool.Count(c => c && c.gameObject.activeSelf);

@@ -26,16 +26,6 @@ public class PlayerJobsTests
         return player;
     }
 
-    static Weapon Gun(WeaponID id, Transform parent, bool unlocked)
-    {
-        Weapon gun = Child(id.ToString(), parent).AddComponent<Weapon>();
-        gun.id = id;
-        gun.unlocked = unlocked;
-        gun.bulletsPerClip = 10;
-        gun.maxAmmo = 30;
-        return gun;
-    }
-
     // The player's "FPS Weapons" object. PlayerWeapons is added after the weapon children it collects.
     static Transform Holder(FPSPlayer player)
     {

@@ -251,16 +251,6 @@ public class RewardJobsTests
         return go.AddComponent<FPSPlayer>();
     }
 
-    static Weapon Gun(WeaponID id, Transform parent, bool unlocked)
-    {
-        Weapon gun = Child(id.ToString(), parent).AddComponent<Weapon>();
-        gun.id = id;
-        gun.unlocked = unlocked;
-        gun.bulletsPerClip = 10;
-        gun.maxAmmo = 30;
-        return gun;
-    }
-
     static WeaponPickupC17 Pickup(WeaponID id)
     {
         GameObject go = new GameObject(id + " pickup");

@@ -75,6 +75,36 @@ static class TestScene
         return ui;
     }
 
+    // The scene's cube manager, which the vehicles fill with pickup cubes when they die.
+    public static CubePickupManager Cubes()
+    {
+        var cube = new GameObject("Cube");
+        cube.SetActive(false);
+        Painted<MeshRenderer>(cube);
+        cube.AddComponent<Rigidbody>();
+        cube.AddComponent<BoxCollider>();
+        cube.AddComponent<CubePickup>();
+
+        var go = new GameObject("CubePickupManager");
+        go.SetActive(false);
+        go.AddComponent<AudioSource>();
+        CubePickupManager manager = go.AddComponent<CubePickupManager>();
+        manager.poolTransform = new GameObject("Pool").transform;
+        manager.CubePrefab = cube;
+        go.SetActive(true);
+        return manager;
+    }
+
+    public static Weapon Gun(WeaponID id, Transform parent, bool unlocked)
+    {
+        Weapon gun = Child(id.ToString(), parent).AddComponent<Weapon>();
+        gun.id = id;
+        gun.unlocked = unlocked;
+        gun.bulletsPerClip = 10;
+        gun.maxAmmo = 30;
+        return gun;
+    }
+
     public static T[] Many<T>(int count, Func<int, T> make)
     {
         var items = new T[count];
