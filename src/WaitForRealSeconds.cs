@@ -3,17 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Waits the given seconds of unscaled time, so it ends even while Time.timeScale is 0.
 /// </summary>
-public class WaitForRealSeconds : CustomYieldInstruction
+public class WaitForRealSeconds : WaitForSecondsRealtime
 {
-    private float endTime;
-
-    public WaitForRealSeconds(float seconds)
+    public WaitForRealSeconds(float seconds) : base(seconds)
     {
-        endTime = Time.realtimeSinceStartup + seconds;
-    }
-
-    public override bool keepWaiting
-    {
-        get { return Time.realtimeSinceStartup < endTime; }
     }
 }
