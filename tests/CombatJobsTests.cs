@@ -596,41 +596,18 @@ public class CombatJobsTests
     [Fact]
     public void PlayTestBotStartsAFreshLocalLogAndReportsTheGameToItsServer()
     {
-        int port = ClosedPort();
-        var requests = new List<string>();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        listener.Start();
-        Task serving = Task.Run(async () =>
-        {
-            for (int i = 0; i < 2; i++)
-            {
-                HttpListenerContext context = await listener.GetContextAsync();
-                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                lock (requests)
-                {
-                    requests.Add(context.Request.Url.AbsolutePath + " " + WebUtility.UrlDecode(body));
-                }
-                context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("ok"));
-                context.Response.Close();
-            }
-        });
-        AIPlayer bot = Bot("http://127.0.0.1:" + port + "/");
+        using var server = new LocalServer("ok");
+        AIPlayer bot = Bot(server.url);
         string log = Path.Combine(Application.dataPath, "myDataFolder", "playerAILog.html");
         Directory.CreateDirectory(Path.GetDirectoryName(log));
         File.WriteAllText(log, "last run");
 
         bot.gameObject.SetActive(true);
         Assert.Contains("<title>Player AI Log</title></head><body></body></html>", File.ReadAllText(log));
-        for (int i = 0; i < 500 && !Debug.messages.Contains("Log: PlayerAI data added: ok"); i++)
-        {
-            Engine.Step();
-            Thread.Sleep(10);
-        }
+        RunUntil(() => server.Count == 2 && Debug.messages.Contains("Log: PlayerAI data added: ok"));
 
-        Assert.True(serving.Wait(1000));
-        Assert.Contains("/delete file=PlayerAIData_3.html", requests);
-        Assert.Contains("/write action=Game: <b>Game</b><br>&file=PlayerAIData_3.html", requests);
+        Assert.Contains("/delete file=PlayerAIData_3.html", server.requests);
+        Assert.Contains(server.requests, r => r.StartsWith("/write?var=") && r.EndsWith(" action=Game: <b>Game</b><br>&file=PlayerAIData_3.html"));
         Assert.Contains("Log: deleting data: ok", Debug.messages);
         Assert.False(bot.isActive);
         NoErrors();

@@ -60,67 +60,6 @@ public class ServicesJobsTests
         return Analytics.customEvents.Single(e => e.Key == name).Value;
     }
 
-    // Runs frames until the condition holds (network replies arrive in real time), at most 10 s.
-    static void RunUntil(Func<bool> done)
-    {
-        Stopwatch watch = Stopwatch.StartNew();
-        while (!done() && watch.Elapsed < TimeSpan.FromSeconds(10))
-        {
-            Engine.Step();
-            Thread.Sleep(2);
-        }
-        Assert.True(done());
-    }
-
-    // A web server on this machine that answers every request with `reply` and keeps what it got.
-    sealed class LocalServer : IDisposable
-    {
-        readonly HttpListener listener = new HttpListener();
-        public readonly List<string> requests = new List<string>();
-        public readonly string url;
-
-        public LocalServer(string reply)
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            listener.Prefixes.Add(url);
-            listener.Start();
-            Task.Run(async () =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext context = await listener.GetContextAsync();
-                        string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                        lock (requests)
-                        {
-                            requests.Add(context.Request.Url.Query + " " + WebUtility.UrlDecode(body));
-                        }
-                        byte[] bytes = Encoding.UTF8.GetBytes(reply);
-                        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                        context.Response.Close();
-                    }
-                }
-                catch (Exception)
-                {
-                }
-            });
-        }
-
-        public int Count
-        {
-            get { lock (requests) return requests.Count; }
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
-        }
-    }
-
     // ---- DeltaDNA A/B-test recorders ----
 
     [Fact]
@@ -646,7 +585,7 @@ public class ServicesJobsTests
             RunUntil(() => Debug.messages.Contains("Log: saved"));
 
             string request = Assert.Single(server.requests);
-            Assert.StartsWith("?var=", request);
+            Assert.StartsWith("/WriteLog.php?var=", request);
             Assert.EndsWith(" action=bot stuck", request);
         }
     }

@@ -1,7 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
+using Debug = UnityEngine.Debug;
 
 // What the tests share to build objects the way a scene holds them.
 static class TestScene
@@ -105,6 +114,18 @@ static class TestScene
         return gun;
     }
 
+    // Runs frames until the condition holds (network replies arrive in real time), at most 10 s.
+    public static void RunUntil(Func<bool> done)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!done() && watch.Elapsed < TimeSpan.FromSeconds(10))
+        {
+            Engine.Step();
+            Thread.Sleep(2);
+        }
+        Assert.True(done());
+    }
+
     public static T[] Many<T>(int count, Func<int, T> make)
     {
         var items = new T[count];
@@ -113,5 +134,54 @@ static class TestScene
             items[i] = make(i);
         }
         return items;
+    }
+}
+
+// A web server on this machine that answers every request with `reply` and keeps what it got.
+sealed class LocalServer : IDisposable
+{
+    readonly HttpListener listener = new HttpListener();
+    public readonly List<string> requests = new List<string>();
+    public readonly string url;
+
+    public LocalServer(string reply)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        listener.Prefixes.Add(url);
+        listener.Start();
+        Task.Run(async () =>
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext context = await listener.GetContextAsync();
+                    string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                    lock (requests)
+                    {
+                        requests.Add(context.Request.Url.PathAndQuery + " " + WebUtility.UrlDecode(body));
+                    }
+                    byte[] bytes = Encoding.UTF8.GetBytes(reply);
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        });
+    }
+
+    public int Count
+    {
+        get { lock (requests) return requests.Count; }
+    }
+
+    public void Dispose()
+    {
+        listener.Close();
     }
 }
