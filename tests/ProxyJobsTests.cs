@@ -16,11 +16,6 @@ public class ProxyJobsTests
         return Debug.messages.Exists(m => m.Contains("Integration test " + outcome));
     }
 
-    static void SetPrivate(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-    }
-
     // An older-style enemy as a level holds it: tagged, with its AI tuning, damage and controller.
     static GameObject Enemy(string name, Vector3 at, float runSpeed)
     {
@@ -155,7 +150,7 @@ public class ProxyJobsTests
         source.country = new Country();
         source.time = 12.5;
         source.stamp = new System.DateTime(2017, 3, 4, 5, 6, 7);
-        SetPrivate(source, "m_PrivateValue", 3f);
+        Set(source, "m_PrivateValue", 3f);
         var destination = new GameObject("Destination").AddComponent<ComponentWithComplexProperties>();
         var check = new GameObject("Check").AddComponent<TestCloneComponentWithPropertiesProxy>();
         check.sourceObject = source.gameObject;
@@ -199,8 +194,8 @@ public class ProxyJobsTests
     {
         var source = new GameObject("Source").AddComponent<ComponentWithPrivateProperties>();
         source.publicVar = 5;
-        SetPrivate(source, "protectedVar", 2.5f);
-        SetPrivate(source, "privateVar", "secret");
+        Set(source, "protectedVar", 2.5f);
+        Set(source, "privateVar", "secret");
         var destination = new GameObject("Destination").AddComponent<ComponentWithPrivateProperties>();
         var check = new GameObject("Check").AddComponent<TestCloneGenericComponent>();
         check.sourceObject = source.gameObject;
