@@ -42,11 +42,9 @@ public static class Program
         gamePlay.transform.SetParent(ui.transform);
         manager.GamePlay = gamePlay.AddComponent<UIGamePlay>();
 
-        var services = new GameObject("Services");
-        services.SetActive(false);
-        services.AddComponent<DynamicDifficultyManager>();
-        services.AddComponent<AnalyticsManager>();
-        services.AddComponent<UnityAnalyticsIntegration>();
+        launch.AddComponent<DynamicDifficultyManager>();
+        launch.AddComponent<AnalyticsManager>();
+        launch.AddComponent<UnityAnalyticsIntegration>();
 
         var selectMode = new GameObject("SelectMode");
         selectMode.AddComponent<SelectModeController>();
@@ -55,6 +53,5 @@ public static class Program
 
         launch.SetActive(true);
         ui.SetActive(true);
-        services.SetActive(true);
     }
 }

@@ -115,6 +115,8 @@ public class CharacterDamage : MonoBehaviour
             }
 		}
 
+        PointSystemManager.EnemyKilled();
+
         //DESTROY
         if (notParent) Destroy(transform.parent.gameObject);
         else Destroy(gameObject);

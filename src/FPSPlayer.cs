@@ -27,6 +27,16 @@ public class FPSPlayer : MonoBehaviour
     }
 
     /// <summary>
+    /// The level starts here: a revive after a fall comes back to this place, and a retry replays
+    /// this level.
+    /// </summary>
+    private void Start()
+    {
+        Data.PlayerSpawnPoint(transform.position);
+        PlayerPrefs.SetInt("CurrentLevel", SceneManagement.Index);
+    }
+
+    /// <summary>
     /// At no hit points left the player dies and the save-me popup opens. A dead player takes no
     /// more damage.
     /// </summary>
@@ -58,9 +68,16 @@ public class FPSPlayer : MonoBehaviour
         Time.timeScale = 1f;
     }
 
+    /// <summary>
+    /// The hit points stay as the damage left them. The death counts for the level's analytics and
+    /// the dynamic difficulty.
+    /// </summary>
     private void Die()
     {
-        hitPoints = 0f;
+        if (AnalyticsManager.Instance)
+            AnalyticsManager.Instance.m_NumberOfDeaths++;
+        if (DynamicDifficultyManager.Instance)
+            DynamicDifficultyManager.Instance.IncrementDeath();
         Locator.Get<UIManager>().saveMe.gameObject.SetActive(true);
     }
 }

@@ -14,7 +14,7 @@ public class LeaderboardManager : MonoBehaviour
   private List<string> userIds = new List<string>();
   private List<string> userNames = new List<string>();
   private List<string> scoreValues = new List<string>();
-  public string leaderboardID = "LEADERBOARD_ID_1";
+  public string leaderboardID = "LEADERBOARD_LEVEL1_ID";
   public Text messageLog;
   public Text[] leaderboardRanks;
   public Text[] leaderboardNames;

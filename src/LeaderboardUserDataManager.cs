@@ -24,12 +24,12 @@ public class LeaderboardUserDataManager : MonoBehaviour
   private void Awake()
   {
     // Inspector values are overwritten here, so serialized ids are ignored.
-    this.leaderboardIds[0] = "LEADERBOARD_ID_1";
-    this.leaderboardIds[1] = "LEADERBOARD_ID_2";
-    this.leaderboardIds[2] = "LEADERBOARD_ID_3";
-    this.leaderboardIds[3] = "LEADERBOARD_ID_4";
-    this.leaderboardIds[4] = "LEADERBOARD_ID_5";
-    this.leaderboardIds[5] = "LEADERBOARD_ID_6";
+    this.leaderboardIds[0] = "LEADERBOARD_LEVEL1_ID";
+    this.leaderboardIds[1] = "LEADERBOARD_LEVEL2_ID";
+    this.leaderboardIds[2] = "LEADERBOARD_LEVEL3_ID";
+    this.leaderboardIds[3] = "LEADERBOARD_LEVEL4_ID";
+    this.leaderboardIds[4] = "LEADERBOARD_LEVEL5_ID";
+    this.leaderboardIds[5] = "LEADERBOARD_LEVEL6_ID";
     this.LogIn();
   }
 

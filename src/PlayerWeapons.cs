@@ -59,10 +59,20 @@ public class PlayerWeapons : MonoBehaviour
         weapons = new List<Weapon>(GetComponentsInChildren<Weapon>(true));
     }
 
+    /// <summary>
+    /// The weapons owned (bought or won) are held too, spawned from their prefabs when missing, and
+    /// the last weapon equipped in the shop is in hand when held.
+    /// </summary>
     private void Start()
     {
+        foreach (WeaponID id in System.Enum.GetValues(typeof(WeaponID)))
+        {
+            Weapon owned = Data.WeaponUnlocked(id) ? this[id] ?? SpawnWeapon(id) : null;
+            if (owned)
+                owned.unlocked = true;
+        }
         UpdateTotalWeapons();
-        Weapon first = weapons.Find(w => w.unlocked);
+        Weapon first = weapons.Find(w => w.unlocked && w.id == Data.LastWeapon()) ?? weapons.Find(w => w.unlocked);
         if (first)
             SelectWeapon(first.id);
         else

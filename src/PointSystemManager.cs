@@ -23,6 +23,7 @@ public class PointSystemManager : MonoBehaviour
     private int pointsPerKill = 100;
 
     private int blocks;
+    private int kills;
 
     void Awake()
     {
@@ -65,9 +66,28 @@ public class PointSystemManager : MonoBehaviour
     }
 
     /// <summary>
+    /// One enemy died, as it happens: it counts once for the level end's kill score and for the
+    /// kill streak.
+    /// </summary>
+    public static void EnemyKilled()
+    {
+        PointSystemManager points = Locator.Get<PointSystemManager>();
+        if (points)
+        {
+            points.kills++;
+        }
+        killstreak streak = Locator.Get<killstreak>();
+        if (streak)
+        {
+            streak.enemiesKilled++;
+        }
+    }
+
+    /// <summary>
     /// The level-end bonuses: points per second left of the level's target time (TimeManager, which
-    /// also gets the time taken), per difficulty step above easy and per enemy killed. Then the
-    /// progress is saved.
+    /// also gets the time taken), per difficulty step above easy and per enemy killed. Beating the
+    /// time wins the level's reward weapon, and the won level raises the difficulty. Then the
+    /// progress is saved and the total is reported to the level's leaderboard.
     /// </summary>
     public void SetTimeBonusPoints()
     {
@@ -82,14 +102,20 @@ public class PointSystemManager : MonoBehaviour
             timeManager.m_SecondsToTest = seconds % 60;
             int target = timeManager.m_MinutesToBeat[levelIndex] * 60 + timeManager.m_SecondsToBeat[levelIndex];
             scores[1] = Mathf.Max(target - seconds, 0) * pointsPerSecondLeft;
+            if (timeManager.CompletedInTime())
+            {
+                Data.WeaponUnlocked(timeManager.unlockableWeapon[levelIndex], true);
+            }
         }
         DynamicDifficultyManager difficulty = DynamicDifficultyManager.Instance;
         scores[2] = difficulty ? difficulty.GetDifficultyHighlight() * pointsPerDifficulty : 0;
-        EnemyManager enemyManager = Locator.Get<EnemyManager>();
-        int killed = enemyManager ? Killed(enemyManager) : 0;
-        scores[3] = killed * pointsPerKill;
+        if (difficulty)
+        {
+            difficulty.IncrementDifficulty();
+        }
+        scores[3] = kills * pointsPerKill;
         SetTotal(scores);
-        SaveProgress(scores, killed, levelIndex + 1);
+        SaveProgress(scores, kills, levelIndex + 1);
     }
 
     /// <summary>
@@ -116,6 +142,7 @@ public class PointSystemManager : MonoBehaviour
         PlayerPrefs.SetInt("Killed", killed);
         PlayerPrefs.SetInt("CurrentLevel", SceneManagement.Index);
         PlayerPrefs.Save();
+        Social.ReportScore(scores[4], "LEADERBOARD_LEVEL" + level + "_ID", success => { });
     }
 
     private static int Killed(EnemyManager enemyManager)

@@ -100,6 +100,9 @@ public class Stats : MonoBehaviour {
 				fpsPlayer.SlowMo();
 			}			
 		}
+		if (0==health) {
+			PointSystemManager.EnemyKilled();
+		}
 		if (0==health && onNoMoreHealth != null) {
 			onNoMoreHealth.Invoke();
 		}

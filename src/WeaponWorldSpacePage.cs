@@ -31,6 +31,17 @@ public class WeaponWorldSpacePage : MonoBehaviour
         Select(0);
     }
 
+    /// <summary>
+    /// Each weapon's lock shows its saved state when the page opens.
+    /// </summary>
+    private void OnEnable()
+    {
+        foreach (UIWeapon weapon in weapons)
+        {
+            weapon.ActiveLock();
+        }
+    }
+
     public void ScrollLeft()
     {
         Select(Mathf.Min(selectedWeaponIndex + 1, weapons.Length - 1));

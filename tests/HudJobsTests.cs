@@ -249,6 +249,30 @@ public class HudJobsTests
     }
 
     [Fact]
+    public void EachEnemyDeathCountsOnceIntoTheStreakAndThePlayersDeathEndsIt()
+    {
+        UIManager ui = Ui();
+        ui.killStreakText = Child(ui.gameObject, "KillStreak");
+        ui.killStreakText.AddComponent<Text>();
+        ui.saveMe = Child(ui.gameObject, "SaveMe").AddComponent<SaveLifeScript>();
+        FPSPlayer player = new GameObject("Player").AddComponent<FPSPlayer>();
+        var streak = new GameObject("Killstreak").AddComponent<killstreak>();
+        Stats enemy = new GameObject("Enemy").AddComponent<Stats>();
+        enemy.maxHealth = 10f;
+        Engine.Step();
+
+        enemy.Damage(20f, Vector3.zero, Vector3.zero);
+        enemy.Damage(20f, Vector3.zero, Vector3.zero);
+        Engine.Step();
+        Assert.Equal(1, streak.enemiesKilled);
+
+        player.ApplyDamage(150);
+        Engine.Step();
+        Assert.Equal(0, streak.enemiesKilled);
+        NoErrors();
+    }
+
+    [Fact]
     public void GoldPickupAddsItsValueToTheCurrencyAndGoes()
     {
         PlayerPrefs.SetInt("Currency", 5);

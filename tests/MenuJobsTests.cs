@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
@@ -283,8 +284,16 @@ public class MenuJobsTests
     public void FinishingALevelUnlocksTheNextWithItsStarsInTheLevelSelect()
     {
         SceneManager.LoadScene("Level2");
-        new GameObject("DynamicDifficulty").AddComponent<DynamicDifficultyManager>();
-        new GameObject("Points").AddComponent<UIPoitSystemController>();
+        PlayGamesPlatform.Activate();
+        Social.localUser.Authenticate(null);
+        DynamicDifficultyManager difficulty = Dormant<DynamicDifficultyManager>("DynamicDifficulty");
+        difficulty.m_Increment = 0.1f;
+        difficulty.gameObject.SetActive(true);
+        TimeManager timer = new GameObject("Timer").AddComponent<TimeManager>();
+        timer.SetMinutes(1, 5);
+        timer.SetWeaponWonID(1, WeaponID.Katana);
+        new GameObject("Player").AddComponent<FPSPlayer>();
+        UIPoitSystemController points = new GameObject("Points").AddComponent<UIPoitSystemController>();
         new GameObject("PointSystem").AddComponent<PointSystemManager>();
         var results = new GameObject("Results").AddComponent<ResultScreenController>();
         GameObject panel = Child(results.gameObject, "Panel");
@@ -293,11 +302,19 @@ public class MenuJobsTests
         var enemies = new GameObject("Enemies").AddComponent<EnemyManager>();
         GameObject enemy = Child(enemies.gameObject, "Enemy");
         enemy.AddComponent<NavMeshAgent>();
-        enemy.AddComponent<Stats>();
+        Stats stats = enemy.AddComponent<Stats>();
+        stats.maxHealth = 10f;
         enemy.AddComponent<Enemy>();
+        Engine.Step();
+        Assert.False(panel.activeSelf);
+
+        stats.Damage(20f, Vector3.zero, Vector3.zero);
         Engine.Step();
         Assert.True(panel.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("Killed"));
+        Assert.Contains(PlayGamesPlatform.Instance.scores, score => score.leaderboardID == "LEADERBOARD_LEVEL2_ID" && score.value == points.Scores[4]);
+        Assert.True(Data.WeaponUnlocked(WeaponID.Katana));
+        Assert.Equal(1.1f, difficulty.GetDifficulty(), 3);
         Assert.Equal(SceneManagement.Index, PlayerPrefs.GetInt("CurrentLevel"));
 
         SceneManager.LoadScene(PlayerPrefs.GetInt("NextLevel"));
@@ -310,7 +327,7 @@ public class MenuJobsTests
         Assert.False(scene.levels[2].GetState());
         Assert.True(scene.levels[3].GetState());
         Assert.Same(scene.gold, scene.starsLevel2[1].sprite);
-        Assert.NotSame(scene.gold, scene.starsLevel2[2].sprite);
+        Assert.Same(scene.gold, scene.starsLevel2[2].sprite);
         NoErrors();
     }
 
@@ -322,15 +339,17 @@ public class MenuJobsTests
         ui.saveMe.gameObject.SetActive(false);
         new GameObject("LaunchController").AddComponent<LaunchController>();
         new GameObject("Analytics").AddComponent<AnalyticsManager>();
+        SceneManager.LoadScene("Level3");
         var player = new GameObject("Player");
         player.tag = "Player";
         BoxCollider body = player.AddComponent<BoxCollider>();
         FPSPlayer fps = player.AddComponent<FPSPlayer>();
         fps.hitPoints = 40f;
-        player.transform.position = new Vector3(0f, -50f, 0f);
-        Data.PlayerSpawnPoint(new Vector3(1f, 2f, 3f));
+        player.transform.position = new Vector3(1f, 2f, 3f);
         var killZone = new GameObject("KillOnExit").AddComponent<KillOnExit>();
         Engine.Step();
+        Assert.Equal(SceneManagement.Index, PlayerPrefs.GetInt("CurrentLevel"));
+        player.transform.position = new Vector3(0f, -50f, 0f);
 
         killZone.gameObject.SendMessage("OnTriggerExit", body);
         Assert.True(ui.saveMe.gameObject.activeSelf);

@@ -152,13 +152,20 @@ public class PlayerJobsTests
         SaveLifeScript saveMe = Dormant<SaveLifeScript>("SaveMe", ui.transform);
         ui.saveMe = saveMe;
         ui.gameObject.SetActive(true);
+        AnalyticsManager analytics = new GameObject("Analytics").AddComponent<AnalyticsManager>();
+        DynamicDifficultyManager difficulty = Dormant<DynamicDifficultyManager>("DynamicDifficulty");
+        difficulty.m_Increment = 0.1f;
+        difficulty.gameObject.SetActive(true);
         FPSPlayer player = Player(20f);
+        Engine.Step();
         Zone("Elevator floor", Vector3.zero).AddComponent<ElevatorCrushCollider>().squishSnd = new AudioClip();
 
         Engine.Run(2);
 
-        Assert.Equal(0f, player.hitPoints);
+        Assert.Equal(-81f, player.hitPoints);
         Assert.True(saveMe.gameObject.activeSelf);
+        Assert.Equal(1, analytics.m_NumberOfDeaths);
+        Assert.Equal(0.9f, difficulty.GetDifficulty(), 3);
         saveMe.gameObject.SetActive(false);
         player.ApplyDamage(5);
         Assert.False(saveMe.gameObject.activeSelf);
@@ -195,6 +202,25 @@ public class PlayerJobsTests
         Assert.False(rifle.gameObject.activeSelf);
         weapons.SwitchToNext();
         Assert.Same(saber, weapons.activeWeapon);
+    }
+
+    [Fact]
+    public void PlayerWeapons_HoldsTheOwnedWeaponsWithTheLastOneEquippedInHand()
+    {
+        Data.WeaponUnlocked(WeaponID.Katana, true);
+        Data.WeaponUnlocked(WeaponID.Saber, true);
+        Data.LastWeapon(WeaponID.Katana);
+        FPSPlayer player = Player(100f);
+        Transform holder = Holder(player);
+        Gun(WeaponID.AssaultRifle, holder, true);
+        Weapon katana = Gun(WeaponID.Katana, holder, false);
+        PlayerWeapons weapons = holder.gameObject.AddComponent<PlayerWeapons>();
+        Set(weapons, "weaponPrefabs", new[] { Gun(WeaponID.Saber, null, false) });
+        Engine.Step();
+
+        Assert.Same(katana, weapons.activeWeapon);
+        Assert.True(weapons[WeaponID.Saber].unlocked);
+        Assert.Equal(3, weapons.totalWeapons);
     }
 
     [Fact]
@@ -325,8 +351,16 @@ public class PlayerJobsTests
     {
         WeaponWorldSpacePage page = Dormant<WeaponWorldSpacePage>("Page");
         UIWeapon[] row = { Dormant<UIWeapon>("A"), Dormant<UIWeapon>("B"), Dormant<UIWeapon>("C") };
+        foreach (UIWeapon weapon in row)
+        {
+            weapon.locked = weapon.lockedIcon = Child("Lock", weapon.transform).AddComponent<SpriteRenderer>();
+        }
+        row[1].id = WeaponID.Katana;
+        Data.WeaponUnlocked(WeaponID.Katana, true);
         Set(page, "weapons", row);
         page.gameObject.SetActive(true);
+        Assert.True(row[0].locked.gameObject.activeSelf);
+        Assert.False(row[1].locked.gameObject.activeSelf);
         WeaponSelection third = new GameObject("C button").AddComponent<WeaponSelection>();
         third.index = 2;
         Engine.Step();

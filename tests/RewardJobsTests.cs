@@ -157,6 +157,7 @@ public class RewardJobsTests
         Set(stats, "upgrade", new WeaponUpgrade[0]);
         UIWeapon uiWeapon = Dormant<UIWeapon>("Rifle");
         uiWeapon.id = WeaponID.AssaultRifle;
+        uiWeapon.locked = uiWeapon.lockedIcon = Child("Lock", uiWeapon.transform).AddComponent<SpriteRenderer>();
         WeaponAttachmentManager attachments = new WeaponAttachmentManager();
         Set(attachments, "attachment", new WeaponAttachment[0]);
         Set(uiWeapon, "_stats", stats);

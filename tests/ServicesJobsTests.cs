@@ -439,7 +439,7 @@ public class ServicesJobsTests
     [Fact]
     public void LeaderboardUserDataFillsTheLevelSelectRanksAndRefreshesThem()
     {
-        Scores("LEADERBOARD_ID_2", 900, 700);
+        Scores("LEADERBOARD_LEVEL2_ID", 900, 700);
         var levelSelect = new GameObject("LevelSelect").AddComponent<NewLevelSelectManager>();
         levelSelect.enabled = false; // its own start is the level select's business
         var data = Inactive("LeaderboardData").AddComponent<LeaderboardUserDataManager>();
