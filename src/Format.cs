@@ -7,7 +7,7 @@ public static class Format
 {
 	public static string Log(string message, bool bold)
 	{
-		return string.Format("<b>{0}</b>", message);
+		return bold ? string.Format("<b>{0}</b>", message) : message;
 	}
 
 	/// <summary>

@@ -39,8 +39,8 @@ public class LevelButton : MonoBehaviour
     // The unlock key comes from the last character of the object name, so names must end in one
     // digit (1-9).
     char ch = this.gameObject.transform.name[this.gameObject.transform.name.Length - 1];
-    // Example: name "Level2" with MenuIndex 0 checks "levelUnlocked3".
-    int num = int.Parse(ch.ToString()) + (SceneManagement.MenuIndex + 1);
+    // Example: name "Level2" checks "levelUnlocked2", the key that the level select reads.
+    int num = int.Parse(ch.ToString());
     // A button whose name ends in '1' is always playable.
     if (PlayerPrefs.GetInt("levelUnlocked" + num.ToString()) != 1 && ch != '1')
       return;

@@ -21,9 +21,8 @@ public class LevelLockControl : MonoBehaviour
         {
             for (int i = 0; i < locks.Length; i++)
             {
-                // Lock i reads levelUnlocked(i+2+MenuIndex), e.g. i=1 with MenuIndex 0 reads
-                // levelUnlocked3; lock 0 always opens.
-                if (PlayerPrefs.GetInt("levelUnlocked" + (i + (2 + SceneManagement.MenuIndex))) == 1 || i == 0)
+                // Lock i reads levelUnlocked(i+1), e.g. i=1 reads levelUnlocked2; lock 0 always opens.
+                if (PlayerPrefs.GetInt("levelUnlocked" + (i + 1)) == 1 || i == 0)
                 {
                     locks[i].SetActive(false);
                 }

@@ -279,9 +279,9 @@ public class NewLevelSelectManager : MonoBehaviour
             sceneLight.cullingMask = layerMasks[numLevelsUnlocked];
         }
 
-        // levelAnimIndex ends as the highest unlocked level number, or 0 if no key was set to 1.
-        // Only that one level's unlock animation is activated.
-        if(levelAnimIndex == 0) {
+        // levelAnimIndex ends as the highest unlocked level number, at least 1 since level 1 is
+        // always open. Only that one level's unlock animation is activated.
+        if(levelAnimIndex == 1) {
             unlockedAnimations[0].SetActive(true);
 
         } else if(levelAnimIndex > 1 && levelAnimIndex < 6) {

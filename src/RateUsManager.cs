@@ -79,6 +79,7 @@ public class RateUsManager : MonoBehaviour , IPopup{
     {
         BackButton.RemovePopup(this);
         InvokeOnDisable();
+        EnableUIInGamePlay(true);
     }
     public void RemovePopup()
     {

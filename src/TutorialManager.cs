@@ -128,8 +128,8 @@ public class TutorialManager : MonoBehaviour
 
 	private void Update()
 	{
-		// While the loader is visible the tutorial does nothing; once it hides, the gameplay UI,
-		// tutorial canvas and skip button are shown every frame.
+		// While the loader is visible the tutorial does nothing; once it hides, the gameplay UI and
+		// tutorial canvas are shown every frame, and the skip button until the tutorial is complete.
 		if (manager && manager.Loader)
 		{
 			if (manager.Loader.gameObject.activeSelf)
@@ -140,7 +140,7 @@ public class TutorialManager : MonoBehaviour
 			gameplay.gameObject.SetActive(true);
 			TutorialCanvas.SetActive(true);
 
-			info.SkipTutorialButton.SetActive(true);
+			info.SkipTutorialButton.SetActive(stage != TutorialStage.COMPLETE);
 		}
 
 		// The timer is capped at 3.5 so it never grows without bound; stages run once it reaches

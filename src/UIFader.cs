@@ -54,8 +54,7 @@ public class UIFader : MonoBehaviour
 
 	public void FadeIn(UnityAction action)
 	{
-		// A fade already started is not restarted; the coroutine handle is never cleared, so each
-		// direction runs only once per instance.
+		// A fade still running is not restarted; the coroutine handle is cleared when the fade ends.
 		if (fadeIn != null)
 		{
 			return;
@@ -90,6 +89,7 @@ public class UIFader : MonoBehaviour
 			yield return null;
 		}
 
+		fadeIn = null;
 		if (OnFadeIn != null)
 		{
 			OnFadeIn();
@@ -107,6 +107,7 @@ public class UIFader : MonoBehaviour
 		}
 
 		graphicRaycaster.enabled = false;
+		fadeOut = null;
 
 		if (OnFadeOut != null)
 		{

@@ -33,7 +33,7 @@ public class UnityAnalyticsIntegration : MonoBehaviour
             Analytics.CustomEvent("LevelSelect", new Dictionary<string, object> { });
 
         }
-        else if (SceneManagement.Name.Contains("Level"))
+        else if (SceneManagement.IsLevel)
         {
             // Only the character at index 5 is used, for example "Level3" gives "Level3Started".
             // The name needs at least six characters.

@@ -335,6 +335,7 @@ public class HudJobsTests
     {
         Assert.Equal("<color=#FF0000><b>3 kills</b></color>", Format.Log("{0} kills", true, Color.red, 3));
         Assert.Equal("<size=9>x=1</size>", Format.Log("<size=9>", "x={0}", "</size>", 1));
+        Assert.Equal("Saved", Format.Log("Saved", false));
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 using static TestScene;
 
@@ -153,9 +154,11 @@ public class MenuJobsTests
     public void RateUsWithFourStarsOpensTheStoreAndGoesBackToTheMenu()
     {
         SceneManager.LoadScene("Level2");
-        Ui();
+        var gameplay = Child(Ui().gameObject, "Gameplay").AddComponent<UIGamePlay>();
+        gameplay.joystick = Child(gameplay.gameObject, "Joystick").AddComponent<Joystick>();
         RateUsManager rate = RateUs();
         rate.gameObject.SetActive(true);
+        Assert.False(gameplay.joystick.enabled);
 
         rate.SetStars(3);
         Assert.Equal(1, PlayerPrefs.GetInt("Star3"));
@@ -167,6 +170,7 @@ public class MenuJobsTests
         Assert.False(rate.gameObject.activeSelf);
         Engine.Run(2);
         Assert.Equal("Menu", SceneManagement.Name);
+        Assert.True(gameplay.joystick.enabled);
         NoErrors();
     }
 

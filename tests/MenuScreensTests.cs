@@ -84,8 +84,11 @@ public class MenuScreensTests
         TutorialManager tutorial = Tutorial(ui);
         GameObject end = tutorial.EndTutorialObj.gameObject;
         var animation = end.AddComponent<UIEndTutorialAnimation>();
-        end.SetActive(true);
         Engine.Step();
+        tutorial.ForceEndTutorial();
+        Engine.Run(2);
+        Assert.True(end.activeSelf);
+        Assert.False(UIInformationManager.Instance.SkipTutorialButton.activeSelf);
 
         animation.Ended();
         Assert.False(end.activeSelf);
@@ -282,11 +285,11 @@ public class MenuScreensTests
         NoErrors();
     }
 
-    // LevelButton reads the key one above its own number: "Level2" opens with "levelUnlocked3".
+    // LevelButton reads its own level's key, as the level select does: "Level2" opens with "levelUnlocked2".
     [Theory]
     [InlineData("Level1", null, "Level1")]
-    [InlineData("Level2", "levelUnlocked3", "Level2")]
-    [InlineData("Level2", "levelUnlocked2", "Menu")]
+    [InlineData("Level2", "levelUnlocked2", "Level2")]
+    [InlineData("Level2", "levelUnlocked3", "Menu")]
     public void LevelButtonLoadsItsLevelOnlyWhenItsKeyIsUnlocked(string name, string key, string expected)
     {
         Launch(6);
@@ -306,12 +309,12 @@ public class MenuScreensTests
         NoErrors();
     }
 
-    // Lock i opens with "levelUnlocked{i+2}"; the first lock is always open.
+    // Lock i opens with "levelUnlocked{i+1}"; the first lock is always open.
     [Fact]
     public void LevelLocksOpenForTheUnlockedLevels()
     {
         Launch(6);
-        PlayerPrefs.SetInt("levelUnlocked3", 1);
+        PlayerPrefs.SetInt("levelUnlocked2", 1);
         var control = Inactive("Locks").AddComponent<LevelLockControl>();
         control.locks = new[] { new GameObject("Lock1"), new GameObject("Lock2"), new GameObject("Lock3") };
         control.gameObject.SetActive(true);
@@ -335,6 +338,7 @@ public class MenuScreensTests
             levels[i] = new GameObject("Level" + (i + 1)).AddComponent<LevelSelected>();
         }
         var manager = Inactive("LevelSelect").AddComponent<NewLevelSelectManager>();
+        GameObject unlocked = Inactive("Unlocked1");
         Animator camera = new GameObject("Camera").AddComponent<Animator>();
         GameObject difficulty = new GameObject("Medium");
         difficulty.AddComponent<Image>();
@@ -343,7 +347,7 @@ public class MenuScreensTests
             "levelInfoManager", new GameObject("LevelInfo").AddComponent<LevelInfoManager>(),
             "cameraAnimator", camera, "missionInfoAnimator", new GameObject("MissionInfo").AddComponent<Animator>(),
             "sceneLight", new GameObject("Light").AddComponent<Light>(), "layerMasks", new LayerMask[7],
-            "unlockedAnimations", new[] { Inactive("Unlocked1") }, "starsSprites", new Sprite[2],
+            "unlockedAnimations", new[] { unlocked }, "starsSprites", new Sprite[2],
             "starsLevel1", new Image[0], "starsLevel2", new Image[0], "starsLevel3", new Image[0],
             "starsLevel4", new Image[0], "starsLevel5", new Image[0], "starsLevel6", new Image[0],
             "difficultyButtons", new[] { difficulty, difficulty, difficulty }, "earnedCubes", NewText("Cubes"));
@@ -353,6 +357,7 @@ public class MenuScreensTests
         selection.gameObject.SetActive(true);
         Engine.Run(3);
         Assert.Equal(0, camera.GetInteger("selectedLevel"));
+        Assert.True(unlocked.activeSelf);
 
         Engine.Run(6);
         Assert.Equal(3, camera.GetInteger("selectedLevel"));
@@ -453,6 +458,10 @@ public class MenuScreensTests
         Engine.Run(40);
         Assert.True(cleared);
         Assert.Equal(Color.clear, image.color);
+
+        fader.Fade(() => SceneManager.LoadScene("Level2"));
+        Engine.Run(80);
+        Assert.Equal("Level2", SceneManagement.Name);
         NoErrors();
     }
 

@@ -314,7 +314,7 @@ public class ServicesJobsTests
         go.AddComponent<UnityAnalyticsIntegration>();
         Engine.Step();
 
-        foreach (string scene in new[] { "LevelSelect", "Level3", "Menu" })
+        foreach (string scene in new[] { "LevelSelect", "Level3", "Menu", "LevelSelect" })
         {
             SceneManager.LoadScene(scene);
         }
