@@ -4,5 +4,9 @@
 [System.Flags]
 public enum SwipeDirection
 {
-	None = 0
+	None = 0,
+	Left = 1,
+	Right = 2,
+	Up = 4,
+	Down = 8
 }

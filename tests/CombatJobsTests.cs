@@ -518,20 +518,29 @@ public class CombatJobsTests
     }
 
     [Fact]
-    public void SwipeMatchesOnlyWhenEveryAskedDirectionIsSet()
+    public void SwipeSetsTheDirectionsOfAPressedMovePastItsSensitivityForThatFrame()
     {
-        // src names no direction but None; the flags stand for two directions.
-        var left = (SwipeDirection)1;
-        var up = (SwipeDirection)4;
         var swipe = new Swipe();
-        swipe.Direction = left | up;
-
-        Assert.True(swipe.IsSwiping(left));
-        Assert.True(swipe.IsSwiping(left | up));
-        Assert.False(swipe.IsSwiping(left | (SwipeDirection)8));
-
+        Input.SetMousePosition(new Vector3(100f, 100f, 0f));
+        Input.SetMouseButtonDown(0);
         swipe.Update();
-        Assert.False(swipe.IsSwiping(left));
+        Engine.Step();
+
+        Input.SetMousePosition(new Vector3(130f, 40f, 0f));
+        swipe.Update();
+        Assert.True(swipe.IsSwiping(SwipeDirection.Down));
+        Assert.False(swipe.IsSwiping(SwipeDirection.Down | SwipeDirection.Right));
+
+        Input.SetMousePosition(new Vector3(40f, 100f, 0f));
+        swipe.Update();
+        Assert.True(swipe.IsSwiping(SwipeDirection.Left | SwipeDirection.Up));
+        swipe.Update();
+        Assert.Equal(SwipeDirection.None, swipe.Direction);
+
+        Input.SetMouseButtonUp(0);
+        Input.SetMousePosition(new Vector3(200f, 100f, 0f));
+        swipe.Update();
+        Assert.Equal(SwipeDirection.None, swipe.Direction);
     }
 
     [Fact]

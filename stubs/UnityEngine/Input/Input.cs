@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Input (device input): answers from key, button and axis state that the host
-// or a test sets for the current frame through the public Set* stand-in methods.
+// Stand-in for UnityEngine.Input (device input): answers from key, button, mouse and axis state that the
+// host or a test sets for the current frame through the public Set* stand-in methods.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,6 +10,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
         private static readonly HashSet<string> s_ButtonsDown = new HashSet<string>();
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+        private static readonly HashSet<int> s_MouseButtonsDown = new HashSet<int>();
+        private static readonly HashSet<int> s_MouseButtonsHeld = new HashSet<int>();
 
         public static bool GetKeyDown(KeyCode key)
         {
@@ -54,6 +56,36 @@ namespace UnityEngine
             s_Axes[axisName] = value;
         }
 
+        public static Vector3 mousePosition { get; private set; }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return s_MouseButtonsDown.Contains(button);
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return s_MouseButtonsHeld.Contains(button);
+        }
+
+        // Stand-in setters (not engine API): the pointer stays where it is set; a mouse button goes down
+        // during the current frame and is held until it is released.
+        public static void SetMousePosition(Vector3 position)
+        {
+            mousePosition = position;
+        }
+
+        public static void SetMouseButtonDown(int button)
+        {
+            s_MouseButtonsDown.Add(button);
+            s_MouseButtonsHeld.Add(button);
+        }
+
+        public static void SetMouseButtonUp(int button)
+        {
+            s_MouseButtonsHeld.Remove(button);
+        }
+
         // Called by the engine loop at the end of every frame: per-frame input and queued GUI clicks are over.
         internal static void EndFrame()
         {
@@ -61,6 +93,7 @@ namespace UnityEngine
             s_KeysUp.Clear();
             s_ButtonsDown.Clear();
             GUI.ClearClicks();
+            s_MouseButtonsDown.Clear();
         }
 
         // Called by Engine.Reset(): forgets all input and puts the device, GUI and render settings back to their defaults.
@@ -74,6 +107,8 @@ namespace UnityEngine
             GUI.ResetState();
             RenderTexture.active = null;
             RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+            s_MouseButtonsHeld.Clear();
+            mousePosition = Vector3.zero;
         }
     }
 }
