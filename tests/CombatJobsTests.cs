@@ -373,6 +373,9 @@ public class CombatJobsTests
         enemy.AddComponent<Rigidbody>();
         enemy.AddComponent<CharacterDamage>();
         Painted<SkinnedMeshRenderer>(Child(enemy, "Skin", Vector3.zero));
+        GameObject crate = Box("Crate", new Vector3(-10, -5, 0), Vector3.one);
+        crate.tag = "Enemy";
+        crate.AddComponent<Rigidbody>();
 
         Engine.Run(120);
 

@@ -73,6 +73,11 @@ namespace UnityEngine
             owner.SendMessage(methodName, value);
         }
 
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            owner.SendMessage(methodName, options);
+        }
+
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             owner.SendMessage(methodName, value, options);

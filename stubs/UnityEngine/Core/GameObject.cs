@@ -209,6 +209,11 @@ namespace UnityEngine
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            SendMessage(methodName, null, options);
+        }
+
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Engine.Send(new[] { this }, methodName, value, options);
