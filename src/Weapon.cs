@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// A weapon under PlayerWeapons. ammo is the reserve and bulletsLeft the loaded clip. While aiFire
-/// is true it fires every values.fireRate seconds; a melee weapon (meleeSwingDelay not 0) swings
-/// without using ammo.
+/// is true or the player's fire control is held it fires every values.fireRate seconds; a melee
+/// weapon (meleeSwingDelay not 0) swings without using ammo. A hit reaches the damage receivers on
+/// the object hit or its parents; a HeadShot on the object hit is marked first.
 /// </summary>
 public class Weapon : WeaponBehavior
 {
@@ -44,7 +45,8 @@ public class Weapon : WeaponBehavior
 
     private void Update()
     {
-        if (aiFire && Time.time >= nextFireTime)
+        InputControl input = GetComponentInParent<InputControl>();
+        if ((aiFire || input && input.fireHold) && Time.time >= nextFireTime)
             Fire();
     }
 
@@ -65,9 +67,27 @@ public class Weapon : WeaponBehavior
         RaycastHit hit;
         if (Physics.Raycast(transform.position, transform.forward, out hit, values.range))
         {
+            HeadShot head = hit.collider.GetComponent<HeadShot>();
+            if (head)
+                head.Hit();
             Stats target = hit.collider.GetComponentInParent<Stats>();
             if (target)
                 target.Damage(values.damage, transform.forward, transform.position);
+            CharacterDamage character = hit.collider.GetComponentInParent<CharacterDamage>();
+            if (character)
+                character.ApplyDamage(values.damage, transform.forward, transform.position);
+            AppleFall apple = hit.collider.GetComponentInParent<AppleFall>();
+            if (apple)
+                apple.ApplyDamage(values.damage);
+            TankDamaged tank = hit.collider.GetComponentInParent<TankDamaged>();
+            if (tank)
+                tank.ApplyDamage((int)values.damage);
+            HelicopterDamage helicopter = hit.collider.GetComponentInParent<HelicopterDamage>();
+            if (helicopter)
+                helicopter.ApplyDamage((int)values.damage);
+            FlyingObjectDamaged flyer = hit.collider.GetComponentInParent<FlyingObjectDamaged>();
+            if (flyer)
+                flyer.ApplyDamage((int)values.damage);
         }
     }
 

@@ -109,7 +109,7 @@ public class CombatJobsTests
         }
         else
         {
-            apple.SendMessage("ApplyDamage", 10f);
+            Shoot(apple, 10f);
         }
         Engine.Run(40);
 
@@ -386,6 +386,21 @@ public class CombatJobsTests
     }
 
     [Fact]
+    public void ShotSoldierLosesHitPointsAndFlashesRed()
+    {
+        new GameObject("Difficulty").AddComponent<DynamicDifficultyManager>();
+        GameObject soldier = Box("Soldier", Vector3.zero, new Vector3(1, 2, 1));
+        CharacterDamage damage = soldier.AddComponent<CharacterDamage>();
+        SkinnedMeshRenderer skin = Painted<SkinnedMeshRenderer>(Child(soldier, "Skin", Vector3.zero));
+        Engine.Step();
+
+        Shoot(soldier, 60);
+        Assert.Equal(40, damage.hitPoints);
+        Assert.Equal(Color.red, skin.material.color);
+        NoErrors();
+    }
+
+    [Fact]
     public void HeadShotShowsItsCanvasAndTheKillingBlowSlowsTime()
     {
         Player(new Vector3(0, 0, 10));
@@ -395,13 +410,13 @@ public class CombatJobsTests
         var enemy = new GameObject("Enemy");
         Stats stats = enemy.AddComponent<Stats>();
         stats.maxHealth = 50;
-        stats.hShot = Child(enemy, "Head", Vector3.up).AddComponent<HeadShot>();
+        GameObject head = Child(enemy, "Head", Vector3.up);
+        head.AddComponent<BoxCollider>();
+        stats.hShot = head.AddComponent<HeadShot>();
         Engine.Step();
 
-        stats.hShot.Hit();
+        Shoot(head, 60);
         Assert.True(ui.m_HeadshotCanvas.activeSelf);
-        stats.Damage(60, Vector3.forward, Vector3.zero);
-
         Assert.Equal(0.3f, Time.timeScale);
         NoErrors();
     }
@@ -551,6 +566,7 @@ public class CombatJobsTests
     {
         FPSPlayer player = Player(Vector3.zero);
         player.gameObject.AddComponent<Rigidbody>().useGravity = false;
+        player.gameObject.AddComponent<InputControl>();
         FPSRigidBodyWalker walker = player.gameObject.AddComponent<FPSRigidBodyWalker>();
         MainCamera(player);
         GameObject edge = Box("Edge", Vector3.zero, new Vector3(2, 2, 2));
@@ -568,9 +584,19 @@ public class CombatJobsTests
         Assert.True(player.transform.position.y > 0);
 
         Engine.Run(40);
-        Assert.True(player.transform.position.z > 0.5f);
+        float z = player.transform.position.z;
+        Assert.True(z > 0.5f);
         Assert.False(walker.climbing);
         Assert.False(edgeTrigger.enabled);
+        Engine.Run(30);
+        Assert.Equal(z, player.transform.position.z);
+
+        Input.SetAxis("Vertical", 1);
+        Engine.Run(30);
+        Assert.Equal(z + 2, player.transform.position.z, 3);
+        Input.SetAxis("Vertical", 0);
+        Engine.Run(30);
+        Assert.Equal(z + 2, player.transform.position.z, 3);
 
         player.transform.position = rearm.transform.position;
         Engine.Step();

@@ -184,7 +184,8 @@ public class EnemyJobsTests
         Assert.Equal(TankStateController.AIStates.Attacking, tank.GetComponent<TankStateController>().myAIState);
         Assert.Equal(80, player.hitPoints);
 
-        tank.SendMessage("ApplyDamage", 10);
+        tank.AddComponent<BoxCollider>();
+        Shoot(tank, 10);
         Engine.Run(30);
         Assert.True(tank == null);
         Assert.True(ActiveCubes(cubes) > 0);
@@ -253,7 +254,8 @@ public class EnemyJobsTests
         Engine.Run(180);
         Assert.True(player.hitPoints < 100);
 
-        heli.SendMessage("ApplyDamage", 1000);
+        body.AddComponent<BoxCollider>();
+        Shoot(body, 1000);
         Engine.Step();
         Assert.True(heli == null);
         Assert.True(ActiveCubes(cubes) > 0);
@@ -294,7 +296,8 @@ public class EnemyJobsTests
         Assert.True(flyer.transform.position.y >= 5);
         Assert.True(player.hitPoints < 100);
 
-        flyer.SendMessage("ApplyDamage", 100);
+        body.AddComponent<BoxCollider>();
+        Shoot(body, 100);
         Engine.Step();
         Assert.True(flyer == null);
         Assert.True(ActiveCubes(cubes) > 0);

@@ -253,8 +253,8 @@ public class MenuScreensTests
     {
         var player = new GameObject("Player");
         player.AddComponent<Rigidbody>().isKinematic = true;
-        FPSRigidBodyWalker walker = player.AddComponent<FPSRigidBodyWalker>();
-        InputControl input = player.AddComponent<InputControl>();
+        player.AddComponent<InputControl>();
+        player.AddComponent<FPSRigidBodyWalker>();
         var camera = new GameObject("Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraKick>().playerObj = player;
@@ -265,7 +265,7 @@ public class MenuScreensTests
         Assert.Equal("Press F1 for controls", text.text);
         Assert.Equal(21, text.fontSize);
 
-        walker.inputY = 1f;
+        Input.SetAxis("Vertical", 1f);
         Engine.Run(290);
         Assert.Equal(1f, text.material.color.a);
         Engine.Run(30);
@@ -274,12 +274,12 @@ public class MenuScreensTests
         Assert.StartsWith("Mouse 1 : fire weapon", text.text);
         Assert.False(text.enabled);
 
-        input.helpPress = true;
+        Input.SetButton("Help", true);
         Engine.Run(2);
         Assert.True(text.enabled);
-        input.helpPress = false;
+        Input.SetButton("Help", false);
         Engine.Step();
-        input.helpPress = true;
+        Input.SetButton("Help", true);
         Engine.Step();
         Assert.False(text.enabled);
         NoErrors();

@@ -462,13 +462,16 @@ public class PlayerJobsTests
     }
 
     [Fact]
-    public void LinearLevelManagerLvl2_MovesOnWhenThePlayerReachesTheMarkedPlace()
+    public void LinearLevelManagerLvl2_MovesOnWhenThePlayerReachesTheMarkedPlaceAndWhenHeCrouches()
     {
         Info();
         UIGamePlay gameplay = Dormant<UIGamePlay>("Gameplay");
         gameplay.fireButtonImage = Child("Fire button", gameplay.transform).AddComponent<Image>();
         gameplay.gameObject.SetActive(true);
         FPSPlayer player = Player(100f);
+        player.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        player.gameObject.AddComponent<InputControl>();
+        player.gameObject.AddComponent<FPSRigidBodyWalker>();
         LinearLevelManagerLvl2 tutorial = Dormant<LinearLevelManagerLvl2>("Tutorial");
         GameObject moveHint = new GameObject("Move hint");
         GameObject shootHint = new GameObject("Shoot hint");
@@ -493,5 +496,18 @@ public class PlayerJobsTests
 
         Assert.False(moveHint.activeSelf);
         Assert.True(shootHint.activeSelf);
+
+        GameObject crouchHint = new GameObject("Crouch hint");
+        GameObject crawlHint = Inactive("Crawl hint");
+        tutorial.CrouchTutorial = new[] { crouchHint };
+        tutorial.MoveToTutorialCrawl = new[] { crawlHint };
+        Set(tutorial, "state", LinearLevelManagerLvl2.TutorialStage.Crouch);
+        Engine.Run(200);
+        Assert.True(crouchHint.activeSelf);
+
+        Input.SetButton("Crouch", true);
+        Engine.Run(2);
+        Assert.False(crouchHint.activeSelf);
+        Assert.True(crawlHint.activeSelf);
     }
 }

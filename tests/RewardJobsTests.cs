@@ -44,6 +44,7 @@ public class RewardJobsTests
         GameObject body = new GameObject("Player");
         body.AddComponent<Rigidbody>().useGravity = false;
         player = body.AddComponent<FPSPlayer>();
+        body.AddComponent<InputControl>();
         walker = body.AddComponent<FPSRigidBodyWalker>();
         launcher = new GameObject("Launcher").AddComponent<LaunchController>();
         analytics = new GameObject("Analytics").AddComponent<AnalyticsManager>();

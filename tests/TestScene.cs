@@ -114,6 +114,20 @@ static class TestScene
         return gun;
     }
 
+    // The player's rifle in hand, 5 units before the target and aimed at it along +z, fired once by the fire control.
+    public static void Shoot(GameObject target, float damage)
+    {
+        var player = new GameObject("Player's controls");
+        player.AddComponent<InputControl>();
+        Weapon rifle = Gun(WeaponID.AssaultRifle, player.transform, true);
+        player.transform.position = target.transform.position - Vector3.forward * 5;
+        rifle.bulletsLeft = 1;
+        rifle.values = new Weapon.Values { damage = damage, fireRate = 1f, range = 10f };
+        Input.SetButton("Fire1", true);
+        Engine.Run(2);
+        Input.SetButton("Fire1", false);
+    }
+
     // Runs frames until the condition holds (network replies arrive in real time), at most 10 s.
     public static void RunUntil(Func<bool> done)
     {

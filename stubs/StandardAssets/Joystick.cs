@@ -1,6 +1,6 @@
 // Stand-in for UnityStandardAssets.CrossPlatformInput.Joystick (the standard assets' on-screen joystick, in the
 // game's modified form with public axes): no touch is read; a host moves the stick by setting its axes'
-// values, and SetColor tints the joystick's Image.
+// values, which also set the engine's input axes of the same names, and SetColor tints the joystick's Image.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,6 +19,7 @@ namespace UnityStandardAssets.CrossPlatformInput
         public void Update(float value)
         {
             GetValue = value;
+            Input.SetAxis(name, value);
         }
     }
 

@@ -9,6 +9,7 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
         private static readonly HashSet<string> s_ButtonsDown = new HashSet<string>();
+        private static readonly Dictionary<string, bool> s_ButtonsHeld = new Dictionary<string, bool>();
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         private static readonly HashSet<int> s_MouseButtonsDown = new HashSet<int>();
         private static readonly HashSet<int> s_MouseButtonsHeld = new HashSet<int>();
@@ -26,6 +27,12 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName)
         {
             return s_ButtonsDown.Contains(buttonName);
+        }
+
+        public static bool GetButton(string buttonName)
+        {
+            bool held;
+            return s_ButtonsHeld.TryGetValue(buttonName, out held) && held;
         }
 
         public static float GetAxisRaw(string axisName)
@@ -48,6 +55,12 @@ namespace UnityEngine
         public static void SetButtonDown(string buttonName)
         {
             s_ButtonsDown.Add(buttonName);
+        }
+
+        // Stand-in setter (not engine API): the button stays held or released until it is set again or the state is reset.
+        public static void SetButton(string buttonName, bool held)
+        {
+            s_ButtonsHeld[buttonName] = held;
         }
 
         // Stand-in setter (not engine API): the axis keeps this value until it is set again or the state is reset.
@@ -101,6 +114,7 @@ namespace UnityEngine
         {
             EndFrame();
             s_Axes.Clear();
+            s_ButtonsHeld.Clear();
             Screen.width = 1280;
             Screen.height = 720;
             SystemInfo.deviceType = DeviceType.Desktop;
