@@ -642,11 +642,10 @@ public class CombatJobsTests
 
         bot.gameObject.SetActive(true);
         Assert.Contains("<title>Player AI Log</title></head><body></body></html>", File.ReadAllText(log));
-        RunUntil(() => server.Count == 2 && Debug.messages.Contains("Log: PlayerAI data added: ok"));
+        RunUntil(() => Debug.messages.Contains("Log: deleting data: ok") && Debug.messages.Contains("Log: PlayerAI data added: ok"));
 
         Assert.Contains("/delete file=PlayerAIData_3.html", server.requests);
         Assert.Contains(server.requests, r => r.StartsWith("/write?var=") && r.EndsWith(" action=Game: <b>Game</b><br>&file=PlayerAIData_3.html"));
-        Assert.Contains("Log: deleting data: ok", Debug.messages);
         Assert.False(bot.isActive);
         NoErrors();
         Directory.Delete(Application.dataPath, true);
