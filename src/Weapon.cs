@@ -24,6 +24,7 @@ public class Weapon : WeaponBehavior
     public bool aiFire;
 
     private float nextFireTime;
+    private InputControl input;
 
     [Serializable]
     public struct Values
@@ -43,9 +44,16 @@ public class Weapon : WeaponBehavior
         }
     }
 
+    /// <summary>
+    /// The player's controls above this weapon; the bot's weapons have none.
+    /// </summary>
+    private void Start()
+    {
+        input = GetComponentInParent<InputControl>();
+    }
+
     private void Update()
     {
-        InputControl input = GetComponentInParent<InputControl>();
         if ((aiFire || input && input.fireHold) && Time.time >= nextFireTime)
             Fire();
     }
