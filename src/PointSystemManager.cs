@@ -121,7 +121,8 @@ public class PointSystemManager : MonoBehaviour
     /// <summary>
     /// Level n (1 to 6) counts as played and unlocks level n + 1; finishing level 6 finishes the
     /// game. Stars: one for finishing, one for a time bonus, one for a difficulty bonus; the best
-    /// result stays. NextLevel and CurrentLevel are build indices (the menu after the last level).
+    /// result stays. NextLevel is a build index (the menu after the last level); CurrentLevel is
+    /// saved by the player when the level starts.
     /// </summary>
     private static void SaveProgress(int[] scores, int killed, int level)
     {
@@ -140,7 +141,6 @@ public class PointSystemManager : MonoBehaviour
         string starsKey = "levelStars" + level;
         PlayerPrefs.SetInt(starsKey, Mathf.Max(stars, PlayerPrefs.GetInt(starsKey)));
         PlayerPrefs.SetInt("Killed", killed);
-        PlayerPrefs.SetInt("CurrentLevel", SceneManagement.Index);
         PlayerPrefs.Save();
         Social.ReportScore(scores[4], "LEADERBOARD_LEVEL" + level + "_ID", success => { });
     }
