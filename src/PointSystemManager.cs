@@ -21,6 +21,8 @@ public class PointSystemManager : MonoBehaviour
     private int pointsPerDifficulty = 500;
     [SerializeField]
     private int pointsPerKill = 100;
+    [SerializeField]
+    private PlayerWeaponSettings playerWeaponSettings;
 
     private int blocks;
     private int kills;
@@ -104,7 +106,7 @@ public class PointSystemManager : MonoBehaviour
             scores[1] = Mathf.Max(target - seconds, 0) * pointsPerSecondLeft;
             if (timeManager.CompletedInTime())
             {
-                Data.WeaponUnlocked(timeManager.unlockableWeapon[levelIndex], true);
+                Data.WeaponUnlocked(playerWeaponSettings.Unlockables[levelIndex], true);
             }
         }
         DynamicDifficultyManager difficulty = DynamicDifficultyManager.Instance;

@@ -284,8 +284,11 @@ public class MenuJobsTests
         Assert.Null(Locator.Get<TimeManager>());
     }
 
-    [Fact]
-    public void FinishingALevelUnlocksTheNextWithItsStarsInTheLevelSelect()
+    // The level's weapon of PlayerWeaponSettings is won only when its time (5:00 here) is beaten.
+    [Theory]
+    [InlineData(5, true)]
+    [InlineData(0, false)]
+    public void FinishingALevelUnlocksTheNextWithItsStarsInTheLevelSelect(int minutesToBeat, bool inTime)
     {
         SceneManager.LoadScene("Level2");
         PlayGamesPlatform.Activate();
@@ -294,11 +297,12 @@ public class MenuJobsTests
         difficulty.m_Increment = 0.1f;
         difficulty.gameObject.SetActive(true);
         TimeManager timer = new GameObject("Timer").AddComponent<TimeManager>();
-        timer.SetMinutes(1, 5);
-        timer.SetWeaponWonID(1, WeaponID.Katana);
+        timer.SetMinutes(1, minutesToBeat);
+        PlayerWeaponSettings settings = ScriptableObject.CreateInstance<PlayerWeaponSettings>();
+        settings.Unlockables = new[] { WeaponID.AssaultRifle, WeaponID.Katana };
         new GameObject("Player").AddComponent<FPSPlayer>();
         UIPoitSystemController points = new GameObject("Points").AddComponent<UIPoitSystemController>();
-        new GameObject("PointSystem").AddComponent<PointSystemManager>();
+        Set(new GameObject("PointSystem").AddComponent<PointSystemManager>(), "playerWeaponSettings", settings);
         var results = new GameObject("Results").AddComponent<ResultScreenController>();
         GameObject panel = Child(results.gameObject, "Panel");
         panel.SetActive(false);
@@ -317,7 +321,7 @@ public class MenuJobsTests
         Assert.True(panel.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("Killed"));
         Assert.Contains(PlayGamesPlatform.Instance.scores, score => score.leaderboardID == "LEADERBOARD_LEVEL2_ID" && score.value == points.Scores[4]);
-        Assert.True(Data.WeaponUnlocked(WeaponID.Katana));
+        Assert.Equal(inTime, Data.WeaponUnlocked(WeaponID.Katana));
         Assert.Equal(1.1f, difficulty.GetDifficulty(), 3);
         Assert.Equal(SceneManagement.Index, PlayerPrefs.GetInt("CurrentLevel"));
 
@@ -331,7 +335,7 @@ public class MenuJobsTests
         Assert.False(scene.levels[2].GetState());
         Assert.True(scene.levels[3].GetState());
         Assert.Same(scene.gold, scene.starsLevel2[1].sprite);
-        Assert.Same(scene.gold, scene.starsLevel2[2].sprite);
+        Assert.Equal(inTime, scene.gold == scene.starsLevel2[2].sprite);
         NoErrors();
     }
 
