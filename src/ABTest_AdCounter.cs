@@ -43,7 +43,7 @@ public class ABTest_AdCounter : MonoBehaviour
         if (DDNA.Instance.HasStarted)
         {
             GameEvent _event = new GameEvent("ads_adShown")
-                .AddParam("ads_adProviderName", "not available")
+                .AddParam("ads_adProviderName", adProviderName)
                 .AddParam("ads_adSection", adSection)
                 .AddParam("ads_adSubSection", adSubSection);
 

@@ -63,7 +63,7 @@ public class ABTest_LoadBalanceSettings : MonoBehaviour {
                 // dictionary.
                 string jsonString = Json.Serialize(response);
 
-                if (jsonString != null)
+                if (response != null)
                 {
                     Dictionary<string, object> data = Json.Deserialize(jsonString) as Dictionary<string, object>;
 

@@ -511,12 +511,13 @@ public class AllLeaderboardsManager : MonoBehaviour, IPopup
         namesNewList.Clear();
         foreach (IUserProfile user in profiles)
         {
-            namesNewList.Add(user.userName);
             messageLog.text += "PROFILE NAME = " + user.userName + " \n";
         }
         for (int i = 0; i < scoreRank.Count; i++)
         {
-            // Assumes one profile per score in the same order; fewer profiles than scores throws.
+            // Each score gets the profile with its player ID; an ID with no profile loaded shows blank.
+            IUserProfile user = System.Array.Find(profiles, p => p.id == namesList[i]);
+            namesNewList.Add(user != null ? user.userName : string.Empty);
             leaderboardNames[i].text = namesNewList[i];
         }
         AssignCellValuesLocalDevice();
@@ -525,8 +526,7 @@ public class AllLeaderboardsManager : MonoBehaviour, IPopup
     private void AssignCellValuesLocalDevice()
     {
         messageLog.text += "Local User ID: " + Social.localUser.id;
-        // Starts at 1, so the local-player overlay on the first row is never hidden here.
-        for (int i = 1; i < 100; i++)
+        for (int i = 0; i < 100; i++)
         {
             messageLog.text += "clearing to standard record UI, index: " + i;
             // Child 3 of each row is the overlay used to highlight the local player.
@@ -535,8 +535,8 @@ public class AllLeaderboardsManager : MonoBehaviour, IPopup
         for (int i = 0; i < scoreRank.Count; i++)
         {
             messageLog.text += "\nUser ID: " + namesList[i]; //server name
-            // Matches by display name, so another player with the same name is highlighted too.
-            if (PlayGamesPlatform.Instance.GetUserDisplayName() == namesNewList[i])
+            // Matches by player ID, so another player with the same name is not highlighted.
+            if (Social.localUser.id == namesList[i])
             {
                 messageLog.text += "\nLocal User Rank Found" + i;
                 if (i < 100)

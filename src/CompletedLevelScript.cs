@@ -31,12 +31,13 @@ public class CompletedLevelScript : UnityEngine.MonoBehaviour
 		{
 			return;
 		}
-		// With levelCount 5, a LevelIndex of 4 gives 5 < 6, which hides this panel, while a
-		// LevelIndex of 5 gives 6 and loads the menu.
+		// With levelCount 5, a LevelIndex of 4 gives 5 < 6, which hides this panel and shows the
+		// level select canvas, while a LevelIndex of 5 gives 6 and loads the menu.
 		int nextLevel = SceneManagement.LevelIndex + 1;
 		if (nextLevel < m_LaunchController.levelCount + 1)
 		{
 			gameObject.SetActive(false);
+			m_LevelSelectCanvas.SetActive(true);
 			return;
 		}
 		SceneManagement.Load("Menu");

@@ -36,7 +36,7 @@ public class Finder : MonoBehaviour
     public static void Add<T>(T value) where T : Object
     {
         // 참조끈긴 데이터 삭제
-        for (int i = 0; i < Item.Count; i++)
+        for (int i = Item.Count - 1; i >= 0; i--)
         {
             if (null == Item[i]) Remove(Item[i]);
         }

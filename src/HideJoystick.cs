@@ -15,15 +15,19 @@ public class HideJoystick : MonoBehaviour
         // hidden are still found.
         joystick[0] = GetObject("joystick_top_a");
         joystick[1] = GetObject("joystick_bottom");
-        joystickArea = GetObject("joystick_area").GetComponent<Image>();
+        GameObject area = GetObject("joystick_area");
+        joystickArea = area ? area.GetComponent<Image>() : null;
        
         // The joystick is hidden only when the flag is set and the scene name contains "Sniper".
-        // Otherwise it is forced visible.
+        // Otherwise it is forced visible. A part missing from the scene is skipped.
         if (hideJoystick && SceneManagement.Name.Contains("Sniper"))
         {
             for(int i = 0; i < joystick.Length; i++)
             {
-                joystick[i].SetActive(false);
+                if (joystick[i])
+                {
+                    joystick[i].SetActive(false);
+                }
             }          
 
         }
@@ -31,13 +35,19 @@ public class HideJoystick : MonoBehaviour
         {
             for (int i = 0; i < joystick.Length; i++)
             {
-                joystick[i].SetActive(true);
+                if (joystick[i])
+                {
+                    joystick[i].SetActive(true);
+                }
             }
 
         }
 
         // The area stops blocking UI raycasts while this runs. OnDisable restores it.
-        joystickArea.raycastTarget = false;
+        if (joystickArea)
+        {
+            joystickArea.raycastTarget = false;
+        }
         timeManager = FindObjectOfType<TimeManager>();
     }
 	
@@ -48,11 +58,14 @@ public class HideJoystick : MonoBehaviour
         {
             // joystick[0] stands in for both parts. Both are hidden again if anything reactivated
             // them.
-            if (joystick[0].activeSelf)
+            if (joystick[0] && joystick[0].activeSelf)
             {
                 for (int i = 0; i < joystick.Length; i++)
                 {
-                    joystick[i].SetActive(false);
+                    if (joystick[i])
+                    {
+                        joystick[i].SetActive(false);
+                    }
                 }
             }
                 
@@ -91,7 +104,10 @@ public class HideJoystick : MonoBehaviour
             }
 
         }
-        joystickArea.raycastTarget = true;
+        if (joystickArea)
+        {
+            joystickArea.raycastTarget = true;
+        }
 
 
         // Sets time target 0 to 4 min 40 s.

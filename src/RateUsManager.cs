@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Rating popup. Stars are stored in PlayerPrefs as Star0 to Star4, and the "DontAsk" flag
-/// suppresses the popup unless it is opened from settings.
+/// suppresses the popup unless it is opened from settings or OverrideDontAsk was called.
 /// </summary>
 public class RateUsManager : MonoBehaviour , IPopup{
 
@@ -37,6 +37,7 @@ public class RateUsManager : MonoBehaviour , IPopup{
     LaunchController launchController;
     int m_StarIndex;
     bool dontAsk;
+    bool dontAskOverridden;
 
     private UnityEvent onEnableEvents;
     private UnityEvent onDisableEvents;
@@ -63,9 +64,9 @@ public class RateUsManager : MonoBehaviour , IPopup{
         }
         InvokeOnEnable();
         EnableUIInGamePlay(false);
-        dontAsk = PlayerPrefs.GetInt("DontAsk") == 1 ? true : false;
-        // Once a rating has been given, only the settings path shows the popup again; any other
-        // path closes it at once.
+        dontAsk = PlayerPrefs.GetInt("DontAsk") == 1 && !dontAskOverridden ? true : false;
+        // Once a rating has been given, only the settings path or an override shows the popup
+        // again; any other path closes it at once.
         if (dontAsk && fromSettings == false)
         {
 			Close();
@@ -279,7 +280,7 @@ public class RateUsManager : MonoBehaviour , IPopup{
 
     public void OverrideDontAsk()
     {
-        dontAsk = false;
+        dontAskOverridden = true;
     }
     void EnableUIInGamePlay(bool isEnable)
     {

@@ -74,7 +74,7 @@ public class TutorialManager : MonoBehaviour
 
 		finished = Data.FinishedTutorial();
 
-		if (finished == false)
+		if (finished == true)
 		{
 			Analytics.CustomEvent("ReplayingTutorial", new Dictionary<string, object>());
 		}
@@ -86,7 +86,7 @@ public class TutorialManager : MonoBehaviour
 		LookTutorial.gameObject.SetActive(true);
 
 		for (int i = 0; i < OriginalDeactivate.Length; i++)
-			OriginalDeactivate[i].SetActive(true);
+			OriginalDeactivate[i].SetActive(false);
 
 		gameplay.joystick.gameObject.SetActive(false);
 		gameplay.firePanel.gameObject.SetActive(false);

@@ -60,7 +60,7 @@ public class UIFader : MonoBehaviour
 			return;
 		}
 
-		graphicRaycaster.enabled = false;
+		graphicRaycaster.enabled = true;
 		OnFadeIn = action;
 
 		fadeIn = StartCoroutine(IE_FadeIn());

@@ -106,9 +106,7 @@ public class UIWeapon : MonoBehaviour, IWeaponAttachment {
     public void SetMaterial(Material material) {
         bool sprite = false;
         for (int i = 0; i < renderer.Length; i++) {
-            if (renderer[i] != null) {
-                sprite = renderer[i].GetType() == typeof(SpriteRenderer);
-            }
+            sprite = renderer[i] != null && renderer[i].GetType() == typeof(SpriteRenderer);
             if (sprite) {
                 if (material.name.Contains("Transparent")) {
                     ((SpriteRenderer)renderer[i]).color = new Color(1f, 1f, 1f, 0.5f);

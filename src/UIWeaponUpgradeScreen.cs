@@ -83,6 +83,7 @@ public class UIWeaponUpgradeScreen : MonoBehaviour {
     }
 
     void OnDisable() {
+        buyWeaponButton.up -= BuyWeaponMenu;
         for (int i = 0; i < toggleUpgrade.Length; i++) {
             toggleUpgrade[i].onToggle -= ToggleUpgrade;
         }

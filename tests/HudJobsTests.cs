@@ -64,6 +64,25 @@ public class HudJobsTests
         NoErrors();
     }
 
+    [Fact]
+    public void HideJoystickSkipsAStickPartThatTheSceneLacks()
+    {
+        Engine.Start();
+        SceneManager.LoadScene("Level1SniperDefence");
+        var top = new GameObject("joystick_top_a");
+        new GameObject("joystick_area").AddComponent<Image>();
+        TimeManager times = new GameObject("TimeManager").AddComponent<TimeManager>();
+        var hide = new GameObject("HideJoystick").AddComponent<HideJoystick>();
+        Set(hide, "hideJoystick", true);
+        Engine.Step();
+        Assert.False(top.activeSelf);
+
+        hide.enabled = false;
+        Assert.True(top.activeSelf);
+        Assert.Equal(4, times.m_MinutesToBeat[0]);
+        NoErrors();
+    }
+
     [Theory]
     [InlineData("Player", 1)]
     [InlineData("Enemy", 0)]

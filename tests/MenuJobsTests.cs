@@ -189,6 +189,17 @@ public class MenuJobsTests
     }
 
     [Fact]
+    public void RateUsOverriddenStaysOpenThoughAlreadyAnswered()
+    {
+        Ui();
+        PlayerPrefs.SetInt("DontAsk", 1);
+        RateUsManager rate = RateUs();
+        rate.OverrideDontAsk();
+        rate.gameObject.SetActive(true);
+        Assert.True(rate.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void DifficultySelectionSavesTheChosenModeAndPlaysTheLevel()
     {
         Ui();

@@ -77,6 +77,21 @@ public class MenuScreensTests
     }
 
     [Fact]
+    public void TutorialHidesItsOriginalObjectsUntilItIsDisabled()
+    {
+        SceneManager.LoadScene("Tutorial");
+        TutorialManager tutorial = Tutorial(Ui());
+        var radar = new GameObject("Radar");
+        tutorial.OriginalDeactivate = new[] { radar };
+        Engine.Step();
+        Assert.False(radar.activeSelf);
+
+        tutorial.enabled = false;
+        Assert.True(radar.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
     public void EndTutorialAnimationFinishesTheTutorialAndHidesItself()
     {
         SceneManager.LoadScene("Tutorial");
@@ -99,16 +114,18 @@ public class MenuScreensTests
         NoErrors();
     }
 
-    // With levelCount 5, Level5 (index 4) only closes the panel and Level6 (index 5) goes to the menu.
+    // With levelCount 5, Level5 (index 4) closes the panel for the level select canvas and Level6
+    // (index 5) goes to the menu.
     [Theory]
     [InlineData("Level5", "Level5")]
     [InlineData("Level6", "Menu")]
-    public void CompletedLevelNextClosesThePanelUntilTheLastLevel(string level, string expected)
+    public void CompletedLevelNextShowsTheLevelSelectUntilTheLastLevel(string level, string expected)
     {
         SceneManager.LoadScene(level);
         Launch(5);
         Ui();
         var panel = new GameObject("CompletedPanel").AddComponent<CompletedLevelScript>();
+        GameObject canvas = panel.m_LevelSelectCanvas = Inactive("LevelSelectCanvas");
         Engine.Step();
         Time.timeScale = 0f;
 
@@ -116,6 +133,7 @@ public class MenuScreensTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(expected, SceneManagement.Name);
         Assert.False(panel && panel.gameObject.activeSelf);
+        Assert.Equal(level == expected, canvas && canvas.activeSelf);
         NoErrors();
     }
 

@@ -146,7 +146,7 @@ public class SdkJobsTests
 
         GameEvent shown = Assert.Single(DDNA.Instance.events);
         Assert.Equal("ads_adShown", shown.Name);
-        Assert.Equal("not available", shown.parameters["ads_adProviderName"]);
+        Assert.Equal("AppLovin", shown.parameters["ads_adProviderName"]);
         Assert.Equal("death", shown.parameters["ads_adSection"]);
         Assert.Equal("ammo", shown.parameters["ads_adSubSection"]);
     }

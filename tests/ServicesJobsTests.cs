@@ -398,6 +398,21 @@ public class ServicesJobsTests
     }
 
     [Fact]
+    public void AllLeaderboardsNamesEachScoreByItsPlayerWhenAProfileIsMissing()
+    {
+        Scores("LEADERBOARD_LEVEL1_ID", 900, 500);
+        PlayGamesPlatform.Instance.scores.Add(new Score("LEADERBOARD_LEVEL1_ID", "gone", 700, DateTime.Now));
+        Board b = LeaderboardScreen();
+
+        b.manager.OpenAllLeaderboard();
+        Engine.Run(70);
+
+        Assert.Equal(new[] { "Rival", "", "Local User" }, b.names.Take(3).Select(t => t.text));
+        Assert.True(b.grid.GetChild(2).GetChild(3).gameObject.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
     public void AllLeaderboardsLevelButtonSwitchesBoardsAndTheBackButtonClosesIt()
     {
         Scores("LEADERBOARD_LEVEL3_ID", 300, 200);
