@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Rating popup. Stars are stored in PlayerPrefs as Star0 to Star4, and the "DontAsk" flag
-/// suppresses the popup unless it is opened from settings or OverrideDontAsk was called.
+/// suppresses the popup unless it is opened from settings or OverrideDontAsk was called before it opens.
 /// </summary>
 public class RateUsManager : MonoBehaviour , IPopup{
 
@@ -65,6 +65,7 @@ public class RateUsManager : MonoBehaviour , IPopup{
         InvokeOnEnable();
         EnableUIInGamePlay(false);
         dontAsk = PlayerPrefs.GetInt("DontAsk") == 1 && !dontAskOverridden ? true : false;
+        dontAskOverridden = false;
         // Once a rating has been given, only the settings path or an override shows the popup
         // again; any other path closes it at once.
         if (dontAsk && fromSettings == false)
