@@ -135,11 +135,11 @@ public class AIProxy : ComponentProxy
 	}
 
 	/// <summary>
-	/// A non-AIProxy argument makes the cast throw rather than return false.
+	/// A non-AIProxy argument reaches the typed overload as null and returns false.
 	/// </summary>
 	public override bool Equals(object obj)
 	{
-		return Equals((AIProxy) obj);
+		return Equals(obj as AIProxy);
 	}
 
 	private void __extractPrimaryMaterial(Component c)

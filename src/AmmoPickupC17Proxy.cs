@@ -49,7 +49,7 @@ public class AmmoPickupC17Proxy : ComponentProxy
 
 	public override bool Equals(object obj)
 	{
-		// A non-matching type makes the cast throw.
-		return Equals((AmmoPickupC17Proxy) obj);
+		// A non-matching type reaches the typed overload as null and returns false.
+		return Equals(obj as AmmoPickupC17Proxy);
 	}
 }

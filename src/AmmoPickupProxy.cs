@@ -39,7 +39,7 @@ public class AmmoPickupProxy : ComponentProxy
 
 	public override bool Equals(object obj)
 	{
-		// A non-matching type makes the cast throw.
-		return Equals((AmmoPickupProxy) obj);
+		// A non-matching type reaches the typed overload as null and returns false.
+		return Equals(obj as AmmoPickupProxy);
 	}
 }

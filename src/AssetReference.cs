@@ -43,7 +43,7 @@ public class AssetReference {
 
         // Two empty references count as equal even if one guid is null and the other is empty.
         if (IsNullAssetReference() && other.IsNullAssetReference()) return true;
-        return (guid.Equals(other.guid));
+        return (string.Equals(guid, other.guid));
     }
 
     public override bool Equals(object obj)

@@ -80,8 +80,7 @@ public class AudioSourceProxy : ComponentProxy {
     }
 
     public override bool Equals(object obj) {
-        // A null argument gives false. An object of another type makes the cast throw instead of
-        // returning false.
-        return Equals((AudioSourceProxy)obj);
+        // A null argument or an object of another type gives false.
+        return Equals(obj as AudioSourceProxy);
     }
 }

@@ -67,11 +67,11 @@ public class CapsuleColliderProxy : ComponentProxy
     }
 
     /// <summary>
-    /// A null argument reaches the typed overload and returns false.
+    /// A null argument or one of another type reaches the typed overload as null and returns false.
     /// </summary>
     public override bool Equals(System.Object obj)
     {
-        return Equals((CapsuleColliderProxy)obj);
+        return Equals(obj as CapsuleColliderProxy);
     }
 
 }

@@ -64,7 +64,7 @@ public class CharacterControllerProxy : ComponentProxy
 
     public override bool Equals(System.Object obj)
     {
-        return Equals((CharacterControllerProxy)obj);
+        return Equals(obj as CharacterControllerProxy);
     }
 
 }

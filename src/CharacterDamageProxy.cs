@@ -65,6 +65,6 @@ public class CharacterDamageProxy : ComponentProxy
 
     public override bool Equals(System.Object obj)
     {
-        return Equals((CharacterDamageProxy)obj);
+        return Equals(obj as CharacterDamageProxy);
     }
 }

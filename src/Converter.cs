@@ -46,18 +46,16 @@ public static class Converter {
             // C16 Enemy to C18 Enemy
             else if (subjectType == RecognizedType.C16Enemy &&
                 prefabType == RecognizedType.C18Enemy) {
-                // This branch is chosen for a C16 to C18 pair but looks up the C18 to C18_1
-                // converter by name.
-                Type type = Type.GetType("C18toC18_1Enemy");
+                Type type = Type.GetType("C16toC18Enemy");
 
                 if (type != null) {
-                    MethodInfo method = type.GetMethod("ConvertC18ToC18_1Enemy");
+                    MethodInfo method = type.GetMethod("ConvertC16ToC18Enemy");
                     var result = method.Invoke(null, new object[] { proxy, new GameObjectProxy(prefab) });
 
                     return (GameObjectProxy)result;
                 }
                 else {
-                    Debug.LogError("Unable to convert C18 to C18_1 enemy. CODE SHOULD NEVER GET HERE");
+                    Debug.LogError("Unable to convert C16 to C18 enemy. CODE SHOULD NEVER GET HERE");
                 }
             }
 

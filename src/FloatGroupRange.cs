@@ -31,7 +31,7 @@ public struct FloatGroupRange
     #region Object
     public override bool Equals(object obj)
     {
-        return Equals((FloatGroupRange)obj);
+        return obj is FloatGroupRange && Equals((FloatGroupRange)obj);
     }
     /// <summary>
     /// Two empty groups are equal, where empty means a null or zero-length array, and otherwise

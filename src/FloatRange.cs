@@ -39,7 +39,7 @@ public struct FloatRange
     #region Object
     public override bool Equals(object obj)
     {
-        return Equals((FloatRange)obj);
+        return obj is FloatRange && Equals((FloatRange)obj);
     }
     /// <summary>
     /// Exact float comparison, so values that differ by rounding are not equal.

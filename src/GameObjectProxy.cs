@@ -118,7 +118,7 @@ public class GameObjectProxy
 		}
 		for (int i = 0; i < components.Count; i++)
 		{
-			// The proxies' own Equals casts its argument, so the classes are compared first.
+			// A proxy equals only a proxy of its own class, so the classes are compared first.
 			if (components[i].GetType() != other.components[i].GetType() ||
 				!components[i].Equals(other.components[i]))
 			{

@@ -32,7 +32,7 @@ public class HealthPickupProxy : ComponentProxy
 
     public override bool Equals(object obj)
     {
-        // Another type makes the cast throw. Null reaches the typed overload and returns false.
-        return Equals((HealthPickupProxy)obj);
+        // Null and another type reach the typed overload as null and return false.
+        return Equals(obj as HealthPickupProxy);
     }
 }

@@ -34,6 +34,6 @@ public class SpiderbotControllerProxy : ComponentProxy {
 	}
 
 	public override bool Equals(object obj) {
-		return Equals((SpiderbotControllerProxy) obj);
+		return Equals(obj as SpiderbotControllerProxy);
 	}
 }

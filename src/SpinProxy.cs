@@ -34,6 +34,6 @@ public class SpinProxy : ComponentProxy {
 	}
 
 	public override bool Equals(object obj) {
-		return Equals((SpinProxy) obj);
+		return Equals(obj as SpinProxy);
 	}
 }

@@ -37,7 +37,7 @@ public class WeaponPickupC17Proxy : ComponentProxy
 
     public override bool Equals(object obj)
     {
-        return Equals((WeaponPickupC17Proxy)obj);
+        return Equals(obj as WeaponPickupC17Proxy);
     }
 
 }

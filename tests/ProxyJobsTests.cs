@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using LitJson;
 using UnityEngine;
@@ -83,6 +84,30 @@ public class ProxyJobsTests
         }
         if (kind == "pickup")
             Assert.Equal(40f, target.GetComponent<HealthPickup>().healthToAdd);
+    }
+
+    // The target stays under its turned and scaled parent and takes the subject's local values.
+    [Fact]
+    public void CopyGameObjectUsingJSON_gives_a_target_under_a_parent_the_subject_s_local_values()
+    {
+        var subject = new GameObject("Marker");
+        subject.transform.localPosition = new Vector3(1, 2, 3);
+        subject.transform.localRotation = Quaternion.Euler(10, 20, 30);
+        subject.transform.localScale = new Vector3(2, 2, 2);
+        var parent = new GameObject("Parent");
+        parent.transform.position = new Vector3(10, 0, 0);
+        parent.transform.rotation = Quaternion.Euler(0, 45, 0);
+        parent.transform.localScale = new Vector3(3, 3, 3);
+        GameObject target = Child(parent, "Target");
+        var check = new GameObject("Check").AddComponent<CopyGameObjectUsingJSON>();
+        check.subject = subject;
+        check.target = target;
+        Engine.Step();
+
+        Assert.Same(parent.transform, target.transform.parent);
+        Assert.Equal(subject.transform.localPosition, target.transform.localPosition);
+        Assert.Equal(subject.transform.localRotation, target.transform.localRotation);
+        Assert.Equal(subject.transform.localScale, target.transform.localScale);
     }
 
     [Fact]
@@ -256,5 +281,41 @@ public class ProxyJobsTests
         Assert.Equal("C17AmmoPickup", converted.name);
         Assert.True(converted.transform.position == new Vector3(2, 0, 6));
         Assert.Null(Converter.UpdateIfNeeded(new GameObjectProxy(prefab), prefab));
+    }
+
+    [Fact]
+    public void Converter_rebuilds_a_C16_enemy_on_the_C18_prefab()
+    {
+        GameObject old = Enemy("C16Enemy", new Vector3(1, 0, 2), 4f);
+        GameObject prefab = Enemy("C18Enemy", Vector3.zero, 9f);
+
+        GameObjectProxy converted = Converter.UpdateIfNeeded(new GameObjectProxy(old), prefab);
+
+        Assert.Equal("C18Enemy", converted.name);
+        Assert.Equal(4f, ProxyConversion.Find<AIProxy>(converted).runSpeed);
+        NoErrors();
+    }
+
+    // A level's pickup snapshots searched together, as a list of proxies is.
+    [Fact]
+    public void Pickup_proxies_are_unequal_to_proxies_of_another_class()
+    {
+        var weapon = new GameObject("C17WeaponPickup");
+        weapon.AddComponent<WeaponPickupC17>().weaponID = WeaponID.Katana;
+        ComponentProxy weaponProxy = Assert.Single(new GameObjectProxy(weapon).components);
+        ComponentProxy healthProxy = Assert.Single(new GameObjectProxy(Pickup("Medkit", Vector3.zero, 40f)).components);
+
+        Assert.Equal(1, new List<ComponentProxy> { weaponProxy, healthProxy }.IndexOf(healthProxy));
+        Assert.Equal(1, new List<ComponentProxy> { healthProxy, weaponProxy }.IndexOf(weaponProxy));
+    }
+
+    [Fact]
+    public void A_saved_enemy_without_a_dead_replacement_is_unequal_to_one_with_it()
+    {
+        string json = JsonMapper.ToJson(new GameObjectProxy(Enemy("Soldier", Vector3.zero, 9f)), JsonOptions.UseTypeHinting);
+        var without = JsonMapper.ToObject<GameObjectProxy>(json, JsonOptions.UseTypeHinting);
+        var with = JsonMapper.ToObject<GameObjectProxy>(json.Replace("\"guid\":null", "\"guid\":\"5f2a\""), JsonOptions.UseTypeHinting);
+
+        Assert.False(without.Equals(with));
     }
 }
