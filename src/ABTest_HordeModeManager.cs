@@ -515,9 +515,8 @@ public class ABTest_HordeModeManager : MonoBehaviour
     {
         //set the "levelend" flag to true in the PointSystemManager (so that no new extraz increases are given)
         PointSystemManager pointSystemMan = Locator.Get<PointSystemManager>();
+        if (!pointSystemMan) { return; }
         pointSystemMan.levelEndTriggered = true;
-        // levelEndTriggered is set before the null check, so a missing manager throws here before
-        // the check is reached.
         if (!pointSystemMan || !pointSystemMan.levelcomplete) { return; }
         pointSystemMan.SetTimeBonusPoints();
 

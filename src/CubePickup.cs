@@ -67,8 +67,8 @@ public class CubePickup : MonoBehaviour
         m_CubeMaterial.color = color;
 
         // randomize position
-        int randomPosX = UnityEngine.Random.Range(-1, 1);
-        int randomPosZ = UnityEngine.Random.Range(-1, 1);
+        int randomPosX = UnityEngine.Random.Range(-1, 2);
+        int randomPosZ = UnityEngine.Random.Range(-1, 2);
         float randRadiusCoefficient = UnityEngine.Random.Range(0.1f, 1f);
         float randHeightOffset = UnityEngine.Random.Range(0.25f, 2.5f);
         transform.position = position + new Vector3(randomPosX * randRadiusCoefficient, randHeightOffset, randomPosZ * randRadiusCoefficient);

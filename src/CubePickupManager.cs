@@ -68,10 +68,10 @@ public class CubePickupManager : MonoBehaviour
 
         int itemsWaked = 0;
         Texture2D texture = (Texture2D)material.mainTexture;
-        // Both sampling steps come from texture.width. For example, a 512-wide texture gives steps
-        // of 8 and 16.
-        int width   = texture.width / 64;
-        int height  = texture.width / 32;
+        // The steps scale the 64x32 sample grid to the texture. For example, a 512x512 texture gives
+        // steps of 8 and 16. Without a texture the steps stay 0 and the cubes are white.
+        int width   = texture ? texture.width / 64 : 0;
+        int height  = texture ? texture.height / 32 : 0;
 
         // Idle cubes are reused first, and no more than poolSize are woken per burst.
         for (int i = 0; i < pool.Count && itemsWaked < poolSize ; i ++) {

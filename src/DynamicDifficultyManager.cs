@@ -32,6 +32,7 @@ public class DynamicDifficultyManager : MonoBehaviour
     /// </summary>
     private float[] m_Difficulties = new float [9];
     private int m_DifficultyRef = 0;
+    private int m_PreviousDifficultyRef = 0;
 
     /// <summary>
     /// Only the first manager to wake is stored here and in the Locator, but every instance still
@@ -90,7 +91,7 @@ public class DynamicDifficultyManager : MonoBehaviour
 
     public float GetPreviousDifficulty()
     {
-        return m_Difficulties[m_DifficultyRef + 1];
+        return m_Difficulties[m_PreviousDifficultyRef];
     }
 
     public float GetDifficulty()
@@ -171,6 +172,7 @@ public class DynamicDifficultyManager : MonoBehaviour
     /// </summary>
     public void IncrementDeath()
     {
+        m_PreviousDifficultyRef = m_DifficultyRef;
         switch (m_CurrentDifficultyHighlight)
         {
             case difficultyOptions.guineaPig:

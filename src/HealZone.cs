@@ -34,7 +34,7 @@ public class HealZone : MonoBehaviour
       if (hasALimit)
       {
         // Once finished, it stays finished, so a zone that is kept never heals again.
-        if (finished || player.hitPoints >= initialHealth + limit || player.hitPoints == player.maximumHitPoints)
+        if (!finished && (player.hitPoints >= initialHealth + limit || player.hitPoints == player.maximumHitPoints))
         {
           finished = true;
           player.hitPoints = initialHealth + limit;

@@ -40,6 +40,9 @@ public class WeaponPickup : MonoBehaviour
         if (!w)
             w = SpawnWeapon();
 
+        if (!w)
+            return;
+
         RemoveDuplicate(w, p);
 
         // Destroy is deferred to the end of the frame, so the selection below still runs.
@@ -103,6 +106,7 @@ public class WeaponPickup : MonoBehaviour
                     w = pistol[i];
                     if (w.droppable && spawnedWeapon.id != w.id && w.unlocked)
                         break;
+                    w = null;
                 }
 
                 if (w && removeOnUse && !spawnedWeapon.dropWillDupe)

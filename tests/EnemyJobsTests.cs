@@ -397,6 +397,50 @@ public class EnemyJobsTests
     }
 
     [Fact]
+    public void EnemyWithAnUntexturedBodyStillDropsItsCubes()
+    {
+        Player(new Vector3(0, 0, 100));
+        CubePickupManager cubes = Cubes();
+        var go = new GameObject("Enemies");
+        go.AddComponent<EnemyManager>();
+        Enemy enemy = Soldier(Vector3.zero, Enemy.Type.Humanoid);
+        enemy.gameObject.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+        enemy.transform.SetParent(go.transform);
+        Engine.Step();
+
+        enemy.stats.Damage(enemy.stats.Health, Vector3.forward, Vector3.zero);
+        Engine.Run(3);
+        Assert.Equal(10, ActiveCubes(cubes));
+        NoErrors();
+    }
+
+    // Hardcore at its top step (1.4 with steps of 0.1); the step drops after the second death.
+    [Fact]
+    public void PlayersDeathRescalesTheEnemiesOnlyWhenTheDifficultyDrops()
+    {
+        DynamicDifficultyManager difficulty = Dormant<DynamicDifficultyManager>("DynamicDifficulty");
+        difficulty.m_Increment = 0.1f;
+        difficulty.m_TimesToDieToLower = 2;
+        difficulty.gameObject.SetActive(true);
+        difficulty.DifficultySelected(2);
+        difficulty.IncrementDifficulty();
+        Player(new Vector3(0, 0, 100));
+        var go = new GameObject("Enemies");
+        go.AddComponent<EnemyManager>();
+        Enemy enemy = Soldier(Vector3.zero, Enemy.Type.Humanoid);
+        enemy.transform.SetParent(go.transform);
+        Engine.Step();
+        Assert.Equal(70f, enemy.stats.Health, 3);
+
+        difficulty.IncrementDeath();
+        Assert.Equal(70f, enemy.stats.Health, 3);
+
+        difficulty.IncrementDeath();
+        Assert.Equal(65f, enemy.stats.Health, 3);
+        NoErrors();
+    }
+
+    [Fact]
     public void SpinProxyCarriesTheSpinSpeed()
     {
         Spin spin = new GameObject("Fan").AddComponent<Spin>();

@@ -272,8 +272,11 @@ public class HudJobsTests
         NoErrors();
     }
 
-    [Fact]
-    public void GoldPickupAddsItsValueToTheCurrencyAndGoes()
+    // A player may carry a second collider; the gold still pays once.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void GoldPickupAddsItsValueToTheCurrencyAndGoes(bool twoColliders)
     {
         PlayerPrefs.SetInt("Currency", 5);
         var gold = new GameObject("Gold");
@@ -283,7 +286,11 @@ public class HudJobsTests
         var pickup = gold.AddComponent<_GoldPickup>();
         pickup.GoldSound = new AudioClip();
         pickup.GoldValue = 3;
-        PlayerBody("Player");
+        GameObject player = PlayerBody("Player");
+        if (twoColliders)
+        {
+            player.AddComponent<CapsuleCollider>();
+        }
 
         Engine.Run(3);
 

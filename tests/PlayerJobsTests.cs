@@ -146,6 +146,24 @@ public class PlayerJobsTests
     }
 
     [Fact]
+    public void HealZone_ThatStaysHealsNoMoreOnceItsLimitIsGiven()
+    {
+        FPSPlayer player = Player(40f);
+        HealZone zone = Zone("Medbay", Vector3.zero).AddComponent<HealZone>();
+        zone.heal = 10f;
+        zone.limit = 50f;
+        zone.removeAfterUse = false;
+
+        Engine.Run(120);
+        Assert.Equal(90f, player.hitPoints);
+
+        player.ApplyDamage(30);
+        Engine.Run(60);
+        Assert.Equal(60f, player.hitPoints);
+        Assert.True(zone);
+    }
+
+    [Fact]
     public void ApplyDamage_KillingBlowOpensTheSaveMePopupOnce()
     {
         UIManager ui = Dormant<UIManager>("UIManager");

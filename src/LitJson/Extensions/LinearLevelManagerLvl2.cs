@@ -893,9 +893,9 @@ public class LinearLevelManagerLvl2 : MonoBehaviour
 				{
 					LevelAmbience[i].enabled = false;
 				}
+			}
             CrouchTutorialObj.SetActive(false);
             nightVisionGoggles.SetActive(false);
-            }
 		}
 	}
 
