@@ -62,6 +62,7 @@ public class AttackController : MonoBehaviour {
     public Vector3 lastPlayerPos ;
     public bool isPlayerLost ;
     public float timeSpeed = 1;
+    private float appliedTimeSpeed = 1;
     private Coroutine isLostCoroutine ;
 
     /// <summary>
@@ -90,9 +91,13 @@ public class AttackController : MonoBehaviour {
 
     private void Update ( )
     {
-        // This sets the global time scale for the whole game every frame. With several tanks, the
-        // last one updated wins.
-        Time.timeScale = timeSpeed ;
+        // This sets the global time scale for the whole game only when timeSpeed is changed, so a
+        // pause or slow motion set elsewhere holds.
+        if ( timeSpeed != appliedTimeSpeed )
+        {
+            appliedTimeSpeed = timeSpeed ;
+            Time.timeScale = timeSpeed ;
+        }
     }
 
     public void IsAiming ( GameObject player )

@@ -110,7 +110,7 @@ public class BaseEnemy : BaseEnemyStateMachine
     }
 
     /// <summary>
-    /// Runs for the enemy's life once started (each Idle entry starts one): sets isFollowing when
+    /// Runs from the latest Idle entry until the next Follow entry stops it: sets isFollowing when
     /// the target is within listen distance, or within follow distance with nothing in between.
     /// </summary>
     public IEnumerator SetFollowByDistance()

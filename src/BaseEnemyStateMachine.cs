@@ -39,6 +39,7 @@ public class BaseEnemyStateMachine : MonoBehaviour
     protected Timer _timer = new Timer();
     protected Timer _attackTimer = new Timer();
     protected Timer _followMaxTimer = new Timer();
+    protected Coroutine _followByDistance;
 
 
     /// <summary>
@@ -68,8 +69,14 @@ public class BaseEnemyStateMachine : MonoBehaviour
     /// </summary>
     protected void StateIdleEntered()
     {
-        // The coroutine is stopped again on entering Follow.
-        enemy.StartCoroutine(enemy.SetFollowByDistance());
+        // The coroutine is stopped again on entering Follow; one still running from before Roam is
+        // replaced.
+        if (_followByDistance != null)
+        {
+            enemy.StopCoroutine(_followByDistance);
+        }
+
+        _followByDistance = enemy.StartCoroutine(enemy.SetFollowByDistance());
 
         enemy.PlayAnimationByType(Enemy.AnimationName.Idle, 0.2f);
 
@@ -231,7 +238,7 @@ public class BaseEnemyStateMachine : MonoBehaviour
     /// </summary>
     protected void StateFollowEntered()
     {
-        enemy.StopCoroutine(enemy.SetFollowByDistance());
+        enemy.StopCoroutine(_followByDistance);
 
         // Forces the enemy to turn toward the target before the agent is given the target as
         // destination.

@@ -136,8 +136,8 @@ public class BaseEnemyWeapon : MonoBehaviour
 
 			return (
 				this.fireMinPitch == other.fireMinPitch &&
-				this.source.Equals(other.source) &&
-				this.fireClip.Equals(other.fireClip)
+				this.source == other.source &&
+				this.fireClip == other.fireClip
 			);
 		}
 
@@ -156,15 +156,15 @@ public class BaseEnemyWeapon : MonoBehaviour
 		public bool Equals (Dependencies other)
 		{
 			return (
-				this.arrow.Equals(other.arrow) &&
-				this.enemy.Equals(other.enemy) &&
-				this.muzzleFlash.Equals(other.muzzleFlash) &&
-				this.particleEmitter.Equals(other.particleEmitter)
+				this.arrow == other.arrow &&
+				this.enemy == other.enemy &&
+				this.muzzleFlash == other.muzzleFlash &&
+				this.particleEmitter == other.particleEmitter
 			);
 		}
 
 		public override bool Equals( System.Object obj ) {
-			return Equals( (Dependencies) obj );
+			return obj is Dependencies && Equals( (Dependencies) obj );
 		}
 	}
 

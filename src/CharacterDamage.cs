@@ -104,7 +104,7 @@ public class CharacterDamage : MonoBehaviour
         if (dieSound) AudioSource.PlayClipAtPoint(dieSound, transform.position);
 
 		//PARTICLES 
-		cubePickupManager.SpawnBlocks(position + Vector3.up * 1, renderer.material);
+		if (renderer) cubePickupManager.SpawnBlocks(position + Vector3.up * 1, renderer.material);
 
         //DEAD REPLACEMENT
         if (deadReplacement != null){

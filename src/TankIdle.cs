@@ -51,13 +51,16 @@ public class TankIdle : MonoBehaviour
 
         float dis = Vector3.Distance(turretComponent.GhostObject2.gameObject.transform.position, transform.position);
         
-        // Reaching within 4 units ends the search early. The 10 s timer below still runs and sets
-        // Idle again later.
+        // Reaching within 4 units ends the search early and stops the 10 s timer below, so the
+        // next search gets a timer of its own.
         if (dis < 4)
         {
             tankState.isSearching = false;
             turretComponent.isPlayerLost = false;
             stateComponent._tankStateController.myAIState = TankStateController.AIStates.Idle;
+            StopCoroutine("ReturnToIdle");
+            isDelaying = false;
+            return;
         }
 
         // The flag keeps a single timer running, however many frames the tank spends searching.
@@ -81,7 +84,7 @@ public class TankIdle : MonoBehaviour
 
     public void IsNotAiming()
     {
-        Vector3 newDir = (transform.position - tankTurret.position);
+        Vector3 newDir = transform.forward;
         // Flattened so the turret only yaws. It turns at up to 8 rad/s, with magnitude change
         // limited to 0.5.
         newDir.y = 0;

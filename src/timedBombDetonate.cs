@@ -7,11 +7,11 @@ public class timedBombDetonate : MonoBehaviour {
 
 	void Start () 
 	{
+		StartCoroutine(LetItGo());
 	}
 	
 	void Update () 
 	{
-		StartCoroutine(LetItGo());
 	}
 
 	IEnumerator LetItGo()

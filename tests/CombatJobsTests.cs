@@ -258,6 +258,7 @@ public class CombatJobsTests
 
         Engine.Run(50);
         Assert.Equal(100, player.hitPoints);
+        Assert.Equal(1, Running(timer));
 
         Engine.Run(20);
         Assert.Equal(70, player.hitPoints);
@@ -397,6 +398,22 @@ public class CombatJobsTests
         Shoot(soldier, 60);
         Assert.Equal(40, damage.hitPoints);
         Assert.Equal(Color.red, skin.material.color);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ShotSoldierWithoutASkinnedMeshDiesAndIsRemoved()
+    {
+        new GameObject("Difficulty").AddComponent<DynamicDifficultyManager>();
+        Cubes();
+        GameObject soldier = Box("Soldier", Vector3.zero, new Vector3(1, 2, 1));
+        soldier.AddComponent<CharacterDamage>();
+        Painted<MeshRenderer>(Child(soldier, "Body", Vector3.zero));
+        Engine.Step();
+
+        Shoot(soldier, 150);
+        Engine.Step();
+        Assert.True(soldier == null);
         NoErrors();
     }
 

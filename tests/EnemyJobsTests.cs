@@ -128,6 +128,20 @@ public class EnemyJobsTests
         Assert.Contains(Enemy.State.Idle, seen);
         Assert.DoesNotContain(Enemy.State.Follow, seen);
         Assert.True(enemy.position != Vector3.zero);
+        Assert.Equal(1, Running(enemy));
+        NoErrors();
+    }
+
+    [Fact]
+    public void EnemyThatKeepsLosingInterestInTheNearbyPlayerListensWithOneCheck()
+    {
+        Player(new Vector3(0, 0, 12));
+        Enemy enemy = Soldier(Vector3.zero, Enemy.Type.Humanoid);
+        enemy.interestTimer = 0.1f;
+
+        Engine.Run(60);
+        Assert.Equal(Enemy.State.Follow, enemy.state);
+        Assert.True(Running(enemy) <= 1);
         NoErrors();
     }
 
@@ -190,6 +204,17 @@ public class EnemyJobsTests
         Assert.True(tank == null);
         Assert.True(ActiveCubes(cubes) > 0);
         NoErrors();
+    }
+
+    [Fact]
+    public void TankLeavesTheGamePausedForAnAd()
+    {
+        Tank(Player(new Vector3(0, 0, 100)), Cubes());
+        Engine.Run(2);
+
+        GamePauseTool.PauseTheGame();
+        Engine.Run(2);
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]

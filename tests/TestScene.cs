@@ -140,6 +140,12 @@ static class TestScene
         Assert.True(done());
     }
 
+    // How many coroutines the engine is running for a component.
+    public static int Running(MonoBehaviour owner)
+    {
+        return ((System.Collections.IList)typeof(MonoBehaviour).GetField("routines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner)).Count;
+    }
+
     public static T[] Many<T>(int count, Func<int, T> make)
     {
         var items = new T[count];
