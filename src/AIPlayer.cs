@@ -350,6 +350,7 @@ public class AIPlayer : MonoBehaviour {
     [ReadOnlyAttribute]
     Vector3 initPos;
     float time = 0;
+    int timeFrame = -1;
     #endregion
 
     #region FPS Stadistics update fields
@@ -758,7 +759,7 @@ public class AIPlayer : MonoBehaviour {
                 distanceToAmmoPickup = Mathf.Infinity;
                 distanceToHealthPickup = Mathf.Infinity;
                 distanceToWeaponPickup = Mathf.Infinity;
-                minimalSquareDistanceToDroppedCube = Mathf.Infinity;
+                distanceToDroppedCubes = Mathf.Infinity;
                 aiFire = false;
                 InitParameters();
                 IniJPickups();
@@ -842,10 +843,16 @@ public class AIPlayer : MonoBehaviour {
     }
     /// <summary>
     /// The full rescan is throttled to one every InfinityDirectionDefault seconds (0.2 s by
-    /// default, about every 12 frames at 60 fps). Timer still runs on every call.
+    /// default, about every 12 frames at 60 fps). Timer runs once per frame: later calls in the
+    /// same frame return at once, so neither timer counts a frame twice.
     /// </summary>
     void UpdateTargets()
     {
+        if (timeFrame == Time.frameCount)
+        {
+            return;
+        }
+        timeFrame = Time.frameCount;
         time = time + Time.deltaTime;
         if (time > InfinityDirectionDefault)
         {
@@ -1682,7 +1689,7 @@ public class AIPlayer : MonoBehaviour {
                 distanceToAmmoPickup = Mathf.Infinity;
                 distanceToHealthPickup = Mathf.Infinity;
                 distanceToWeaponPickup = Mathf.Infinity;
-                minimalSquareDistanceToDroppedCube = Mathf.Infinity;
+                distanceToDroppedCubes = Mathf.Infinity;
                 UpdateTargets();
                 InitParameters();
             }
@@ -1697,7 +1704,7 @@ public class AIPlayer : MonoBehaviour {
                 distanceToAmmoPickup = Mathf.Infinity;
                 distanceToHealthPickup = Mathf.Infinity;
                 distanceToWeaponPickup = Mathf.Infinity;
-                minimalSquareDistanceToDroppedCube = Mathf.Infinity;
+                distanceToDroppedCubes = Mathf.Infinity;
                 UpdateTargets();
                 InitParameters();
             }
@@ -1713,22 +1720,23 @@ public class AIPlayer : MonoBehaviour {
         if (canRetreat)
         {
             Vector3 RetreatPos = new Vector3();
-            // Grid cell 6 is the left cell and cell 2 the right one.
-            if (null == gridObjects[6])
+            // Grid cell 6 is the left cell and cell 2 the right one; a cell is free while nothing
+            // is detected in it.
+            if (null == detectionArray[6])
             {
                 //move Left
                 RetreatPos = (transform.right * (-1)) * retreatMaxDistance + transform.position;
             }
-            else if (null == gridObjects[2])
+            else if (null == detectionArray[2])
             {
                 //move right
                 RetreatPos = transform.right * retreatMaxDistance + transform.position;
             }
             else
             {
-                // Example: retreatMaxDistance 5 gives (5,0,-5) or (-5,0,-5). The point is used as
-                // given, with no player position added.
-                RetreatPos = new Vector3(ways[UnityEngine.Random.Range(0, 2)], 0, -1) * retreatMaxDistance;
+                // Example: retreatMaxDistance 5 gives (5,0,-5) or (-5,0,-5) from the player's
+                // position.
+                RetreatPos = new Vector3(ways[UnityEngine.Random.Range(0, 2)], 0, -1) * retreatMaxDistance + transform.position;
             }
             GetComponent<NavMeshAgent>().SetDestination(RetreatPos);
             DrawNavmeshPath(RetreatPos, path);
@@ -1873,14 +1881,22 @@ public class AIPlayer : MonoBehaviour {
                 forceEnd = false;
                 CollectMapPoints();
 
+                // Each report line goes through writeLog; the screenshot line sends whatever is
+                // still pending. The target line is left out when no target exists at that moment.
                 logMessage = "Time to finish level reach more than 20 minutes";
+                writeLog(logMessage, false);
                 logMessage = string.Format("Game: {0}, Level: {1}", Application.productName, SceneManagement.Name);
+                writeLog(logMessage, false);
                 logMessage = string.Format("Player position: {0}\nAI state:{1}", transform.position.ToString(), aiState.ToString());
-                // Reads target without a null check, so a target must exist when the limit is
-                // reached.
-                logMessage = string.Format("Target name: {0}\nTarget Position:{1}", target.gameObject.name, target.position.ToString());
+                writeLog(logMessage, false);
+                if (target)
+                {
+                    logMessage = string.Format("Target name: {0}\nTarget Position:{1}", target.gameObject.name, target.position.ToString());
+                    writeLog(logMessage, false);
+                }
                 screenShot = string.Format("http://playtest.example/PlayerAI/upload/Screenshot_{0}.png", (Application.identifier + "_" + Application.version + "_" + ReadLoadBVC.BVC));
                 string screenShotImage = string.Format("<p>Screenshot: <img src='{0}' alt='Last Position' style='width: 1440px; height: 900px;'> </p>", screenShot);
+                writeLog(screenShotImage, true);
                 CaptureScreenshot();
                 StartCoroutine(WaitToEndPlayerAI());
             }
@@ -1998,7 +2014,8 @@ public class AIPlayer : MonoBehaviour {
         htmlText += "</head>";
         htmlText += "<body>";
         htmlText += (string.Empty);
-        htmlText += "</body>";
+        // The end tag stands on a line of its own, above which CreateEntry inserts each entry.
+        htmlText += "\n</body>\n";
         htmlText += "</html>";
         if (!Directory.Exists(playerAIDirectory))
         {

@@ -641,7 +641,7 @@ public class CombatJobsTests
         File.WriteAllText(log, "last run");
 
         bot.gameObject.SetActive(true);
-        Assert.Contains("<title>Player AI Log</title></head><body></body></html>", File.ReadAllText(log));
+        Assert.Contains("<title>Player AI Log</title></head><body>\n</body>\n</html>", File.ReadAllText(log));
         RunUntil(() => Debug.messages.Contains("Log: deleting data: ok") && Debug.messages.Contains("Log: PlayerAI data added: ok"));
 
         Assert.Contains("/delete file=PlayerAIData_3.html", server.requests);
@@ -651,10 +651,10 @@ public class CombatJobsTests
         Directory.Delete(Application.dataPath, true);
     }
 
-    [Fact]
-    public void ActivePlayTestBotSensesClosesOnAndShootsTheNearestEnemy()
+    // The bot on a player with its rifle, the camera, the HUD and the result screen as the bot reads them, switched on.
+    static AIPlayer ActiveBot(string server)
     {
-        AIPlayer bot = Bot("http://127.0.0.1:" + ClosedPort() + "/");
+        AIPlayer bot = Bot(server);
         GameObject body = bot.gameObject;
         body.AddComponent<Rigidbody>();
         body.AddComponent<InputControl>();
@@ -691,14 +691,36 @@ public class CombatJobsTests
         {
             Child(canvas.transform.GetChild(11).gameObject, "Button" + i, Vector3.zero);
         }
-        GameObject foe = Box("Enemy", new Vector3(3, 0, 8), new Vector3(1, 4, 1));
-        foe.tag = "Enemy";
-        foe.AddComponent<Enemy>().enabled = false;
         body.SetActive(true);
         Engine.Step();
 
         bot.isActive = true;
         bot.InitParameters();
+        return bot;
+    }
+
+    [Fact]
+    public void PlayTestBotAddsEntriesToItsLocalLogAboveTheBodyEnd()
+    {
+        AIPlayer bot = Bot("http://127.0.0.1:" + ClosedPort() + "/");
+        bot.gameObject.SetActive(true);
+        bot.CreateEntry("Bot", "Died");
+        bot.CreateEntry("Bot", "Won");
+
+        string[] lines = File.ReadAllLines(Path.Combine(Application.dataPath, "myDataFolder", "playerAILog.html"));
+        Assert.Equal(new[] { "Died", "Won", "</body>", "</html>" }, lines.Skip(1));
+        Directory.Delete(Application.dataPath, true);
+    }
+
+    [Fact]
+    public void ActivePlayTestBotSensesClosesOnAndShootsTheNearestEnemy()
+    {
+        AIPlayer bot = ActiveBot("http://127.0.0.1:" + ClosedPort() + "/");
+        GameObject body = bot.gameObject;
+        Weapon rifle = body.GetComponentInChildren<Weapon>();
+        GameObject foe = Box("Enemy", new Vector3(3, 0, 8), new Vector3(1, 4, 1));
+        foe.tag = "Enemy";
+        foe.AddComponent<Enemy>().enabled = false;
         Engine.Run(150);
 
         Assert.Equal(AIPlayer.AIState.Attack, bot.aiState);
@@ -707,6 +729,37 @@ public class CombatJobsTests
         Assert.Same(foe, bot.detectionArray[0]);
         Assert.True(rifle.bulletsLeft < 30);
         NoErrors();
+        Directory.Delete(Application.dataPath, true);
+    }
+
+    [Fact]
+    public void PlayTestBotWithNoEnemyLeavesAFarCubeAndRescansFiveTimesASecond()
+    {
+        AIPlayer bot = ActiveBot("http://127.0.0.1:" + ClosedPort() + "/");
+        Cubes().SpawnBlocks(new Vector3(0, 0, 10), Painted<MeshRenderer>(new GameObject("Vehicle")).material);
+        int before = Debug.messages.Count(m => m.EndsWith("Refresh Targets</color>"));
+        Engine.Run(2);
+        Assert.Equal(AIPlayer.AIState.Idle, bot.aiState);
+
+        Engine.Run(58);
+        Assert.InRange(Debug.messages.Count(m => m.EndsWith("Refresh Targets</color>")) - before, 4, 5);
+        NoErrors();
+        Directory.Delete(Application.dataPath, true);
+    }
+
+    [Fact]
+    public void PlayTestBotSendsItsReportAfterTwentyMinutesOfPlayWithNoTarget()
+    {
+        using var server = new LocalServer("ok");
+        AIPlayer bot = ActiveBot(server.url);
+        Set(bot, "timeInSeconds", 1199.9f);
+        RunUntil(() => Debug.messages.Count(m => m == "Log: PlayerAI data added: ok") == 2);
+
+        string report = server.requests.Single(r => r.Contains("Time to finish level reach more than 20 minutes"));
+        Assert.StartsWith("/write?var=", report);
+        Assert.Contains("Game: Game, Level: Level1", report);
+        Assert.Contains("AI state:Idle", report);
+        Assert.Contains("Screenshot: <img src=", report);
         Directory.Delete(Application.dataPath, true);
     }
 }
