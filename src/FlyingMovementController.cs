@@ -76,10 +76,10 @@ public class FlyingMovementController : MonoBehaviour
     [SerializeField]
     private float offsetFollow = 1f;
     /// <summary>
-    /// Stays at its default of zero unless set elsewhere, which makes the upper shooting bound
-    /// zero.
+    /// The peak of sin·cos, so the shooting window runs from minorXValueForShoot up to the top of
+    /// the curve.
     /// </summary>
-    private float majorXValueForShoot;
+    private float majorXValueForShoot = 0.5f;
     private float totalMovementTime;
     private Transform originalParent;
     private Vector3 converayTargetWorldPosition;
@@ -252,6 +252,7 @@ public class FlyingMovementController : MonoBehaviour
     {
         startFlying = false;
         startWaypointsMovement = false;
+        startChasing = false;
         startSearchingWaypointsMovement = true;
         startAttacking = false;
     }
@@ -269,6 +270,7 @@ public class FlyingMovementController : MonoBehaviour
         startSearchingWaypointsMovement = false;
         startSearching = false;
         startAttacking = false;
+        StopCoroutine("FlyUp");
         SetSearchingWaypointsToOriginalParent();
     }
 
@@ -341,7 +343,7 @@ public class FlyingMovementController : MonoBehaviour
 
     /// <summary>
     /// Turns smoothly toward the target and, when within 0.5 degrees, switches to straight flight
-    /// or, if the third argument is true, to the search loop.
+    /// or, if the third argument is true, to the search loop. While chasing it only turns.
     /// </summary>
     void WayPointsMovement(Vector3 target, bool yAxisMovementASide, bool stopSearchingWaypointsMovement)
     {
@@ -360,7 +362,7 @@ public class FlyingMovementController : MonoBehaviour
 
         float angle = Quaternion.Angle(transform.rotation, rotation);
 
-        if (angle < 0.5f)
+        if (angle < 0.5f && !startChasing)
         {
             if (!stopSearchingWaypointsMovement)
                 {

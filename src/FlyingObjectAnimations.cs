@@ -92,6 +92,10 @@ public class FlyingObjectAnimations : MonoBehaviour
 
     public void StopTilts()
     {
+        StopCoroutine("FrontTilt");
+        StopCoroutine("BackTilt");
+        StopCoroutine("LeftTilt");
+        StopCoroutine("RightTilt");
         StartCoroutine("ReturnToOriginalRotation");
     }
 
@@ -109,12 +113,12 @@ public class FlyingObjectAnimations : MonoBehaviour
         // orientation, so the first frame does not jump.
         int degreesActual = 360;
         isFlyingBackward = true;
-        // Y and Z are captured once, so any yaw or roll change made elsewhere during this tilt is
-        // overwritten every frame.
-        Vector3 rotationActual = helicopterTransform.eulerAngles;
 
         while (true)
         {
+            // Y and Z are reread each frame, so a yaw or roll change made elsewhere during this
+            // tilt is kept.
+            Vector3 rotationActual = helicopterTransform.eulerAngles;
             helicopterTransform.eulerAngles = new Vector3(degreesActual, rotationActual.y, rotationActual.z);
             // With backTiltDegrees = 15 the loop stops at 345, one degree per frame, about 15
             // frames.

@@ -169,7 +169,7 @@ public class FlyingObjectAttack : MonoBehaviour
         // be out of reach and the ray will miss.
         angleValue = Mathf.Clamp(angleValue, minmumTurretRotation, maximumTurretRotation);
         //Modified rotation, to aims the player independently of its body rotation
-        turrenGunTransform.localEulerAngles = new Vector3(angleValue, turrenGunTransform.localRotation.y, turrenGunTransform.localRotation.z);
+        turrenGunTransform.localEulerAngles = new Vector3(angleValue, turrenGunTransform.localEulerAngles.y, turrenGunTransform.localEulerAngles.z);
 
         Vector3 dirToPlayer = playerPosition - turrenGunTransform.position;
         Debug.DrawRay(turrenGunTransform.position, dirToPlayer * (attackRange), Color.magenta);
@@ -232,7 +232,7 @@ public class FlyingObjectAttack : MonoBehaviour
     public void Shoot2()
     {
         //Applies to the turret the angle to rotate
-        turrenGunTransform.localEulerAngles = new Vector3(turretAngles, turrenGunTransform.rotation.y, turrenGunTransform.rotation.z);
+        turrenGunTransform.localEulerAngles = new Vector3(turretAngles, turrenGunTransform.localEulerAngles.y, turrenGunTransform.localEulerAngles.z);
 
         //Draw the ray
         Debug.DrawRay(bulletInstantiationTransform.position, bulletInstantiationTransform.forward * (attackRange), Color.yellow);

@@ -48,11 +48,15 @@ public class FlyingObjectDamaged : MonoBehaviour
         // The incoming weapon damage is scaled, for example 5 times a damageValue of 2 removes 10
         // health.
         var damageValueWeapon = damage * damageValue;
-        // Health is only reduced while positive, but the death branch still runs on every hit
-        // after health reaches zero.
+        // Health is only reduced while positive; a hit after health reaches zero is ignored, so
+        // DestroyVehicle runs once.
         if (health > 0)
         {
             health -= damageValueWeapon;
+        }
+        else
+        {
+            return;
         }
         // Stopping the running flash before a new one avoids two coroutines fighting over the
         // colors; a stopped flash may leave parts red until the next flash ends.

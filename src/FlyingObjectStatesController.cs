@@ -33,9 +33,9 @@ public class FlyingObjectStatesController : MonoBehaviour
     private bool hasAttacked;
     private bool isSearching;
     private bool isNewAttack;
-    private bool canShootEight;
-    private bool stopShootingEight;
-    private bool wasLastShootingEight;
+    private bool canShootEight = true;
+    private bool stopShootingEight = true;
+    private bool wasLastShootingEight = true;
     /// <summary>
     /// Cleared while a volley is in progress. It is set again by StartShooting or by the
     /// attack-type loop.
@@ -201,12 +201,13 @@ public class FlyingObjectStatesController : MonoBehaviour
                 isFinished = true;
                 stopShootingEight = true;
                 wasLastShootingEight = true;
-                // First frame of attacking: cancel any pending search, mark the attack for the
-                // chase delay, and start the attack-type loop.
+                // First frame of attacking: cancel any pending search or chase delay, mark the
+                // attack for the chase delay, and start the attack-type loop.
                 if (canShootEight)
                 {
                     StopCoroutine("WaitToSearch");
                     StopCoroutine("StopSearching");
+                    StopCoroutine("WaitToChase");
                     SetSearchingWaypointsToOriginalParent();
                     isChasing = true;
                     hasAttacked = true;
@@ -240,6 +241,7 @@ public class FlyingObjectStatesController : MonoBehaviour
                     StopCoroutine("StopAttacking");
                     stopShootingEight = false;
                     StopCoroutine("WaitToChangeAttack");
+                    attackType = 0;
                     flyingMovement.StartSearchState();
                 }
                 break;

@@ -61,6 +61,10 @@ public class HelicopterAnimations : MonoBehaviour
 
     public void StopTilts()
     {
+        StopCoroutine("FrontTilt");
+        StopCoroutine("BackTilt");
+        StopCoroutine("LeftTilt");
+        StopCoroutine("RightTilt");
         StartCoroutine("ReturnToOriginalRotation");
     }
 
@@ -72,11 +76,10 @@ public class HelicopterAnimations : MonoBehaviour
     {
         int degrees = 360;
         backTilted = true;
-        // Yaw and roll are captured once, so any turn made during the tilt is overwritten each
-        // frame.
-        Vector3 localRotation = helicopterTransform.eulerAngles;
         while (true)
         {
+            // Yaw and roll are re-read each frame, so a turn made during the tilt is kept.
+            Vector3 localRotation = helicopterTransform.eulerAngles;
             helicopterTransform.eulerAngles = new Vector3(degrees, localRotation.y, localRotation.z);
             if (degrees > (360 - backTiltDegrees))
             {

@@ -150,7 +150,7 @@ public class HelicopterAttack : MonoBehaviour
 
         rotationAngle = Mathf.Clamp(rotationAngle, minimumTurretRotation, maximumTurretRotation);
 
-        turretGunTransform.localEulerAngles = new Vector3(rotationAngle, turretGunTransform.localRotation.y, turretGunTransform.localRotation.z);
+        turretGunTransform.localEulerAngles = new Vector3(rotationAngle, turretGunTransform.localEulerAngles.y, turretGunTransform.localEulerAngles.z);
     }
 
     void Shoot()

@@ -59,8 +59,10 @@ public class HelicopterBullet : MonoBehaviour
         // running coroutines.
         StartCoroutine("DestroyBullet");
         isCollided = true;
-        // Scaled by the frame's deltaTime, so the launch speed varies with frame rate.
-        GetComponent<Rigidbody>().velocity = transform.forward * speed * Time.deltaTime;
+        // A hit on an enemy disabled the collider; a reused bullet must collide again.
+        GetComponent<BoxCollider>().enabled = true;
+        // Speed is in m/s, so the launch speed does not depend on frame rate.
+        GetComponent<Rigidbody>().velocity = transform.forward * speed;
     }
 
     void AreaDamage()
@@ -114,8 +116,8 @@ public class HelicopterBullet : MonoBehaviour
                 damage.ApplyDamage(damage.hitPoints, Vector3.zero, Vector3.zero);
             }
             Explode();
-            // Disables the collider so the same bullet cannot trigger again. Nothing shown here
-            // turns it back on.
+            // Disables the collider so the same bullet cannot trigger again until OnEnable turns it
+            // back on when the pool reuses it.
             GetComponent<BoxCollider>().enabled = false;
         }
     }

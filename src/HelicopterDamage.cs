@@ -77,11 +77,15 @@ public class HelicopterDamage : MonoBehaviour
 
     public void ApplyDamage(int damage)
     {
-        // Damage only subtracts while health is positive, but the death check below still runs, so
-        // a second hit at zero calls Destroyed again.
+        // Damage only subtracts while health is positive; a hit at zero is ignored, so a second
+        // hit in the frame of death does not call Destroyed again.
         if (health > 0)
         {
             health -= damage;
+        }
+        else
+        {
+            return;
         }
 
         // Stopping the previous flash first means rapid hits keep the helicopter red for 0.5 s

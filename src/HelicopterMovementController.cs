@@ -81,14 +81,15 @@ public class HelicopterMovementController : MonoBehaviour
     {
         time2 += Time.deltaTime;
 
-        // Movement runs at most once per updateTime (0.02 s), but each step still scales by the
-        // current frame's deltaTime, not the elapsed interval.
+        // Movement runs at most once per updateTime (0.02 s), and each step scales by the time
+        // elapsed since the last step.
         if (isMoving && time2 >= updateTime)
         {
+            float step = time2;
             time2 = 0f;
-            // time only advances on movement steps, so direction changes come after 1 or 2 seconds
-            // of summed step deltas, not wall-clock time.
-            time += Time.deltaTime;
+            // time advances by each step's interval, so direction changes come after 1 or 2
+            // seconds of game time.
+            time += step;
 
             if (time > randomSwitch)
             {
@@ -98,7 +99,7 @@ public class HelicopterMovementController : MonoBehaviour
 
             // Translate works in local space, and LookAt turns the helicopter every step, so the
             // same target vector moves it differently as it turns.
-            transform.Translate(target * 10 * Time.deltaTime);
+            transform.Translate(target * 10 * step);
 
             //hard limits
             Vector3 newPosition = transform.position;
@@ -115,7 +116,7 @@ public class HelicopterMovementController : MonoBehaviour
 
             transform.LookAt(playerTarget);
 
-            firetimer += Time.deltaTime;
+            firetimer += step;
 
             if (firetimer >= bulletTime)
             {
@@ -159,8 +160,8 @@ public class HelicopterMovementController : MonoBehaviour
 
     public void TakeDamage(float damageTaken)
     {
-        // The flash starts even at zero health, and its one-second white reset can override the
-        // red set on death below.
+        // The flash starts even at zero health; its one-second white reset is skipped once dead,
+        // so the red set on death below stays.
         StartCoroutine("HitColor");
         if (health > 0)
         {
@@ -210,7 +211,7 @@ public class HelicopterMovementController : MonoBehaviour
         }
         // Real-time wait, so the flash lasts one second even when time scale is paused or slowed.
         yield return new WaitForRealSeconds(1);
-        for (int i = 0; i < helicopterRenderer.materials.Length; i++)
+        for (int i = 0; health > 0 && i < helicopterRenderer.materials.Length; i++)
         {
             helicopterRenderer.materials[i].SetColor("_Color", Color.white);
         }

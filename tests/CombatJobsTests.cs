@@ -308,6 +308,18 @@ public class CombatJobsTests
     }
 
     [Fact]
+    public void HelicopterFiresEveryBulletTimeWhileItMovesInSteps()
+    {
+        Player(Vector3.zero);
+        GameObject bullet = Box("Bullet", new Vector3(0, -1000, 0), Vector3.one * 0.2f);
+        bullet.AddComponent<Rigidbody>().useGravity = false;
+        Chopper(bullet, new GameObject("Fire"));
+
+        Engine.Run(200);
+        Assert.Equal(6, Debug.messages.Count(m => m.Contains("Helicoper fire")));
+    }
+
+    [Fact]
     public void ShotDownHelicopterFallsBurningCountsOnceForTheHordeAndIsRemoved()
     {
         Player(Vector3.zero);

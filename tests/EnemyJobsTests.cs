@@ -42,7 +42,7 @@ public class EnemyJobsTests
         bullet.SetActive(false);
         bullet.AddComponent<Rigidbody>().useGravity = false;
         bullet.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
-        Set(bullet.AddComponent<HelicopterBullet>(), "damage", 5, "secondsForDestroy", 3f, "speed", 1200f);
+        Set(bullet.AddComponent<HelicopterBullet>(), "damage", 5, "secondsForDestroy", 3f, "speed", 20f);
         return bullet;
     }
 
@@ -262,11 +262,9 @@ public class EnemyJobsTests
         NoErrors();
     }
 
-    [Fact]
-    public void FlyingObjectTakesOffShootsThePlayerInRangeAndDies()
+    // The flying enemy on the ground at the origin, facing +z, with its bullet pool.
+    static GameObject Flyer(FPSPlayer player, CubePickupManager cubes)
     {
-        FPSPlayer player = Player(new Vector3(0, 0, 20));
-        CubePickupManager cubes = Cubes();
         var flyer = new GameObject("NPC-Helicopter");
         flyer.SetActive(false);
         flyer.AddComponent<AudioSource>();
@@ -291,6 +289,16 @@ public class EnemyJobsTests
         Set(flyer.AddComponent<FlyingObjectStatesController>(), "cubeManager", cubes, "numberOfCubes", 1,
             "secondsToWaitForChase", 1f, "secondsToWaitForSearching", 1f, "secondsToStopSearching", 5f, "secondsToChangeAttack", 10f);
         flyer.SetActive(true);
+        return flyer;
+    }
+
+    [Fact]
+    public void FlyingObjectTakesOffShootsThePlayerInRangeAndDies()
+    {
+        FPSPlayer player = Player(new Vector3(0, 0, 20));
+        CubePickupManager cubes = Cubes();
+        GameObject flyer = Flyer(player, cubes);
+        GameObject body = flyer.transform.Find("Body").gameObject;
 
         Engine.Run(240);
         Assert.True(flyer.transform.position.y >= 5);
@@ -302,6 +310,174 @@ public class EnemyJobsTests
         Assert.True(flyer == null);
         Assert.True(ActiveCubes(cubes) > 0);
         NoErrors();
+    }
+
+    // The rounds that leave the pool over the given frames.
+    static int Shots(int frames)
+    {
+        int shots = 0;
+        var flying = new HashSet<HelicopterBullet>();
+        for (int i = 0; i < frames; i++)
+        {
+            Engine.Step();
+            var now = new HashSet<HelicopterBullet>(Object.FindObjectsOfType<HelicopterBullet>());
+            shots += now.Count(b => !flying.Contains(b));
+            flying = now;
+        }
+        return shots;
+    }
+
+    // A wall along z at x = 4, for the player to step behind.
+    static void Wall()
+    {
+        var wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(4, 2.5f, 30);
+        wall.AddComponent<BoxCollider>().size = new Vector3(0.5f, 7, 40);
+    }
+
+    [Fact]
+    public void FlyingObjectChasesAHeardPlayerAtItsFlyingSpeed()
+    {
+        FPSPlayer player = Player(new Vector3(0, 0, 45));
+        GameObject flyer = Flyer(player, Cubes());
+        Engine.Run(70);
+
+        float z = flyer.transform.position.z;
+        Engine.Run(60);
+        Assert.InRange(flyer.transform.position.z - z, 4.5f, 5.5f);
+    }
+
+    [Fact]
+    public void FlyingObjectThatLosesTheChasedPlayerSearchesWithoutChasing()
+    {
+        FPSPlayer player = Player(new Vector3(0, 0, 45));
+        GameObject flyer = Flyer(player, Cubes());
+        Wall();
+        for (int i = 0; i < 600 && Vector3.Distance(flyer.transform.position, player.transform.position) > 30.5f; i++)
+        {
+            Engine.Step();
+        }
+
+        player.transform.position = new Vector3(6, 0, 42);
+        Engine.Run(70);
+        float distance = Vector3.Distance(flyer.transform.position, player.transform.position);
+        Engine.Run(60);
+        Assert.True(Vector3.Distance(flyer.transform.position, player.transform.position) > distance - 1f);
+    }
+
+    [Fact]
+    public void FlyingObjectAttacksAgainAfterASearchThatEndedItsFigureEight()
+    {
+        FPSPlayer player = Player(new Vector3(0, 0, 20));
+        GameObject flyer = Flyer(player, Cubes());
+        Set(flyer.GetComponent<FlyingObjectStatesController>(), "secondsToChangeAttack", 3f, "secondsToWaitForSearching", 4f);
+        Wall();
+        Engine.Run(90);
+
+        player.transform.position = new Vector3(6, 0, 17);
+        Engine.Run(270);
+        player.transform.position = new Vector3(0, 0, 20);
+        float hitPoints = player.hitPoints;
+        Engine.Run(240);
+        Assert.True(player.hitPoints < hitPoints);
+    }
+
+    [Fact]
+    public void FlyingObjectFiresInsideItsFigureEightWindow()
+    {
+        FPSPlayer player = Player(new Vector3(0, 0, 20));
+        GameObject flyer = Flyer(player, Cubes());
+        Set(flyer.GetComponent<FlyingObjectStatesController>(), "secondsToChangeAttack", 6f);
+        Set(flyer.GetComponent<FlyingObjectAttack>(), "numberOfBulletsPerFire", 0f, "numberOfBulletsPerFireForEight", 1f);
+        Set(flyer.GetComponent<FlyingMovementController>(), "eightMovementSpeed", 3f, "minorXValueForShoot", 0.25f);
+
+        Assert.True(Shots(780) >= 3);
+    }
+
+    [Fact]
+    public void FlyingObjectStoppedWhileClimbingOverAWallStopsRising()
+    {
+        FPSPlayer player = Player(new Vector3(0, 0, -100));
+        GameObject flyer = Flyer(player, Cubes());
+        FlyingMovementController movement = flyer.GetComponent<FlyingMovementController>();
+        Set(movement, "rangeToDetect", 10f, "obstaclesLayerMask", (LayerMask)(-1));
+        GameObject.Find("Waypoint").transform.position = new Vector3(0, 5, 100);
+        var wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(0, 0, 8);
+        wall.AddComponent<BoxCollider>().size = new Vector3(20, 100, 1);
+        Engine.Run(90);
+        float height = flyer.transform.position.y;
+        Assert.True(height > 5.5f);
+
+        movement.StopEverything();
+        Engine.Run(60);
+        Assert.Equal(height, flyer.transform.position.y, 3);
+    }
+
+    // The helicopter's pool, with one round in it.
+    static BulletPooling Pool()
+    {
+        var heli = new GameObject("NPC-Helicopter");
+        heli.SetActive(false);
+        heli.AddComponent<AudioSource>();
+        Set(heli.AddComponent<HelicopterSoundManager>(), "fxAudioSource", heli.GetComponent<AudioSource>());
+        BulletPooling pool = heli.AddComponent<BulletPooling>();
+        Set(pool, "bulletPrefab", Bullet(), "numberOfBullets", 1);
+        heli.SetActive(true);
+        return pool;
+    }
+
+    [Fact]
+    public void HelicopterBulletFliesAtItsSpeed()
+    {
+        Player(new Vector3(0, 0, 100));
+        BulletPooling pool = Pool();
+        Engine.Step();
+
+        GameObject bullet = pool.GetBullet();
+        bullet.SetActive(true);
+        Engine.Run(30);
+        Assert.InRange(bullet.transform.position.z, 9.5f, 10.5f);
+    }
+
+    [Fact]
+    public void ReusedHelicopterBulletHitsTheNextEnemyToo()
+    {
+        Player(new Vector3(0, 0, 100));
+        BulletPooling pool = Pool();
+        for (int i = 0; i < 2; i++)
+        {
+            var enemy = new GameObject("Enemy");
+            enemy.tag = "Enemy";
+            enemy.AddComponent<BoxCollider>().isTrigger = true;
+            Stats stats = enemy.AddComponent<Stats>();
+            stats.maxHealth = 50;
+            GameObject bullet = pool.GetBullet();
+            bullet.transform.position = Vector3.zero;
+            bullet.SetActive(true);
+            Engine.Step();
+            Assert.False(stats.Alive);
+
+            Engine.Run(240);
+        }
+    }
+
+    [Fact]
+    public void HelicopterHitAgainAsItDiesSplitsIntoCubesOnce()
+    {
+        Player(new Vector3(0, 0, 30));
+        CubePickupManager cubes = Cubes();
+        var heli = new GameObject("NPC-Helicopter");
+        HelicopterDamage damage = heli.AddComponent<HelicopterDamage>();
+        Set(damage, "helicopterSkinnedRenderer", Painted<SkinnedMeshRenderer>(Child(heli, "Body", Vector3.zero)),
+            "turretSkinnedRenderer", Painted<SkinnedMeshRenderer>(Child(heli, "TurretGun", Vector3.zero)));
+        damage.SetUpHelicopterDamage();
+        Engine.Step();
+
+        damage.ApplyDamage(1000);
+        int cubesOfOneSet = ActiveCubes(cubes);
+        damage.ApplyDamage(1000);
+        Assert.Equal(cubesOfOneSet, ActiveCubes(cubes));
     }
 
     [Fact]
