@@ -517,7 +517,7 @@ public class ABTest_HordeModeManager : MonoBehaviour
         PointSystemManager pointSystemMan = Locator.Get<PointSystemManager>();
         if (!pointSystemMan) { return; }
         pointSystemMan.levelEndTriggered = true;
-        if (!pointSystemMan || !pointSystemMan.levelcomplete) { return; }
+        if (!pointSystemMan.levelcomplete) { return; }
         pointSystemMan.SetTimeBonusPoints();
 
         // Open Game Result Screen
