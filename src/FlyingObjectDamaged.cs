@@ -23,21 +23,28 @@ public class FlyingObjectDamaged : MonoBehaviour
     [Tooltip("Skin mesh renderer from each of the parts from the model")]
     private List<SkinnedMeshRenderer> vehicleSkinRenderers;
     private Coroutine flashCoroutine;
-    private Color originalMaterialColor;
+    private List<Color> originalMaterialColors = new List<Color>();
 
     // Start is called before the first frame update
     void Start()
     {
-        //To return the material to its original value
+        //To return each material to its original value
         if (vehicleRenderers.Count > 0)
         {
-            originalMaterialColor = vehicleRenderers[0].material.color;
+            foreach (MeshRenderer renderer in vehicleRenderers)
+            {
+                originalMaterialColors.Add(renderer.material.color);
+            }
         }
         else if (vehicleSkinRenderers.Count > 0)
         {
-            // Read from the first material only, yet FlashDamage restores this color to every
-            // material on each skinned renderer.
-            originalMaterialColor = vehicleSkinRenderers[0].material.color;
+            foreach (SkinnedMeshRenderer renderer in vehicleSkinRenderers)
+            {
+                foreach (Material mat in renderer.materials)
+                {
+                    originalMaterialColors.Add(mat.color);
+                }
+            }
         }
     }
 
@@ -91,9 +98,10 @@ public class FlyingObjectDamaged : MonoBehaviour
             //Wait half a second and change the color back to the original one
             yield return new WaitForSeconds(0.5f);
 
+            int part = 0;
             foreach (MeshRenderer renderer in vehicleRenderers)
             {
-                renderer.material.color = originalMaterialColor;
+                renderer.material.color = originalMaterialColors[part++];
             }
         }
         else if (vehicleSkinRenderers.Count > 0)
@@ -113,13 +121,14 @@ public class FlyingObjectDamaged : MonoBehaviour
             //Wait half a second and change the color back to the original one
             yield return new WaitForSeconds(0.5f);
 
+            int part = 0;
             foreach (SkinnedMeshRenderer renderer in vehicleSkinRenderers)
             {
                 Material[] materials = renderer.materials;
 
                 foreach (Material mat in materials)
                 {
-                    mat.color = originalMaterialColor;
+                    mat.color = originalMaterialColors[part++];
                 }
             }
         }

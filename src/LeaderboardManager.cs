@@ -101,8 +101,10 @@ public class LeaderboardManager : MonoBehaviour
 
   public void OnShowLeaderBoard()
   {
-    Social.ShowLeaderboardUI();
-    ((PlayGamesPlatform) Social.Active).ShowLeaderboardUI(this.leaderboardID);
+    if (string.IsNullOrEmpty(this.leaderboardID))
+      Social.ShowLeaderboardUI();
+    else
+      ((PlayGamesPlatform) Social.Active).ShowLeaderboardUI(this.leaderboardID);
   }
 
   public void AddScore(int score, string Leaderboard)

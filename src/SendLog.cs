@@ -39,5 +39,6 @@ public class SendLog : MonoBehaviour
 		{
 			Debug.Log(uploadedData.text);
 		}
+		uploadedData.Dispose();
 	}
 }

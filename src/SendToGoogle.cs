@@ -176,5 +176,6 @@ public class SendToGoogle : MonoBehaviour
 		Debug.LogFormat("<color=green>Data sent to google</color>");
 		// The log above prints before the request completes, and the response is never read.
 		yield return www;
+		www.Dispose();
 	}
 }

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private static readonly HttpClient s_Client = new HttpClient();
 
@@ -54,6 +54,11 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return !m_IsDone; }
+        }
+
+        public void Dispose()
+        {
+            m_Bytes = new byte[0];
         }
 
         public static string EscapeURL(string s)
