@@ -35,7 +35,7 @@ public class HelicopterMovementController : MonoBehaviour
 
     [SerializeField] private GameObject fireFX;
 
-    private Transform playerGO;
+    private Transform playerTransform;
     private Transform playerTarget;
     [SerializeField] private float playerTargetHeightOffset = -2f;
 
@@ -43,18 +43,18 @@ public class HelicopterMovementController : MonoBehaviour
     private int randomSwitch;
 
     private ABTest_HordeModeManager killCountController;
-    private bool counter = true;
+    private bool killNotCounted = true;
 
     [SerializeField] private float updateTime = 0.02f;
-    private float time2;
+    private float stepTimer;
 
     void Start()
     {
         target = GetTarget();
         randomSwitch = GetRandomSwitch();
 
-        playerGO = FindObjectOfType<FPSPlayer>().transform;
-        playerTarget = playerGO.Find("target");
+        playerTransform = FindObjectOfType<FPSPlayer>().transform;
+        playerTarget = playerTransform.Find("target");
 
         // Pivot objects are found by these exact scene names; a missing one throws here.
         pivots[0] = GameObject.Find("ClampHelicpoterFrontPivot").transform;
@@ -67,7 +67,7 @@ public class HelicopterMovementController : MonoBehaviour
         {
             GameObject go = new GameObject();
             go.name = "target";
-            go.transform.parent = playerGO;
+            go.transform.parent = playerTransform;
             playerTarget = go.transform;
             Vector3 pos = new Vector3(0, playerTargetHeightOffset, 0);
             playerTarget.localPosition = pos;
@@ -79,14 +79,14 @@ public class HelicopterMovementController : MonoBehaviour
 
     void Update()
     {
-        time2 += Time.deltaTime;
+        stepTimer += Time.deltaTime;
 
         // Movement runs at most once per updateTime (0.02 s), and each step scales by the time
         // elapsed since the last step.
-        if (isMoving && time2 >= updateTime)
+        if (isMoving && stepTimer >= updateTime)
         {
-            float step = time2;
-            time2 = 0f;
+            float step = stepTimer;
+            stepTimer = 0f;
             // time advances by each step's interval, so direction changes come after 1 or 2
             // seconds of game time.
             time += step;
@@ -186,11 +186,11 @@ public class HelicopterMovementController : MonoBehaviour
 
                 Destroy(gameObject, 5);
 
-                // counter makes the horde kill count drop once per helicopter even if several hits
+                // killNotCounted makes the horde kill count drop once per helicopter even if several hits
                 // land after death.
-                if (killCountController.otherEnemyCounter > 0 && counter)
+                if (killCountController.otherEnemyCounter > 0 && killNotCounted)
                 {
-                    counter = false;
+                    killNotCounted = false;
                     killCountController.otherEnemyCounter -= 1;
                 }
 
