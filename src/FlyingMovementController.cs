@@ -91,7 +91,7 @@ public class FlyingMovementController : MonoBehaviour
     /// Distance in metres at which a waypoint counts as reached, compared squared to avoid a square
     /// root.
     /// </summary>
-    private float dotResult = 10f;
+    private float waypointReachDistance = 10f;
     private Vector3 originalPosition;
     private Vector3 originalHelicopterPosition;
     
@@ -323,7 +323,7 @@ public class FlyingMovementController : MonoBehaviour
 	void FlyingInSight()
 	{
         transform.Translate(Vector3.forward * movementSpeed * Time.deltaTime);
-        if (Vector3.SqrMagnitude(waypointsList[currPosition].transform.position - transform.position) <= (dotResult * dotResult))
+        if (Vector3.SqrMagnitude(waypointsList[currPosition].transform.position - transform.position) <= (waypointReachDistance * waypointReachDistance))
 		{
 			if (currPosition < waypointsList.Count - 1)
 			{
@@ -547,12 +547,12 @@ public class FlyingMovementController : MonoBehaviour
 				trayectoryYHeight,
 				Mathf.Sin(totalMovementTime) * size + playerTransform.position.z);
 
-			float tempVal = recordMinorXValueToShootLimit;
+			float previousCurveValue = recordMinorXValueToShootLimit;
 
             recordMinorXValueToShootLimit = Mathf.Sin(totalMovementTime) * Mathf.Cos(totalMovementTime);
             // Fires once when sin·cos rises into the window between the bounds, and canShoot must
             // be reset before it can fire again.
-            if (recordMinorXValueToShootLimit > minorXValueForShoot && recordMinorXValueToShootLimit < majorXValueForShoot && tempVal < recordMinorXValueToShootLimit && canShoot)
+            if (recordMinorXValueToShootLimit > minorXValueForShoot && recordMinorXValueToShootLimit < majorXValueForShoot && previousCurveValue < recordMinorXValueToShootLimit && canShoot)
             {
                 canShoot = false;
                 mFlyingSM.canShoot = true;
@@ -628,7 +628,7 @@ public class FlyingMovementController : MonoBehaviour
         if (searchingWaypointsList[0].transform.parent != transform)
         {
             transform.Translate(Vector3.forward * movementSpeed * Time.deltaTime);
-            if (Vector3.SqrMagnitude(searchingWaypointsList[newPosition].transform.position - transform.position) <= (dotResult * dotResult))
+            if (Vector3.SqrMagnitude(searchingWaypointsList[newPosition].transform.position - transform.position) <= (waypointReachDistance * waypointReachDistance))
             {
                 if (newPosition < searchingWaypointsList.Count - 1)
                 {
