@@ -98,10 +98,10 @@ public class FlyingObjectStatesController : MonoBehaviour
 
         // Height is flattened out so the search check measures ground distance. An enemy 10 units
         // straight above the player has distance 10 but horizontal distance 0.
-        Vector3 playerPos = new Vector3(transform.position.x, 0, transform.position.z);
-        Vector3 enemyPos = new Vector3(player.position.x, 0, player.position.z);
+        Vector3 enemyPos = new Vector3(transform.position.x, 0, transform.position.z);
+        Vector3 playerPos = new Vector3(player.position.x, 0, player.position.z);
 
-        float distanceToPlayerWithoutHeight = Vector3.Distance(playerPos, enemyPos);
+        float distanceToPlayerWithoutHeight = Vector3.Distance(enemyPos, playerPos);
 
 
         if (distanceToPlayer <= listenerRange && distanceToPlayer > attackRange &&
