@@ -202,20 +202,20 @@ public class FlyingObjectAttack : MonoBehaviour
         //Calculated the minimum inaccuracy max value
         float xyOffset = distanceToPlayer * Mathf.Tan(inaccuracyValueInRadians);
 
-        Vector3 auxVector = playerPosition;
+        Vector3 aimPoint = playerPosition;
 
         // The integer Random.Range excludes the upper bound, so each axis is offset by -1, 0 or +1
         // times xyOffset, which gives nine possible aim points.
-        Vector3 bulletRotation = new Vector3(xyOffset * Random.Range(-1, 2), xyOffset * Random.Range(-1, 2), 0);
+        Vector3 randomOffset = new Vector3(xyOffset * Random.Range(-1, 2), xyOffset * Random.Range(-1, 2), 0);
 
-        auxVector += bulletRotation;
-        ghostObject.position = auxVector;
+        aimPoint += randomOffset;
+        ghostObject.position = aimPoint;
         ghostObject.LookAt(transform);
 
         // The muzzle is pointed at the ghost object, so the bullet inherits that rotation when it
         // is placed.
         bulletInstantiationTransform.LookAt(ghostObject);
-        Vector3 ghostDirection = auxVector - bulletInstantiationTransform.position;
+        Vector3 ghostDirection = aimPoint - bulletInstantiationTransform.position;
         Debug.DrawRay(bulletInstantiationTransform.position, ghostDirection * (attackRange), Color.yellow);
 
         GameObject bullet = bulletPooling.GetBullet();
