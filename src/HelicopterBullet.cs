@@ -84,10 +84,10 @@ public class HelicopterBullet : MonoBehaviour
     {
         if (coll.gameObject.CompareTag("Player"))
         {
-            FPSPlayer player = coll.gameObject.GetComponent<FPSPlayer>();
-            if (player)
+            FPSPlayer playerScript = coll.gameObject.GetComponent<FPSPlayer>();
+            if (playerScript)
             {
-                player.ApplyDamage(damage);
+                playerScript.ApplyDamage(damage);
             }
         }
         else
@@ -106,14 +106,14 @@ public class HelicopterBullet : MonoBehaviour
         if (other.gameObject.tag == "Enemy")
         {
             Stats stats = other.gameObject.GetComponent<Stats>();
-            CharacterDamage damage = other.gameObject.GetComponent<CharacterDamage>();
+            CharacterDamage characterDamage = other.gameObject.GetComponent<CharacterDamage>();
             if (stats)
             {
                 stats.Damage(stats.MaxHealth, Vector3.zero, Vector3.zero);
             }
-            if (damage)
+            if (characterDamage)
             {
-                damage.ApplyDamage(damage.hitPoints, Vector3.zero, Vector3.zero);
+                characterDamage.ApplyDamage(characterDamage.hitPoints, Vector3.zero, Vector3.zero);
             }
             Explode();
             // Disables the collider so the same bullet cannot trigger again until OnEnable turns it
