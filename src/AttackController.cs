@@ -167,16 +167,16 @@ public class AttackController : MonoBehaviour {
         spawnPoint.LookAt(GhostObject);
         // Elevation comes from the height over the distance. With 10 units above the offset at
         // distance 20, asin(0.5) gives 30 degrees.
-        float angle2 = Mathf.Asin((player.transform.position.y - playerHeightOffset) / distanceToTransform);
-        float deg = (180.0f * angle2 / Mathf.PI);
+        float elevation = Mathf.Asin((player.transform.position.y - playerHeightOffset) / distanceToTransform);
+        float deg = (180.0f * elevation / Mathf.PI);
         deg = Mathf.Clamp(deg, -5f, 60f);
         deg += Random.Range(inaccuracyZDegree * -1, inaccuracyZDegree);
         // Negated because a positive local X rotation tips the barrel down.
         barrel.localEulerAngles = new Vector3(deg * -1f, barrel.localEulerAngles.y, barrel.localEulerAngles.z);
 
 
-        Vector3 direction2 = finalPosition - spawnPoint.transform.position;
-        Debug.DrawRay(spawnPoint.transform.position, direction2 * fireRange, Color.magenta);
+        Vector3 aimDirection = finalPosition - spawnPoint.transform.position;
+        Debug.DrawRay(spawnPoint.transform.position, aimDirection * fireRange, Color.magenta);
         Debug.DrawRay(spawnPoint.transform.position, spawnPoint.transform.forward * fireRange, Color.blue);
         Debug.DrawRay(spawnPoint.transform.position, barrel.forward * fireRange * 2.0f, Color.cyan);
 
@@ -195,7 +195,7 @@ public class AttackController : MonoBehaviour {
                 if (canFire)
                 {
                     canFire = false;
-                    aimCoroutine = StartCoroutine(WaitAndShoot(fireRate, direction2 ));
+                    aimCoroutine = StartCoroutine(WaitAndShoot(fireRate, aimDirection ));
                 }
                 SetLostFalse ( ) ;
             }
