@@ -39,8 +39,7 @@ public class TankIdle : MonoBehaviour
         // must not be empty.
         if (Vector3.Distance(transform.position, wayPoints[wayPointIndex].position) < 5)
         {
-            int wayPointIndexTest = Random.Range(0, wayPoints.Length);
-            wayPointIndex = wayPointIndexTest;
+            wayPointIndex = Random.Range(0, wayPoints.Length);
         }
         stateComponent._tankMovement.IsMoving(wayPoints[wayPointIndex].gameObject);
     }
