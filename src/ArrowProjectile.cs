@@ -75,9 +75,9 @@ public class ArrowProjectile : MonoBehaviour {
     }
 
     //launches an object (shot by npc, follow to target player, then have it stick to wall)
-    public void Fire(NPCAttack Shooter, int D, Vector3 Target)
+    public void Fire(NPCAttack Shooter, int damage, Vector3 Target)
     {
-        Damage = D;
+        Damage = damage;
         // Spawns 1 unit in front of the shooter and offsety units up along its up axis.
         transform.position = Shooter.transform.position + Shooter.transform.up * offsety + Shooter.transform.forward * 1.0f;
         // The impulse grows with distance: with ShotForce 1, a target 10 units away gets an
