@@ -8,7 +8,7 @@ public class UFPS_DamageSender : MonoBehaviour
     public float maxDistance = 2.1f;
     public string methodName = "Damage";
 
-    private void Damage(float d)
+    private void Damage(float damage)
     {
 
         RaycastHit hit;
@@ -18,7 +18,7 @@ public class UFPS_DamageSender : MonoBehaviour
         if (Physics.Raycast(transform.position, transform.forward, out hit, maxDistance, mask))
         {
 
-            hit.transform.SendMessageUpwards(methodName, d, SendMessageOptions.DontRequireReceiver);
+            hit.transform.SendMessageUpwards(methodName, damage, SendMessageOptions.DontRequireReceiver);
             GetComponent<AudioSource>().PlayOneShot(hitSound);
 
         }
