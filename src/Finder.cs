@@ -59,7 +59,7 @@ public class Finder : MonoBehaviour
         {
             if (Item[i].GetType() == typeof(T))
             {
-                return (T)(object)Item[i];
+                return (T)Item[i];
             }
         }
         return null;
