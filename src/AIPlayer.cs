@@ -501,8 +501,8 @@ public class AIPlayer : MonoBehaviour {
         GameObject[] objs = SceneManagement.Active.GetRootGameObjects();
         for (int i = 0; i < objs.Length; i++)
         {
-            Transform[] go = objs[i].GetComponentsInChildren<Transform>();
-            foreach (Transform child in go)
+            Transform[] children = objs[i].GetComponentsInChildren<Transform>();
+            foreach (Transform child in children)
             {
                 if (child.gameObject.name == name)
                 {
@@ -513,12 +513,12 @@ public class AIPlayer : MonoBehaviour {
 
         // The fallback can also return an object that is not in the loaded scene, because
         // FindObjectsOfTypeAll includes loaded assets.
-        Transform[] goArray = Resources.FindObjectsOfTypeAll<Transform>();
-        for (int i = 0; i < goArray.Length; i++)
+        Transform[] allTransforms = Resources.FindObjectsOfTypeAll<Transform>();
+        for (int i = 0; i < allTransforms.Length; i++)
         {
-            if (goArray[i].name == name)
+            if (allTransforms[i].name == name)
             {
-                return goArray[i].gameObject;
+                return allTransforms[i].gameObject;
             }
         }
         return null;
