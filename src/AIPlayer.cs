@@ -1493,12 +1493,12 @@ public class AIPlayer : MonoBehaviour {
         {
             if (null != healthPickups[i])
             {
-                Transform t1 = healthPickups[i].GetComponent<Transform>();
+                Transform healthTransform = healthPickups[i].GetComponent<Transform>();
                 float oldSqrDistanceHealth = distanceToHealthPickup;
-                distanceToHealthPickup = ((new Vector3(t1.position.x - transform.position.x,
-                                      t1.position.y - transform.position.y,
-                                      t1.position.z - transform.position.z)).sqrMagnitude);
-                distanceHeigt = Mathf.Abs(t1.position.y - transform.position.y);
+                distanceToHealthPickup = ((new Vector3(healthTransform.position.x - transform.position.x,
+                                      healthTransform.position.y - transform.position.y,
+                                      healthTransform.position.z - transform.position.z)).sqrMagnitude);
+                distanceHeigt = Mathf.Abs(healthTransform.position.y - transform.position.y);
                 // Pickups more than 4 units above or below are ignored even when closer.
                 if (distanceToHealthPickup < oldSqrDistanceHealth && distanceHeigt < 4)
                 {
@@ -1515,12 +1515,12 @@ public class AIPlayer : MonoBehaviour {
         {
             if (null != ammoPickups[i])
             {
-                Transform t2 = ammoPickups[i].GetComponent<Transform>();
+                Transform ammoTransform = ammoPickups[i].GetComponent<Transform>();
                 float oldSqrDistanceAmmo = distanceToAmmoPickup;
-                distanceToAmmoPickup = ((new Vector3(t2.position.x - transform.position.x,
-                                      t2.position.y - transform.position.y,
-                                      t2.position.z - transform.position.z)).sqrMagnitude);
-                distanceZ = Mathf.Abs(t2.position.y - transform.position.y);
+                distanceToAmmoPickup = ((new Vector3(ammoTransform.position.x - transform.position.x,
+                                      ammoTransform.position.y - transform.position.y,
+                                      ammoTransform.position.z - transform.position.z)).sqrMagnitude);
+                distanceZ = Mathf.Abs(ammoTransform.position.y - transform.position.y);
                 if (distanceToAmmoPickup < oldSqrDistanceAmmo && distanceZ < 4)
                 {
                     closestAmmoPickup = ammoPickups[i];
@@ -1536,12 +1536,12 @@ public class AIPlayer : MonoBehaviour {
         {
             if (null != weaponPickups[i])
             {
-                Transform t3 = weaponPickups[i].GetComponent<Transform>();
+                Transform weaponTransform = weaponPickups[i].GetComponent<Transform>();
                 float oldSqrDistanceWeapon = distanceToWeaponPickup;
-                distanceToWeaponPickup = ((new Vector3(t3.position.x - transform.position.x,
-                                      t3.position.y - transform.position.y,
-                                      t3.position.z - transform.position.z)).sqrMagnitude);
-                distancePickupZ = Mathf.Abs(t3.position.y - transform.position.y);
+                distanceToWeaponPickup = ((new Vector3(weaponTransform.position.x - transform.position.x,
+                                      weaponTransform.position.y - transform.position.y,
+                                      weaponTransform.position.z - transform.position.z)).sqrMagnitude);
+                distancePickupZ = Mathf.Abs(weaponTransform.position.y - transform.position.y);
                 if (distanceToWeaponPickup < oldSqrDistanceWeapon && distancePickupZ < 4)
                 {
                     closestWeaponPickup = weaponPickups[i];
@@ -1557,19 +1557,19 @@ public class AIPlayer : MonoBehaviour {
         {
             if (null != droppedCubesPickups[i])
             {
-                Transform t3 = droppedCubesPickups[i].GetComponent<Transform>();
-                float oldSqrDistanceWeapon = distanceToDroppedCubes;
-                distanceToDroppedCubes = ((new Vector3(t3.position.x - transform.position.x,
-                                      t3.position.y - transform.position.y,
-                                      t3.position.z - transform.position.z)).sqrMagnitude);
-                distanceCube = Mathf.Abs(t3.position.y - transform.position.y);
-                if (distanceToDroppedCubes < oldSqrDistanceWeapon && distanceCube < 4)
+                Transform cubeTransform = droppedCubesPickups[i].GetComponent<Transform>();
+                float oldSqrDistanceCube = distanceToDroppedCubes;
+                distanceToDroppedCubes = ((new Vector3(cubeTransform.position.x - transform.position.x,
+                                      cubeTransform.position.y - transform.position.y,
+                                      cubeTransform.position.z - transform.position.z)).sqrMagnitude);
+                distanceCube = Mathf.Abs(cubeTransform.position.y - transform.position.y);
+                if (distanceToDroppedCubes < oldSqrDistanceCube && distanceCube < 4)
                 {
                     closestDroppedCubePickup = droppedCubesPickups[i];
                 }
                 else
                 {
-                    distanceToDroppedCubes = oldSqrDistanceWeapon;
+                    distanceToDroppedCubes = oldSqrDistanceCube;
                 }
             }
         }
@@ -1578,11 +1578,11 @@ public class AIPlayer : MonoBehaviour {
         // Entries must not be destroyed between the rescan and this loop.
         for (int i = 0; i < enemies.Length; i++)
         {
-            Transform t4 = enemies[i].GetComponent<Transform>();
+            Transform enemyTransform = enemies[i].GetComponent<Transform>();
             float oldSqrDistanceenemy = distanceToEnemy;
-            distanceToEnemy = ((new Vector3(t4.position.x - transform.position.x,
-                                  t4.position.y - transform.position.y,
-                                  t4.position.z - transform.position.z)).sqrMagnitude);
+            distanceToEnemy = ((new Vector3(enemyTransform.position.x - transform.position.x,
+                                  enemyTransform.position.y - transform.position.y,
+                                  enemyTransform.position.z - transform.position.z)).sqrMagnitude);
             if (distanceToEnemy < oldSqrDistanceenemy)
             {
                 closestEnemy = enemies[i];
