@@ -258,9 +258,9 @@ public class AIPlayer : MonoBehaviour {
     [SerializeField]
     float deltaYpos;
     float distanceHeigt;
-    float distancePickupZ;
-    float distanceZ;
-    float distanceCube;
+    float weaponHeightDifference;
+    float ammoHeightDifference;
+    float cubeHeightDifference;
     GameObject AIPlayerObject;
     AIPlayerPersistent botManager;
     Scene currentScene;
@@ -1520,8 +1520,8 @@ public class AIPlayer : MonoBehaviour {
                 distanceToAmmoPickup = ((new Vector3(ammoTransform.position.x - transform.position.x,
                                       ammoTransform.position.y - transform.position.y,
                                       ammoTransform.position.z - transform.position.z)).sqrMagnitude);
-                distanceZ = Mathf.Abs(ammoTransform.position.y - transform.position.y);
-                if (distanceToAmmoPickup < oldSqrDistanceAmmo && distanceZ < 4)
+                ammoHeightDifference = Mathf.Abs(ammoTransform.position.y - transform.position.y);
+                if (distanceToAmmoPickup < oldSqrDistanceAmmo && ammoHeightDifference < 4)
                 {
                     closestAmmoPickup = ammoPickups[i];
                 }
@@ -1541,8 +1541,8 @@ public class AIPlayer : MonoBehaviour {
                 distanceToWeaponPickup = ((new Vector3(weaponTransform.position.x - transform.position.x,
                                       weaponTransform.position.y - transform.position.y,
                                       weaponTransform.position.z - transform.position.z)).sqrMagnitude);
-                distancePickupZ = Mathf.Abs(weaponTransform.position.y - transform.position.y);
-                if (distanceToWeaponPickup < oldSqrDistanceWeapon && distancePickupZ < 4)
+                weaponHeightDifference = Mathf.Abs(weaponTransform.position.y - transform.position.y);
+                if (distanceToWeaponPickup < oldSqrDistanceWeapon && weaponHeightDifference < 4)
                 {
                     closestWeaponPickup = weaponPickups[i];
                 }
@@ -1562,8 +1562,8 @@ public class AIPlayer : MonoBehaviour {
                 distanceToDroppedCubes = ((new Vector3(cubeTransform.position.x - transform.position.x,
                                       cubeTransform.position.y - transform.position.y,
                                       cubeTransform.position.z - transform.position.z)).sqrMagnitude);
-                distanceCube = Mathf.Abs(cubeTransform.position.y - transform.position.y);
-                if (distanceToDroppedCubes < oldSqrDistanceCube && distanceCube < 4)
+                cubeHeightDifference = Mathf.Abs(cubeTransform.position.y - transform.position.y);
+                if (distanceToDroppedCubes < oldSqrDistanceCube && cubeHeightDifference < 4)
                 {
                     closestDroppedCubePickup = droppedCubesPickups[i];
                 }
