@@ -103,7 +103,7 @@ public class AIPlayer : MonoBehaviour {
     [SerializeField]
     [ReadOnlyAttribute]
     float distanceToDroppedCubes = Mathf.Infinity;
-    float InfinityDirectionDefault = 0.2f;
+    float targetRefreshInterval = 0.2f;
     [HideInInspector]
     public int[] ways = new int[] { 1, -1 };
     Vector3 destinationPoint;
@@ -349,7 +349,7 @@ public class AIPlayer : MonoBehaviour {
     [SerializeField]
     [ReadOnlyAttribute]
     Vector3 initPos;
-    float time = 0;
+    float targetRefreshTimer = 0;
     int timeFrame = -1;
     #endregion
 
@@ -842,7 +842,7 @@ public class AIPlayer : MonoBehaviour {
         }
     }
     /// <summary>
-    /// The full rescan is throttled to one every InfinityDirectionDefault seconds (0.2 s by
+    /// The full rescan is throttled to one every targetRefreshInterval seconds (0.2 s by
     /// default, about every 12 frames at 60 fps). Timer runs once per frame: later calls in the
     /// same frame return at once, so neither timer counts a frame twice.
     /// </summary>
@@ -853,10 +853,10 @@ public class AIPlayer : MonoBehaviour {
             return;
         }
         timeFrame = Time.frameCount;
-        time = time + Time.deltaTime;
-        if (time > InfinityDirectionDefault)
+        targetRefreshTimer = targetRefreshTimer + Time.deltaTime;
+        if (targetRefreshTimer > targetRefreshInterval)
         {
-            time = 0;
+            targetRefreshTimer = 0;
             IniJPickups();
             UpdateDistanceToGOs();
             // Needs playerWeapons.activeWeapon to be set; IsWeaponMelee reads its id.
