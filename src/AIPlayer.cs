@@ -217,7 +217,7 @@ public class AIPlayer : MonoBehaviour {
     [ReadOnlyAttribute]
     [SerializeField]
     GameObject UI;
-    string _initDataURL = string.Empty;
+    string requestURL = string.Empty;
     string pendingLog = string.Empty;
     [ReadOnlyAttribute]
     [SerializeField]
@@ -2109,11 +2109,11 @@ public class AIPlayer : MonoBehaviour {
     {
         // A random query value gives each request a distinct URL so a cached earlier response is
         // not returned.
-        _initDataURL = string.Format("{0}?var={1}", initDataURL, UnityEngine.Random.value.ToString());
+        requestURL = string.Format("{0}?var={1}", initDataURL, UnityEngine.Random.value.ToString());
         WWWForm form = new WWWForm();
         form.AddField("action", action);
         form.AddField("file", LogName);
-        WWW www = new WWW(_initDataURL, form);
+        WWW www = new WWW(requestURL, form);
         Debug.Log("Sending HTML structure");
         yield return www;
         Debug.Log("receiving feedback from HTML structure");
@@ -2128,14 +2128,14 @@ public class AIPlayer : MonoBehaviour {
     }
     IEnumerator PostData(string action)
     {
-        _initDataURL = string.Format("{0}?var={1}", postDataURL, UnityEngine.Random.value.ToString());
+        requestURL = string.Format("{0}?var={1}", postDataURL, UnityEngine.Random.value.ToString());
         WWWForm form = new WWWForm();
         // A "<br>" is appended so each posted entry shows on its own line in the server's HTML
         // log.
         form.AddField("action", action + "<br>");
         form.AddField("file", LogName);
 
-        WWW www = new WWW(_initDataURL, form);
+        WWW www = new WWW(requestURL, form);
         Debug.LogFormat("SendingData to playerAI Log: {0}", LogName);
         yield return www;
 
