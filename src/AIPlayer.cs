@@ -184,7 +184,7 @@ public class AIPlayer : MonoBehaviour {
     [ReadOnlyAttribute]
     public Transform target; // target to aim for
 
-    GameObject gridPrefab;
+    GameObject grid;
     //Physics variables
     Rigidbody rb;
     GameObject playerCamera;
@@ -530,7 +530,7 @@ public class AIPlayer : MonoBehaviour {
         {
             // The grid must exist before line 517 moves it, so it is built on the first active
             // frame.
-            if (null == gridPrefab)
+            if (null == grid)
             {
                 GlobalPoints();
             }
@@ -546,8 +546,8 @@ public class AIPlayer : MonoBehaviour {
 
             // The nine trigger cells follow the player's position and facing every frame. Cell 0
             // is therefore always the cell in front and cell 8 the player's own.
-            gridPrefab.transform.position = gameObject.transform.position;
-            gridPrefab.transform.forward = gameObject.transform.forward;
+            grid.transform.position = gameObject.transform.position;
+            grid.transform.forward = gameObject.transform.forward;
 
             if (weapon)
             {
@@ -1916,8 +1916,8 @@ public class AIPlayer : MonoBehaviour {
     /// </summary>
     private void GlobalPoints()
     {
-        gridPrefab = new GameObject("Grid");
-        gridPrefab.transform.parent = FindObjectOfType<AIPlayer>().transform;
+        grid = new GameObject("Grid");
+        grid.transform.parent = FindObjectOfType<AIPlayer>().transform;
 
         for (int i = 0; i < gridObjects.Length; i++)
         {
@@ -1932,8 +1932,8 @@ public class AIPlayer : MonoBehaviour {
             g.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
             g.AddComponent<GridObjectController>();
 
-            g.transform.position = new Vector3(gridPrefab.transform.position.x + (gridObjectsX[i] * gridSize), gridPrefab.transform.position.y, gridPrefab.transform.position.z + (gridObjectsZ[i] * gridSize));
-            g.transform.parent = gridPrefab.transform;
+            g.transform.position = new Vector3(grid.transform.position.x + (gridObjectsX[i] * gridSize), grid.transform.position.y, grid.transform.position.z + (gridObjectsZ[i] * gridSize));
+            g.transform.parent = grid.transform;
             gridObjects[i] = g;
             // Layer 2 is Unity's built-in Ignore Raycast layer, so the cells don't block the
             // shooting raycast.
