@@ -632,7 +632,7 @@ public class AIPlayer : MonoBehaviour {
                     // A stopping distance of zero lets the agent walk onto the pickup instead of
                     // halting short of it.
                     stopDistance = 0;
-                    IniJPickups();
+                    InitPickups();
                     UpdateDistanceToGOs();
                     // Both sides are squared distances. With PickupProximity 10 the pickup must be
                     // within 100 squared units, that is 10 units.
@@ -667,7 +667,7 @@ public class AIPlayer : MonoBehaviour {
                         weapon.aiFire = false;
                     }
                     stopDistance = 0;
-                    IniJPickups();
+                    InitPickups();
                     UpdateDistanceToGOs();
                     // Compared squared: the default 5 means within about 2.24 units. An inactive
                     // cube is not chased.
@@ -694,7 +694,7 @@ public class AIPlayer : MonoBehaviour {
                         weapon.aiFire = false;
                     }
                     stopDistance = 0;
-                    IniJPickups();
+                    InitPickups();
                     UpdateDistanceToGOs();
                     if (closestWeaponPickup && (distanceToWeaponPickup < pickupProximityQ))
                     {
@@ -726,7 +726,7 @@ public class AIPlayer : MonoBehaviour {
                         weapon.aiFire = false;
                     }
                     stopDistance = 0;
-                    IniJPickups();
+                    InitPickups();
                     UpdateDistanceToGOs();
                     if (closestAmmoPickup && (distanceToAmmoPickup < pickupProximityQ))
                     {
@@ -762,7 +762,7 @@ public class AIPlayer : MonoBehaviour {
                 distanceToDroppedCubes = Mathf.Infinity;
                 aiFire = false;
                 InitParameters();
-                IniJPickups();
+                InitPickups();
                 UpdateDistanceToGOs();
                 logMessage = "Target missing or changing target";
                 Debug.LogWarningFormat("<color=red><b>{0}</b></color>", logMessage);
@@ -857,7 +857,7 @@ public class AIPlayer : MonoBehaviour {
         if (targetRefreshTimer > targetRefreshInterval)
         {
             targetRefreshTimer = 0;
-            IniJPickups();
+            InitPickups();
             UpdateDistanceToGOs();
             // Needs playerWeapons.activeWeapon to be set; IsWeaponMelee reads its id.
             isMelee = IsWeaponMelee(playerWeapons.activeWeapon);
@@ -883,7 +883,7 @@ public class AIPlayer : MonoBehaviour {
     /// reaches it and it is less than 100 units above or below the player. Enemies are taken
     /// without any reachability check.
     /// </summary>
-    private void IniJPickups()
+    private void InitPickups()
     {
         HealthPickup[] battery = FindObjectsOfType<HealthPickup>();
         AmmoPickupC17[] ammo = FindObjectsOfType<AmmoPickupC17>();
@@ -1310,7 +1310,7 @@ public class AIPlayer : MonoBehaviour {
             {
                 aiState = AIState.Attack;
                 InitParameters();
-                IniJPickups();
+                InitPickups();
                 UpdateDistanceToGOs();
             }
         }
@@ -1406,7 +1406,7 @@ public class AIPlayer : MonoBehaviour {
         }
         else if (distanceToTarget <= 0 && aiState != AIState.峳)
         {
-            IniJPickups();
+            InitPickups();
             UpdateTargets();
         }
 
@@ -1808,7 +1808,7 @@ public class AIPlayer : MonoBehaviour {
         }
         else
         {
-            IniJPickups();
+            InitPickups();
             UpdateTargets();
             aiState = AIState.寍;
             States();
