@@ -528,7 +528,7 @@ public class AIPlayer : MonoBehaviour {
         NavMeshHit hTarget;
         if (isActive)
         {
-            // The grid must exist before line 517 moves it, so it is built on the first active
+            // The grid must exist before the lines below move it, so it is built on the first active
             // frame.
             if (null == grid)
             {
