@@ -24,9 +24,9 @@ public class SendLog : MonoBehaviour
 		// A random query value makes each request URL differ, so a cached response is not reused.
 		SERVER_URL = $"{postDataURL}?var={UnityEngine.Random.value.ToString()}";
 		Debug.Log("URL: " + SERVER_URL);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("action", action);
-		WWW uploadedData = new WWW(SERVER_URL, wWWForm);
+		WWWForm form = new WWWForm();
+		form.AddField("action", action);
+		WWW uploadedData = new WWW(SERVER_URL, form);
 		Debug.Log("SendingData");
 		yield return uploadedData;
 		Debug.Log("receiving feedback");
