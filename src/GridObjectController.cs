@@ -6,8 +6,7 @@ public class GridObjectController : MonoBehaviour {
 
     private void Awake () {
        // Index comes from the name after its first seven characters; it must parse as an integer.
-       string t = gameObject.name.Substring (7);
-       index = int.Parse (t);
+       index = int.Parse (gameObject.name.Substring (7));
     }
 
     void OnTriggerEnter (Collider other) {
