@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class WeaponSelection : MonoBehaviour
 {
-    private WeaponWorldSpacePage Wp;
+    private WeaponWorldSpacePage page;
     
     public int index;
 
@@ -11,21 +11,21 @@ public class WeaponSelection : MonoBehaviour
 
     private void Start()
     {
-        Wp = FindObjectOfType<WeaponWorldSpacePage>();
+        page = FindObjectOfType<WeaponWorldSpacePage>();
     }
 
 
     public void OnClick()
     {
-        Debug.LogFormat("Current {0}, this weapon {1}", Wp.SelectedWeaponIndex, index);
+        Debug.LogFormat("Current {0}, this weapon {1}", page.SelectedWeaponIndex, index);
         // A higher index scrolls left and a lower one scrolls right. An equal index does nothing.
-        if (index > Wp.SelectedWeaponIndex)
+        if (index > page.SelectedWeaponIndex)
         {
             // Stopping first keeps repeated clicks from running two scrolls in the same direction.
             StopCoroutine("Left");
             StartCoroutine("Left");
         }
-        else if (index < Wp.SelectedWeaponIndex)
+        else if (index < page.SelectedWeaponIndex)
         {
             StopCoroutine("Right");
             StartCoroutine("Right");
@@ -37,17 +37,17 @@ public class WeaponSelection : MonoBehaviour
         // The do-while always scrolls at least once, then waits secondsToWait before each recheck.
         do
         {
-            Wp.ScrollLeft();
+            page.ScrollLeft();
             yield return new WaitForSeconds(secondsToWait);
-        } while (index > Wp.SelectedWeaponIndex);
+        } while (index > page.SelectedWeaponIndex);
     }
 
     private IEnumerator Right()
     {
         do
         {
-            Wp.ScrollRight();
+            page.ScrollRight();
             yield return new WaitForSeconds(secondsToWait);
-        } while (index < Wp.SelectedWeaponIndex);
+        } while (index < page.SelectedWeaponIndex);
     }
 }
