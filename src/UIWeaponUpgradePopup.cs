@@ -26,10 +26,10 @@ public class UIWeaponUpgradePopup : MonoBehaviour {
 
     private void Close() {
         gameObject.SetActive(false);
-        UIWeaponUpgradeScreen w = Finder.Get<UIWeaponUpgradeScreen>();
-        WeaponWorldSpacePage p = Finder.Get<WeaponWorldSpacePage>();
+        UIWeaponUpgradeScreen weaponUpgradeScreen = Finder.Get<UIWeaponUpgradeScreen>();
+        WeaponWorldSpacePage page = Finder.Get<WeaponWorldSpacePage>();
         // Refreshing the selected weapon lets the slots and buttons reflect the new balance.
-        w.UpdateSelectedWeapon(p.Selected);
+        weaponUpgradeScreen.UpdateSelectedWeapon(page.Selected);
     }
 
     private void ShowAd() {
