@@ -35,15 +35,15 @@ public class WeaponAttachmentManager
         // Load first so the activation pass below uses the stored flags, not the inspector ones.
         Load();
         
-        var a = (Array)WeaponAttachType.GetValues(typeof(WeaponAttachType));
+        var types = WeaponAttachType.GetValues(typeof(WeaponAttachType));
         WeaponAttachment[] attach = null;
         WeaponAttachment item = null;
 
         // Runs per type in enum order, and within a type in array order. Later items can change
         // what earlier ones decided.
-        for (int x = 0; x < a.Length; x++)
+        for (int x = 0; x < types.Length; x++)
         {
-            attach = Get((WeaponAttachType)a.GetValue(x));
+            attach = Get((WeaponAttachType)types.GetValue(x));
             for (int i = 0; i < attach.Length; i++)
             {
                 item = attach[i];
