@@ -23,7 +23,7 @@ public class WeaponAttachment
     /// Unity's bool conversion is false for an unassigned or destroyed object, so this returns
     /// false instead of throwing.
     /// </summary>
-    public bool activeSelf { get { return (bool)gameObject && gameObject.activeSelf; } }
+    public bool activeSelf { get { return gameObject && gameObject.activeSelf; } }
     public GameObject gameObject { get { return _gameObject; } }
 
     public void Set(bool on) { this.on = on; }
