@@ -9,6 +9,6 @@ public class SepiaToneEffect : ImageEffectBase
 	/// </summary>
 	private void OnRenderImage(RenderTexture source, RenderTexture destination)
 	{
-		Graphics.Blit(source, destination, base.material);
+		Graphics.Blit(source, destination, material);
 	}
 }
