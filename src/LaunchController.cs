@@ -113,9 +113,9 @@ public class LaunchController : MonoBehaviour
   {
     // A second copy, e.g. from reloading the menu scene, is destroyed at once so the static
     // instance and Locator entry stay unique.
-    if ((bool) ((UnityEngine.Object) LaunchController.instance))
+    if (LaunchController.instance)
     {
-      UnityEngine.Object.DestroyImmediate((UnityEngine.Object) this.gameObject);
+      UnityEngine.Object.DestroyImmediate(this.gameObject);
     }
     else
     {
@@ -124,7 +124,7 @@ public class LaunchController : MonoBehaviour
       this.GooglePlayLogIn();
       LaunchController.instance = this;
       Locator.Add<LaunchController>(this, false);
-      UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) this.gameObject);
+      UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
     }
   }
 
@@ -154,7 +154,7 @@ public class LaunchController : MonoBehaviour
     // again.
     if (Social.localUser.authenticated)
       return;
-    Social.localUser.Authenticate((Action<bool>) (success => {}));
+    Social.localUser.Authenticate(success => {});
   }
 
   public string Email
