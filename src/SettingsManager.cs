@@ -125,12 +125,12 @@ public class SettingsManager : MonoBehaviour, IPopup
 		{
 			return;
 		}
-		FPSDisplay component = launchController.GetComponent<FPSDisplay>();
+		FPSDisplay fpsDisplay = launchController.GetComponent<FPSDisplay>();
 		// The toggle flips only when FPSDisplay exists, so its state follows the component's.
-		if ((bool)component)
+		if (fpsDisplay)
 		{
 			toggleButton.Press();
-			component.enabled = toggleButton.On;
+			fpsDisplay.enabled = toggleButton.On;
 		}
 	}
 }
