@@ -77,7 +77,7 @@ public class HideJoystick : MonoBehaviour
     {
         // The result can include prefab assets outside the scene. The first name match wins, and
         // null is returned if none matches.
-        Transform[] objs = Resources.FindObjectsOfTypeAll<Transform>() as Transform[];
+        Transform[] objs = Resources.FindObjectsOfTypeAll<Transform>();
 
 
         Debug.LogFormat("Number of objects: {0}", objs.Length);
