@@ -55,14 +55,14 @@ public class SelectModeController : MonoBehaviour
 	private GameObject FindSpecialObjectWithName(string stringToSearch)
 	{
 		// FindObjectsOfTypeAll also returns inactive objects; the first name match wins.
-		Transform[] array = Resources.FindObjectsOfTypeAll<Transform>();
-		Debug.LogFormat("Number of objects: {0}", array.Length);
-		for (int i = 0; i < array.Length; i++)
+		Transform[] transforms = Resources.FindObjectsOfTypeAll<Transform>();
+		Debug.LogFormat("Number of objects: {0}", transforms.Length);
+		for (int i = 0; i < transforms.Length; i++)
 		{
-			if (array[i].name == stringToSearch)
+			if (transforms[i].name == stringToSearch)
 			{
 				Debug.LogFormat("{0} found", stringToSearch);
-				return array[i].gameObject;
+				return transforms[i].gameObject;
 			}
 		}
 		Debug.LogFormat("{0} not found", stringToSearch);
