@@ -43,13 +43,13 @@ public class UIFader : MonoBehaviour
 	public void Fade(UnityAction fadeInAction, UnityAction fadeOutAction)
 	{
 		// Runs the first action at full cover, then fades out and runs the second.
-		UnityAction fadeInAction1 = () =>
+		UnityAction fadeInThenOut = () =>
 		{
 			fadeInAction();
 			FadeOut(fadeOutAction);
 		};
 
-		FadeIn(fadeInAction1);
+		FadeIn(fadeInThenOut);
 	}
 
 	public void FadeIn(UnityAction action)
