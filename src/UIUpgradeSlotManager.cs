@@ -38,10 +38,7 @@ public class UIUpgradeSlotManager : MonoBehaviour {
         buyUpgradeButton.gameObject.SetActive(false);
     }
 
-    private void EnableBuyButtonUpgrade(UIUpgradeSlot upgradeSlot, WeaponStats stats) {
-        UIUpgradeSlot slot = upgradeSlot;
-        UIUpgradeSlotManager self = this;
-
+    private void EnableBuyButtonUpgrade(UIUpgradeSlot slot, WeaponStats stats) {
         // Looked up on first use and then cached.
         if (!weaponUpgradeScreen)
             weaponUpgradeScreen = Finder.Get<UIWeaponUpgradeScreen>();
@@ -55,6 +52,6 @@ public class UIUpgradeSlotManager : MonoBehaviour {
         buyUpgradeButton.ClearOnUp();
         // Passing on=true sends a locked attachment through ToggleUpgrade into BuyUpgrade.
         buyUpgradeButton.AddOnUp(
-            delegate { self.weaponUpgradeScreen.ToggleUpgrade(slot.id, true); });
+            delegate { weaponUpgradeScreen.ToggleUpgrade(slot.id, true); });
     }
 }
