@@ -137,7 +137,7 @@ public class GuiTemp : MonoBehaviour
         GUI.Label(new Rect(buttonStartWidth * 2, buttonStartHeight * 2.7f, buttonStartWidth * 6, buttonStartWidth * 1.5f), imgs[10]);
 
         var killedCount = PlayerPrefs.GetInt("Killed");
-        Color tmpColor = GameStyle.normal.textColor;
+        Color savedTextColor = GameStyle.normal.textColor;
         GameStyle.normal.textColor = Color.white;
         string killedLabel = "You Killed " + killedCount.ToString () + " Enemies";
         GUI.Label(new Rect(buttonStartWidth * 2.3f, buttonStartHeight * 4.2f, buttonStartWidth * 6, buttonStartWidth), killedLabel, GameStyle);
@@ -177,7 +177,7 @@ public class GuiTemp : MonoBehaviour
             Loader.SendMessage("LoadNextLevel", NextLevel);
           }
         }
-        GameStyle.normal.textColor = tmpColor;
+        GameStyle.normal.textColor = savedTextColor;
         break;
       case Level.LevelFail:
          transform.parent.Find("Levels").gameObject.SetActive(false);
@@ -190,12 +190,12 @@ public class GuiTemp : MonoBehaviour
         break;
       case Level.Credits:
         transform.parent.Find("Levels").gameObject.SetActive(false);
-          bool tmp = GameStyle.wordWrap;
+          bool savedWordWrap = GameStyle.wordWrap;
         GameStyle.wordWrap = false;
         GUI.Label(new Rect(buttonStartWidth / 2, buttonStartHeight * 3.25f, buttonStartWidth * 3.5f, buttonStartHeight * 1.3f), "Project Manager     -   " + ProjectLeader, GameStyle);
         GUI.Label(new Rect(buttonStartWidth / 2, buttonStartHeight * 3.75f, buttonStartWidth * 3.5f, buttonStartHeight * 1.3f), "Designer     -   " + Designer, GameStyle);
         GUI.Label(new Rect(buttonStartWidth / 2, buttonStartHeight * 4.25f, buttonStartWidth * 3.5f, buttonStartHeight * 1.3f), "Programmer    -   " + Programmer, GameStyle);
-          GameStyle.wordWrap = tmp;
+          GameStyle.wordWrap = savedWordWrap;
       		
         // OnGUI runs many times per frame, so this flag limits the launch ad to once per component
         // lifetime.
