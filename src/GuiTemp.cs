@@ -26,7 +26,7 @@ public class GuiTemp : MonoBehaviour
   public string Programmer;
   private bool UnityPro;
   private Rect Loading;
-  private bool RealLoading;
+  private bool LaunchAdShown;
   private GameObject Loader;
   private bool gotGem;
   private bool LoadNext;
@@ -199,9 +199,9 @@ public class GuiTemp : MonoBehaviour
       		
         // OnGUI runs many times per frame, so this flag limits the launch ad to once per component
         // lifetime.
-        if (!RealLoading) {
+        if (!LaunchAdShown) {
         	AdCentral.ShowAd("Ad1Launch");	
-        	RealLoading = true;
+        	LaunchAdShown = true;
         }
         
         break;
