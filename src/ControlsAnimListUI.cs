@@ -412,13 +412,13 @@ public class ControlsAnimListUI : MonoBehaviour
 	{
 		// This reads the next state, not the current one, so the parameters reset as soon as the
 		// animator starts moving into Idle. That keeps a finished action from firing again.
-		AnimatorStateInfo curStateInfo = animator.GetNextAnimatorStateInfo (0);
+		AnimatorStateInfo nextStateInfo = animator.GetNextAnimatorStateInfo (0);
 
 		foreach (string animState in animListAll)
 		{
 			// Any value of zero or more is reset to -1 while that next state is Idle. Every name
 			// in animListAll must be an integer Animator parameter.
-			if(animator.GetInteger(animState) >= 0 && curStateInfo.IsName("Base Layer.Idle"))
+			if(animator.GetInteger(animState) >= 0 && nextStateInfo.IsName("Base Layer.Idle"))
 				animator.SetInteger(animState, -1);
 		}
 	}
