@@ -5,7 +5,7 @@ public class ABTest_HordeModeEventRecorder : MonoBehaviour
 {
     public static ABTest_HordeModeEventRecorder instance;
     private float timer;
-    private bool check;
+    private bool timerRunning;
 
     // Use this for initialization
     void Start()
@@ -23,7 +23,7 @@ public class ABTest_HordeModeEventRecorder : MonoBehaviour
         }
 
         timer = 0;
-        check = true;
+        timerRunning = true;
     }
 
     void OnLevelWasLoaded()
@@ -33,18 +33,18 @@ public class ABTest_HordeModeEventRecorder : MonoBehaviour
         if(SceneManagement.Name.Contains("Horde"))
         {
             timer = 0;
-            check = true;
+            timerRunning = true;
         }
         else
         {
-            check = false;
+            timerRunning = false;
         }
     }
 
     // Update is called once per frame
     void Update()
     {
-        if(check == true)
+        if(timerRunning == true)
         {
             timer += Time.deltaTime;
         }
