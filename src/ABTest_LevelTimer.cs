@@ -10,7 +10,7 @@ public class ABTest_LevelTimer : MonoBehaviour {
 
     public static ABTest_LevelTimer instance = null;
 
-    private float startTime;
+    private float elapsedSeconds;
     private bool timerRunning;
     private string alteredLevelName;
     private int minutes;
@@ -45,9 +45,8 @@ public class ABTest_LevelTimer : MonoBehaviour {
         
         if (timerRunning)
         {
-            // startTime holds the elapsed seconds rather than a start moment. It grows by scaled
-            // delta time, so it does not advance while Time.timeScale is 0.
-            startTime += Time.deltaTime;
+            // Grows by scaled delta time, so the count does not advance while Time.timeScale is 0.
+            elapsedSeconds += Time.deltaTime;
 
         }
 
@@ -56,7 +55,7 @@ public class ABTest_LevelTimer : MonoBehaviour {
     
     private void SetUp()
     {
-        startTime = 0;
+        elapsedSeconds = 0;
         timerRunning = true;
 
         alteredLevelName = SceneManager.GetActiveScene().name;
@@ -91,7 +90,7 @@ public class ABTest_LevelTimer : MonoBehaviour {
             timerRunning = false;
 
             // Casting to int drops the fraction, so 135.9 seconds becomes 135.
-            int elapsedTime = (int)startTime;
+            int elapsedTime = (int)elapsedSeconds;
 
             // For example, 135 s gives "2:15". Seconds are not zero-padded, so 65 s gives "1:5".
             minutes = (elapsedTime / 60);
