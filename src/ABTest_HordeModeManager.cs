@@ -278,13 +278,12 @@ public class ABTest_HordeModeManager : MonoBehaviour
         string levelName = UIInformationManager.Instance.m_LevelText.text;
         string analyticsKey = "Level" + levelName + "Not Completed";
 
-        var analyticsTitle = analyticsKey;
         var metrics = new System.Collections.Generic.Dictionary<string, object>();
         metrics.Add("NumberOfDeaths", AnalyticsManager.Instance.m_NumberOfDeaths);
         metrics.Add("NumberOfDeathWatches", AnalyticsManager.Instance.m_NumberOfDeathWatches);
         metrics.Add("NumberOfAmmoWatches", AnalyticsManager.Instance.m_NumberOfAmmoWatches);
         metrics.Add("TimeOnLevel", levelTimer);
-        Analytics.CustomEvent(analyticsTitle, metrics);
+        Analytics.CustomEvent(analyticsKey, metrics);
     }
 
     void InitialWait()
@@ -483,13 +482,12 @@ public class ABTest_HordeModeManager : MonoBehaviour
 
             string levelName = UIInformationManager.Instance.m_LevelText.text;
             string analyticsKey = "Level" + levelName + "Completed";
-            var analyticsTitle = analyticsKey;
             var metrics = new System.Collections.Generic.Dictionary<string, object>();
             metrics.Add("NumberOfDeaths", AnalyticsManager.Instance.m_NumberOfDeaths);
             metrics.Add("NumberOfDeathWatches", AnalyticsManager.Instance.m_NumberOfDeathWatches);
             metrics.Add("NumberOfAmmoWatches", AnalyticsManager.Instance.m_NumberOfAmmoWatches);
             metrics.Add("TimeToFinishLevel", levelTimer);
-            Analytics.CustomEvent(analyticsTitle, metrics);
+            Analytics.CustomEvent(analyticsKey, metrics);
 
             if (FindObjectOfType<LevelAnalytics>())
             {
