@@ -70,7 +70,7 @@ public class LeaderboardManager : MonoBehaviour
   {
     // Resets the previously selected button to colour 1 before colour 0 marks the new one;
     // buttonStatesColors needs at least two entries.
-    if ((bool) ((UnityEngine.Object) this.selectedButtonImage))
+    if (this.selectedButtonImage)
       this.selectedButtonImage.color = this.buttonStatesColors[1];
     switch (timeSpan)
     {
@@ -92,11 +92,11 @@ public class LeaderboardManager : MonoBehaviour
   {
     if (Social.localUser.authenticated)
       return;
-    Social.localUser.Authenticate((Action<bool>) (success =>
+    Social.localUser.Authenticate(success =>
     {
       if (!success)
         return;
-    }));
+    });
   }
 
   public void OnShowLeaderBoard()
@@ -111,11 +111,11 @@ public class LeaderboardManager : MonoBehaviour
   {
     if (!Social.localUser.authenticated)
       return;
-    Social.ReportScore((long) score, Leaderboard, (Action<bool>) (success =>
+    Social.ReportScore(score, Leaderboard, success =>
     {
       if (!success)
         return;
-    }));
+    });
   }
 
   private void SignOut()
@@ -129,7 +129,7 @@ public class LeaderboardManager : MonoBehaviour
       return;
     // Requests the top 25 public scores; the callback runs later, so the lists are rebuilt there
     // rather than here.
-    PlayGamesPlatform.Instance.LoadScores(this.leaderboardID, LeaderboardStart.TopScores, 25, LeaderboardCollection.Public, TimeSpan, (Action<LeaderboardScoreData>) (data =>
+    PlayGamesPlatform.Instance.LoadScores(this.leaderboardID, LeaderboardStart.TopScores, 25, LeaderboardCollection.Public, TimeSpan, data =>
     {
       this.playerScore = data.PlayerScore;
       // All four lists are cleared together so the same index refers to the same player across
@@ -142,11 +142,11 @@ public class LeaderboardManager : MonoBehaviour
       {
         this.rankList.Add(score.rank);
         this.userIds.Add(score.userID);
-        this.scoreValues.Add(((object) score.formattedValue).ToString());
+        this.scoreValues.Add(score.formattedValue.ToString());
         this.OnScoreLoaded(score);
       }
       this.DisplayScores();
-    }));
+    });
   }
 
   public void ClearLeaderboard()
@@ -172,10 +172,10 @@ public class LeaderboardManager : MonoBehaviour
     this.leaderboardNames[0].text = "No data";
     // One row is held back: index 3 is reserved for the player's own entry, so with four rows at
     // most three ranks show.
-    int num = Mathf.Min(this.leaderboardRanks.Length - 1, this.rankList.Count);
-    for (int index = 0; index < num; ++index)
+    int rowCount = Mathf.Min(this.leaderboardRanks.Length - 1, this.rankList.Count);
+    for (int index = 0; index < rowCount; ++index)
     {
-      if ((UnityEngine.Object) this.leaderboardRanks[index] != (UnityEngine.Object) null)
+      if (this.leaderboardRanks[index] != null)
       {
         this.leaderboardRanks[index].text = this.rankList[index].ToString() + "°";
         this.leaderboardScores[index].text = this.scoreValues[index];
@@ -192,7 +192,7 @@ public class LeaderboardManager : MonoBehaviour
   {
     if (!Social.localUser.authenticated)
       return;
-    Social.LoadUsers(ids, new Action<IUserProfile[]>(this.OnUsersLoaded));
+    Social.LoadUsers(ids, this.OnUsersLoaded);
   }
 
   private void OnUsersLoaded(IUserProfile[] users)
@@ -201,8 +201,8 @@ public class LeaderboardManager : MonoBehaviour
     foreach (IUserProfile userProfile in users)
       this.userNames.Add(userProfile.userName);
     // Same reserved last row as the ranks, so names never overwrite the player row.
-    int num = Mathf.Min(this.leaderboardNames.Length - 1, this.userNames.Count);
-    for (int index = 0; index < num; ++index)
+    int rowCount = Mathf.Min(this.leaderboardNames.Length - 1, this.userNames.Count);
+    for (int index = 0; index < rowCount; ++index)
       this.leaderboardNames[index].text = this.userNames[index];
     this.DisplayPlayerScore();
   }
@@ -229,7 +229,7 @@ public class LeaderboardManager : MonoBehaviour
     this.leaderboardNames[3].text = PlayGamesPlatform.Instance.GetUserDisplayName();
     // Falls back to "No data" when no UIPoitSystemController is registered; otherwise Scores needs
     // at least five entries.
-    this.leaderboardScores[3].text = !((UnityEngine.Object) null == (UnityEngine.Object) uiPoitSystemController) ? ((object) uiPoitSystemController.Scores[4]).ToString() : "No data";
+    this.leaderboardScores[3].text = uiPoitSystemController != null ? uiPoitSystemController.Scores[4].ToString() : "No data";
   }
 
   private void OnScoreLoaded(IScore score)
