@@ -37,11 +37,11 @@ public class LeaderboardUserDataManager : MonoBehaviour
   {
     if (!Social.localUser.authenticated)
     {
-      Social.localUser.Authenticate((Action<bool>) (success =>
+      Social.localUser.Authenticate(success =>
       {
         if (success)
           this.LoadAllScores();
-      }));
+      });
     }
     else
       this.LoadAllScores();
@@ -56,14 +56,14 @@ public class LeaderboardUserDataManager : MonoBehaviour
   {
     if (PlayGamesPlatform.Instance == null)
       return;
-    PlayGamesPlatform.Instance.LoadScores(leaderboardID, LeaderboardStart.TopScores, 25, LeaderboardCollection.Public, TimeSpan, ((Action<LeaderboardScoreData>) (data =>
+    PlayGamesPlatform.Instance.LoadScores(leaderboardID, LeaderboardStart.TopScores, 25, LeaderboardCollection.Public, TimeSpan, data =>
     {
       this.playerScore = data.PlayerScore;
       // The slot at index is written when its callback arrives, so ranks and scores fill in
       // asynchronously and in any order.
       this.ranks[index] = this.playerScore.rank.ToString();
-      this.scores[index] = ((object) this.playerScore.formattedValue).ToString();
-    })));
+      this.scores[index] = this.playerScore.formattedValue.ToString();
+    });
   }
 
   private void LoadAllScores()
@@ -81,7 +81,7 @@ public class LeaderboardUserDataManager : MonoBehaviour
   {
     while (true)
     {
-      yield return (object) new WaitForSeconds(this.timeToRefresh);
+      yield return new WaitForSeconds(this.timeToRefresh);
       NewLevelSelectManager.instance.GetLeaderboardData();
     }
   }
