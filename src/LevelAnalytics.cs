@@ -40,32 +40,29 @@ public class LevelAnalytics : MonoBehaviour
   public void SendAnalytics()
   {
     // Event name is levelName plus "_Played", e.g. "Level3_Played".
-    string name = this.levelName + "_Played";
-    Debug.LogFormat("Analytic Event sent: {0}", new object[1]
-    {
-      (object) name
-    });
-    Analytics.CustomEvent(name, (IDictionary<string, object>) new Dictionary<string, object>()
+    string eventName = this.levelName + "_Played";
+    Debug.LogFormat("Analytic Event sent: {0}", eventName);
+    Analytics.CustomEvent(eventName, new Dictionary<string, object>()
     {
       {
         "NumberOfDeaths",
-        (object) this.deathAds
+        this.deathAds
       },
       {
         "AmmoWatch",
-        (object) this.ammoAds
+        this.ammoAds
       },
       {
         "LevelTime",
-        (object) this.levelTime
+        this.levelTime
       },
       {
         "isLevelFinished",
-        (object) this.isLevelfinished.ToString()
+        this.isLevelfinished.ToString()
       },
       {
         "numberOfWavesPlayed",
-        (object) this.waves
+        this.waves
       }
     });
   }
