@@ -70,7 +70,7 @@ public class SendToGoogle : MonoBehaviour
 
 	private void Awake()
 	{
-		if (!(bool)Instance)
+		if (!Instance)
 		{
 			Instance = this;
 		}
@@ -146,32 +146,32 @@ public class SendToGoogle : MonoBehaviour
 	{
 		// Each entry key matches one question of the form at BASE_URL. Changing a key or its
 		// pairing moves the value to another question.
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("entry.643253983", name);
-		wWWForm.AddField("entry.1536995864", version);
-		wWWForm.AddField("entry.728566669", bvc);
-		wWWForm.AddField("entry.1891192937", level);
-		wWWForm.AddField("entry.273792491", timeLog);
-		wWWForm.AddField("entry.940789225", AmmoWatchesLog);
-		wWWForm.AddField("entry.1285771376", DeathWatchesLog);
-		wWWForm.AddField("entry.1112704049", WeaponsPickedLog);
-		wWWForm.AddField("entry.751195323", AmmosPickedLog);
-		wWWForm.AddField("entry.1485494873", HealthsPickedLog);
-		wWWForm.AddField("entry.1709031375", ShotsFiredLog);
-		wWWForm.AddField("entry.464646996", AccuracyLog);
-		wWWForm.AddField("entry.1428747630", AverageDieTimeLog);
-		wWWForm.AddField("entry.48208257", LowDieTimeLog);
-		wWWForm.AddField("entry.149706360", deathTimeArray);
-		wWWForm.AddField("entry.1962661042", deathPlacesString);
-		wWWForm.AddField("entry.260279047", AverageAmmoTimeLog);
-		wWWForm.AddField("entry.1016256643", LowAmmoTimeLog);
-		wWWForm.AddField("entry.611810427", AmmoPlaceLowLog);
-		wWWForm.AddField("entry.2089447108", ammoPlacesString);
-		wWWForm.AddField("entry.1097706292", DistanceBtwDeaths);
-		wWWForm.AddField("entry.1118889163", DistanceBtwAmmo);
-		wWWForm.AddField("entry.1043418432", MapURL);
-		wWWForm.AddField("entry.1856912743", RealAccuracy);
-		byte[] data = wWWForm.data;
+		WWWForm form = new WWWForm();
+		form.AddField("entry.643253983", name);
+		form.AddField("entry.1536995864", version);
+		form.AddField("entry.728566669", bvc);
+		form.AddField("entry.1891192937", level);
+		form.AddField("entry.273792491", timeLog);
+		form.AddField("entry.940789225", AmmoWatchesLog);
+		form.AddField("entry.1285771376", DeathWatchesLog);
+		form.AddField("entry.1112704049", WeaponsPickedLog);
+		form.AddField("entry.751195323", AmmosPickedLog);
+		form.AddField("entry.1485494873", HealthsPickedLog);
+		form.AddField("entry.1709031375", ShotsFiredLog);
+		form.AddField("entry.464646996", AccuracyLog);
+		form.AddField("entry.1428747630", AverageDieTimeLog);
+		form.AddField("entry.48208257", LowDieTimeLog);
+		form.AddField("entry.149706360", deathTimeArray);
+		form.AddField("entry.1962661042", deathPlacesString);
+		form.AddField("entry.260279047", AverageAmmoTimeLog);
+		form.AddField("entry.1016256643", LowAmmoTimeLog);
+		form.AddField("entry.611810427", AmmoPlaceLowLog);
+		form.AddField("entry.2089447108", ammoPlacesString);
+		form.AddField("entry.1097706292", DistanceBtwDeaths);
+		form.AddField("entry.1118889163", DistanceBtwAmmo);
+		form.AddField("entry.1043418432", MapURL);
+		form.AddField("entry.1856912743", RealAccuracy);
+		byte[] data = form.data;
 		WWW www = new WWW(BASE_URL, data);
 		Debug.LogFormat("<color=green>Data sent to google</color>");
 		// The log above prints before the request completes, and the response is never read.
