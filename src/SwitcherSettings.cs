@@ -22,7 +22,7 @@ public class SwitcherSettings : ScriptableObject
         {
             if (instance == null)
             {
-                    instance = instance = AdNetworkSettingsHelper.GetResourceInstance<SwitcherSettings>("_FPSProject/Scripts/AmazonSwitch", "Resources", "SwitcherSettings", "asset");
+                    instance = AdNetworkSettingsHelper.GetResourceInstance<SwitcherSettings>("_FPSProject/Scripts/AmazonSwitch", "Resources", "SwitcherSettings", "asset");
             }
 
             return instance;
