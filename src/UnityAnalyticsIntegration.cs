@@ -5,7 +5,7 @@ using UnityEngine.Analytics;
 public class UnityAnalyticsIntegration : MonoBehaviour
 {
 
-    string levelCompleted;
+    string levelStartedEvent;
     /// <summary>
     /// Cleared only on the first LevelSelect load. After that, Menu loads no longer log MainMenu.
     /// </summary>
@@ -37,9 +37,9 @@ public class UnityAnalyticsIntegration : MonoBehaviour
         {
             // Only the character at index 5 is used, for example "Level3" gives "Level3Started".
             // The name needs at least six characters.
-            char myChar = SceneManagement.Name[5];
-            levelCompleted = "Level" + myChar + "Started";
-            Analytics.CustomEvent(levelCompleted, new Dictionary<string, object> { });
+            char levelDigit = SceneManagement.Name[5];
+            levelStartedEvent = "Level" + levelDigit + "Started";
+            Analytics.CustomEvent(levelStartedEvent, new Dictionary<string, object> { });
 
         }
     }
