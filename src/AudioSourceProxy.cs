@@ -27,7 +27,7 @@ public class AudioSourceProxy : ComponentProxy {
     /// is not an AudioSource. The same component is returned.
     /// </summary>
     public override Component CopyComponentValuesIntoProxy(Component c) {
-        AudioSource audioSource = (AudioSource)(object)c;
+        AudioSource audioSource = (AudioSource)c;
         mute = audioSource.mute;
         bypassEffects = audioSource.bypassEffects;
         bypassListenerEffects = audioSource.bypassListenerEffects;
@@ -52,7 +52,7 @@ public class AudioSourceProxy : ComponentProxy {
     /// value.
     /// </summary>
     public override Component PasteProxyValuesIntoComponent(Component c) {
-        AudioSource audioSource = (AudioSource)(object)c;
+        AudioSource audioSource = (AudioSource)c;
         audioSource.mute = mute;
         audioSource.bypassEffects = bypassEffects;
         audioSource.bypassListenerEffects = bypassListenerEffects;
@@ -76,7 +76,7 @@ public class AudioSourceProxy : ComponentProxy {
         if (other == null)
             return false;
         // Floats are compared exactly, so a volume of 0.5 against 0.5000001 counts as different.
-        return mute.Equals(other.mute) && bypassEffects.Equals(other.bypassEffects) && bypassListenerEffects.Equals(other.bypassListenerEffects) && (bypassReverbZones.Equals(other.bypassReverbZones) && playOnAwake.Equals(other.playOnAwake)) && (loop.Equals(other.loop) && priority.Equals(other.priority) && (volume.Equals(other.volume) && pitch.Equals(other.pitch)) && (spatialBlend.Equals(other.spatialBlend) && reverbZoneMix.Equals(other.reverbZoneMix) && (dopplerLevel.Equals(other.dopplerLevel) && rolloffMode.Equals((object)other.rolloffMode)))) && (minDistance.Equals(other.minDistance) && maxDistance.Equals(other.maxDistance) && spread.Equals(other.spread));
+        return mute.Equals(other.mute) && bypassEffects.Equals(other.bypassEffects) && bypassListenerEffects.Equals(other.bypassListenerEffects) && (bypassReverbZones.Equals(other.bypassReverbZones) && playOnAwake.Equals(other.playOnAwake)) && (loop.Equals(other.loop) && priority.Equals(other.priority) && (volume.Equals(other.volume) && pitch.Equals(other.pitch)) && (spatialBlend.Equals(other.spatialBlend) && reverbZoneMix.Equals(other.reverbZoneMix) && (dopplerLevel.Equals(other.dopplerLevel) && rolloffMode.Equals(other.rolloffMode)))) && (minDistance.Equals(other.minDistance) && maxDistance.Equals(other.maxDistance) && spread.Equals(other.spread));
     }
 
     public override bool Equals(object obj) {
