@@ -12,10 +12,10 @@ public static class Converter {
     /// conversion exists or the converter class cannot be found.
     /// </summary>
     public static GameObjectProxy UpdateIfNeeded(GameObjectProxy proxy, GameObject prefab) {
-        var GameObjectIdentifier = new GameObjectIdentifier();
+        var identifier = new GameObjectIdentifier();
 
-        RecognizedType subjectType = GameObjectIdentifier.Identify(proxy);
-        RecognizedType prefabType = GameObjectIdentifier.Identify(prefab);
+        RecognizedType subjectType = identifier.Identify(proxy);
+        RecognizedType prefabType = identifier.Identify(prefab);
 
         // Each branch handles exactly one ordered pair of source and target types; a pair not
         // listed falls through to the error below.
