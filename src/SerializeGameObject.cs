@@ -12,7 +12,7 @@ public class SerializeGameObject : MonoBehaviour
 	{
 		// Checks the live object's proxy against desiredResult, parsed with type hints.
 		GameObjectProxy gameObjectProxy = new GameObjectProxy(testObject);
-		GameObjectProxy gameObjectProxy2 = JsonMapper.ToObject<GameObjectProxy>(desiredResult, JsonOptions.UseTypeHinting);
-		IntegrationTestEx.PassIfEqual(gameObjectProxy2, gameObjectProxy);
+		GameObjectProxy desiredProxy = JsonMapper.ToObject<GameObjectProxy>(desiredResult, JsonOptions.UseTypeHinting);
+		IntegrationTestEx.PassIfEqual(desiredProxy, gameObjectProxy);
 	}
 }

@@ -12,7 +12,7 @@ public class SerializeTransform : MonoBehaviour
 	{
 		// Same check for a transform, parsing desiredResult without type hints.
 		TransformProxy transformProxy = new TransformProxy(testObject);
-		TransformProxy obj = JsonMapper.ToObject<TransformProxy>(desiredResult, JsonOptions.None);
-		IntegrationTestEx.PassIfEqual(transformProxy, obj);
+		TransformProxy desiredProxy = JsonMapper.ToObject<TransformProxy>(desiredResult, JsonOptions.None);
+		IntegrationTestEx.PassIfEqual(transformProxy, desiredProxy);
 	}
 }
