@@ -8,7 +8,7 @@ public static class AdNetworkSettingsHelper
 	public static T GetResourceInstance<T>(string settingsPathExceptFinalFolder, string settingsFinalFolder, string resourceName, string extension) where T : ScriptableObject
 	{
 		T val = Resources.Load(resourceName) as T;
-		if ((UnityEngine.Object)val == (UnityEngine.Object)null)
+		if (val == null)
 		{
 			val = ScriptableObject.CreateInstance<T>();
 		}
