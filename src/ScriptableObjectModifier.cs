@@ -7,11 +7,11 @@ public static class AdNetworkSettingsHelper
 	/// </summary>
 	public static T GetResourceInstance<T>(string settingsPathExceptFinalFolder, string settingsFinalFolder, string resourceName, string extension) where T : ScriptableObject
 	{
-		T val = Resources.Load(resourceName) as T;
-		if (val == null)
+		T settings = Resources.Load(resourceName) as T;
+		if (settings == null)
 		{
-			val = ScriptableObject.CreateInstance<T>();
+			settings = ScriptableObject.CreateInstance<T>();
 		}
-		return val;
+		return settings;
 	}
 }
