@@ -1,59 +1,5 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
-namespace LitJson.Extensions
-{
-    public static class Extensions
-    {
-        /// <summary>
-        /// Writes a name/value pair. The writer must be inside an object, because WritePropertyName
-        /// is only valid there.
-        /// </summary>
-        public static void WriteProperty(this JsonWriter w, string name, long value)
-        {
-            w.WritePropertyName(name);
-            w.Write(value);
-        }
-
-        public static void WriteProperty(this JsonWriter w, string name, string value)
-        {
-            w.WritePropertyName(name);
-            w.Write(value);
-        }
-
-        public static void WriteProperty(this JsonWriter w, string name, bool value)
-        {
-            w.WritePropertyName(name);
-            w.Write(value);
-        }
-
-        public static void WriteProperty(this JsonWriter w, string name, double value)
-        {
-            w.WritePropertyName(name);
-            w.Write(value);
-        }
-    }
-}
-
-namespace LitJson
-{
-    /// <summary>
-    /// Gives a field or property another JSON name. AcceptOriginal records whether the member's own
-    /// name should be accepted as well.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public class JsonAlias : Attribute
-    {
-        public string Alias { get; private set; }
-        public bool AcceptOriginal { get; private set; }
-
-        public JsonAlias(string aliasName, bool acceptOriginalName = false)
-        {
-            Alias = aliasName;
-            AcceptOriginal = acceptOriginalName;
-        }
-    }
-}
 
 public class LinearLevelManagerLvl2 : MonoBehaviour
 {
