@@ -20,7 +20,7 @@ public class LevelBalanceManager : MonoBehaviour
   private void Start()
   {
     // All scaling is skipped without BalanceCentral, leaving scene values unchanged.
-    if (!((Object) BalanceCentral.instance != (Object) null))
+    if (BalanceCentral.instance == null)
       return;
     // Each value is scaled once per Start; calling these again would compound the percentage.
     this.BalanceAmmo();
@@ -35,25 +35,25 @@ public class LevelBalanceManager : MonoBehaviour
     // Adds a percentage of the base value: with 30 ammo and a factor of 50, 30 + (int)15 = 45.
     // Negative factors reduce it, and the result is truncated.
     for (int index = 0; index < this.ammoPickupsC17.Length; ++index)
-      this.ammoPickupsC17[index].ammoToAdd += (int) (BalanceCentral.instance.GetAmmoDrops() * ((float) this.ammoPickupsC17[index].ammoToAdd / 100f));
+      this.ammoPickupsC17[index].ammoToAdd += (int) (BalanceCentral.instance.GetAmmoDrops() * (this.ammoPickupsC17[index].ammoToAdd / 100f));
   }
 
   private void BalanceEnemyDamage()
   {
     for (int index = 0; index < this.enemiesWeapon.Length; ++index)
-      this.enemiesWeapon[index].damage += (int) (BalanceCentral.instance.GetAIDamage() * ((float) this.enemiesWeapon[index].damage / 100f));
+      this.enemiesWeapon[index].damage += (int) (BalanceCentral.instance.GetAIDamage() * (this.enemiesWeapon[index].damage / 100f));
   }
 
   private void BalanceEnemyHealth()
   {
     for (int index = 0; index < this.enemiesStats.Length; ++index)
-      this.enemiesStats[index].MaxHealth += (int) (BalanceCentral.instance.GetAIHealthPoints() * ((float) this.enemiesStats[index].MaxHealth / 100f));
+      this.enemiesStats[index].MaxHealth += (int) (BalanceCentral.instance.GetAIHealthPoints() * (this.enemiesStats[index].MaxHealth / 100f));
   }
 
   private void BalanceHealthPickups()
   {
     for (int index = 0; index < this.healthPickups.Length; ++index)
-      this.healthPickups[index].healthToAdd += (int) (BalanceCentral.instance.GetHealthPacks() * ((float) this.healthPickups[index].healthToAdd / 100f));
+      this.healthPickups[index].healthToAdd += (int) (BalanceCentral.instance.GetHealthPacks() * (this.healthPickups[index].healthToAdd / 100f));
   }
 
   private void BalancePlayerSpeed()

@@ -34,7 +34,7 @@ public class LevelButton : MonoBehaviour
 
   private void OnMouseDown()
   {
-    if (!(bool) ((UnityEngine.Object) this.launchController))
+    if (!this.launchController)
       return;
     // The unlock key comes from the last character of the object name, so names must end in one
     // digit (1-9).

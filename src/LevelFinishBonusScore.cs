@@ -8,7 +8,7 @@ public class LevelFinishBonusScore : StateMachineBehaviour
   public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
   {
     // Keeps a serialized reference and searches the scene only when it is unset.
-    if ((bool) ((Object) this.resultScreen))
+    if (this.resultScreen)
       return;
     this.resultScreen = Object.FindObjectOfType<ResultScreenController>();
   }
@@ -16,7 +16,7 @@ public class LevelFinishBonusScore : StateMachineBehaviour
   public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
   {
     // Bonus animation starts when the state ends, and only if a result screen was found.
-    if (!(bool) ((Object) this.resultScreen))
+    if (!this.resultScreen)
       return;
     this.resultScreen.StartTimeCompletionBonusAnimation();
   }

@@ -33,11 +33,11 @@ public class LevelInfoManager : MonoBehaviour
   public void SetInfo(int level, bool isLocked)
   {
     // TimeManager exists only when started from the menu scene; without it nothing is updated.
-    if ((bool)((Object)TimeManager.Instance))
+    if (TimeManager.Instance)
     {
       this.currentLevel = level;
       this.levelNameTxt.text = this.levelsNameList[level - 1];
-      this.missionDescriptionTxt.text = "Defeat " + (object)TimeManager.Instance.m_EnemiesInLevel[level - 1] + " enemies";
+      this.missionDescriptionTxt.text = "Defeat " + TimeManager.Instance.m_EnemiesInLevel[level - 1] + " enemies";
       int num = TimeManager.Instance.m_SecondsToBeat[level - 1];
       string index;
       // Zero is forced to "00" so the time reads like 3:00; other values are padded the same way
@@ -50,7 +50,7 @@ public class LevelInfoManager : MonoBehaviour
       {
         index = TimeManager.Instance.m_SecondsToBeat[level - 1].ToString("00");
       }
-      this.permanentWeaponTxt.text = "Finish the mission within " + (object)TimeManager.Instance.m_MinutesToBeat[level - 1]
+      this.permanentWeaponTxt.text = "Finish the mission within " + TimeManager.Instance.m_MinutesToBeat[level - 1]
         + ":" + index + " minutes and get this permanent weapon.";
       this.UpdateWeaponImage();
       this.SetLockedState(isLocked);
