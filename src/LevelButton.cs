@@ -38,11 +38,11 @@ public class LevelButton : MonoBehaviour
       return;
     // The unlock key comes from the last character of the object name, so names must end in one
     // digit (1-9).
-    char ch = this.gameObject.transform.name[this.gameObject.transform.name.Length - 1];
+    char lastChar = this.gameObject.transform.name[this.gameObject.transform.name.Length - 1];
     // Example: name "Level2" checks "levelUnlocked2", the key that the level select reads.
-    int num = int.Parse(ch.ToString());
+    int levelNumber = int.Parse(lastChar.ToString());
     // A button whose name ends in '1' is always playable.
-    if (PlayerPrefs.GetInt("levelUnlocked" + num.ToString()) != 1 && ch != '1')
+    if (PlayerPrefs.GetInt("levelUnlocked" + levelNumber.ToString()) != 1 && lastChar != '1')
       return;
     // Without Pro the scene loads synchronously and returns; async loading through UIManager is
     // used only with Pro.

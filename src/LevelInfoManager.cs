@@ -38,20 +38,20 @@ public class LevelInfoManager : MonoBehaviour
       this.currentLevel = level;
       this.levelNameTxt.text = this.levelsNameList[level - 1];
       this.missionDescriptionTxt.text = "Defeat " + TimeManager.Instance.m_EnemiesInLevel[level - 1] + " enemies";
-      int num = TimeManager.Instance.m_SecondsToBeat[level - 1];
-      string index;
+      int seconds = TimeManager.Instance.m_SecondsToBeat[level - 1];
+      string secondsText;
       // Zero is forced to "00" so the time reads like 3:00; other values are padded the same way
       // by "00", e.g. 5 -> "05".
-      if (num == 0)
+      if (seconds == 0)
       {
-        index = "00";
+        secondsText = "00";
       }
       else
       {
-        index = TimeManager.Instance.m_SecondsToBeat[level - 1].ToString("00");
+        secondsText = TimeManager.Instance.m_SecondsToBeat[level - 1].ToString("00");
       }
       this.permanentWeaponTxt.text = "Finish the mission within " + TimeManager.Instance.m_MinutesToBeat[level - 1]
-        + ":" + index + " minutes and get this permanent weapon.";
+        + ":" + secondsText + " minutes and get this permanent weapon.";
       this.UpdateWeaponImage();
       this.SetLockedState(isLocked);
     }
