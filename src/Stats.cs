@@ -126,16 +126,16 @@ public class Stats : MonoBehaviour {
 	}
 	private void displaydamage(string text)
 	{
-		GameObject TextObj = Instantiate(CBTprefab);
-		RectTransform rectTransformformformu = TextObj.GetComponent<RectTransform>();
+		GameObject textObj = Instantiate(CBTprefab);
+		RectTransform textRect = textObj.GetComponent<RectTransform>();
 		// The popup goes under the child named DamageCanvas, takes the prefab's local transform
 		// again, and lives 0.4 seconds.
-		TextObj.transform.SetParent(this.transform.Find("DamageCanvas"));
-		rectTransformformformu.transform.localPosition =CBTprefab.transform.localPosition;
-		rectTransformformformu.transform.localScale = CBTprefab.transform.localScale;
-		rectTransformformformu.transform.localRotation = CBTprefab.transform.localRotation;
-		TextObj.GetComponent<Text>().text = text;
-		Destroy(TextObj.gameObject,0.4f);
+		textObj.transform.SetParent(this.transform.Find("DamageCanvas"));
+		textRect.transform.localPosition =CBTprefab.transform.localPosition;
+		textRect.transform.localScale = CBTprefab.transform.localScale;
+		textRect.transform.localRotation = CBTprefab.transform.localRotation;
+		textObj.GetComponent<Text>().text = text;
+		Destroy(textObj.gameObject,0.4f);
 		Debug.Log("displaydamage");
 	}
 }
