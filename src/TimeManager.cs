@@ -94,9 +94,7 @@ public class TimeManager : MonoBehaviour
 
 		// Seconds below 10 get a leading zero, so 3 and 5 become "3:05".
 		var secString = string.Format(secs > 9 ? "{0}" : "0{0}", secs);
-		var timeString = string.Format("{0}:{1}", minString, secString);
-		
-		return timeString;
+		return string.Format("{0}:{1}", minString, secString);
 	}
 
 	public static int Enemies(int level)
