@@ -117,8 +117,8 @@ public class UIDifficultySelection : MonoBehaviour, IPopup
 		for (int i = 0; i < difficultyButton.Length; i++)
 		{
 			// Copies the loop index so each closure keeps its own mode.
-			int x = i;
-			difficultyButton[i].AddOnUp(() => SetMode(x));
+			int mode = i;
+			difficultyButton[i].AddOnUp(() => SetMode(mode));
 		}
 	}
 
