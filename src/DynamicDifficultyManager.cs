@@ -232,12 +232,12 @@ public class DynamicDifficultyManager : MonoBehaviour
 
     void RecalculateDifficultyOfEnemies()
     {
-        EnemyManager m_EnemyManager = Locator.Get<EnemyManager>();
-        if(!m_EnemyManager)
+        EnemyManager enemyManager = Locator.Get<EnemyManager>();
+        if(!enemyManager)
         {
             return;
         }
-        foreach(Enemy enemy in m_EnemyManager.Enemies)
+        foreach(Enemy enemy in enemyManager.Enemies)
         {
             // Entries that Unity reports as destroyed are skipped.
             if(!enemy)
