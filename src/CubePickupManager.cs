@@ -87,13 +87,13 @@ public class CubePickupManager : MonoBehaviour
             
             for (; itemsWaked < poolSize; itemsWaked ++) {
                 
-                GameObject _gameObject = Instantiate(CubePrefab);
-                if(!_gameObject){
+                GameObject cubeObject = Instantiate(CubePrefab);
+                if(!cubeObject){
                     continue;
                 }
                 
-                _gameObject.transform.SetParent(poolTransform);
-                CubePickup cube = _gameObject.GetComponent<CubePickup>();
+                cubeObject.transform.SetParent(poolTransform);
+                CubePickup cube = cubeObject.GetComponent<CubePickup>();
 
                 if (cube) {
                     pool.Add(cube);
