@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class CubePickupUI : MonoBehaviour {
     bool          m_play;
-    float         num, velocity, dir, Target;
+    float         shownBalance, velocity, dir, Target;
     Color32       beforeColor;
     public Text   label;
     public RectTransform panel;
@@ -36,12 +36,12 @@ public class CubePickupUI : MonoBehaviour {
     void OnEnable() {
         // Snaps to the current balance on enable, so re-enabling does not count up from a stale
         // value.
-        num = BlockCurrency.Balance;
+        shownBalance = BlockCurrency.Balance;
     }
 
     private void Start() {
         beforeColor = label.color;
-        SetLabel(num);
+        SetLabel(shownBalance);
         // The panel's starting x scale replaces the inspector's textNormalScale.
         textNormalScale = currentScale = labelScale.x;
     }
@@ -59,16 +59,16 @@ public class CubePickupUI : MonoBehaviour {
     }
 
     private void DoScale() {
-        if (num != Target) {
-            dir = Mathf.Sign(Target - num);
+        if (shownBalance != Target) {
+            dir = Mathf.Sign(Target - shownBalance);
             // Speed builds by Acceleration per second squared in the direction of the target.
             velocity += dir * Acceleration * Time.deltaTime;
-            num += velocity * Time.deltaTime;
+            shownBalance += velocity * Time.deltaTime;
 
             // A flip in the sign of the remaining distance means the value overshot. It then snaps
             // to Target and resets speed, colour and the sound flag.
-            if (Mathf.Sign(Target - num) != dir) {
-                num = Target;
+            if (Mathf.Sign(Target - shownBalance) != dir) {
+                shownBalance = Target;
                 velocity = 0;
                 label.color = beforeColor;
                 m_play = false;
@@ -95,7 +95,7 @@ public class CubePickupUI : MonoBehaviour {
                 }
             }
 
-            SetLabel(num);
+            SetLabel(shownBalance);
         }
     }
 
@@ -103,8 +103,8 @@ public class CubePickupUI : MonoBehaviour {
         float scaleTarget = textNormalScale;
         // Grows while gaining and shrinks while losing. At scaleSpeed 2.5, going from 1 to 2 takes
         // 0.4 s.
-        if (Target > num) scaleTarget = textLargeScale;
-        else if (Target < num) scaleTarget = textSmallScale;
+        if (Target > shownBalance) scaleTarget = textLargeScale;
+        else if (Target < shownBalance) scaleTarget = textSmallScale;
         float interpolatedScale = Mathf.MoveTowards(currentScale, scaleTarget, Time.deltaTime * scaleSpeed);
         
         if (interpolatedScale != currentScale) {
