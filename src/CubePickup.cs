@@ -9,9 +9,9 @@ public class CubePickup : MonoBehaviour
 {
     [HideInInspector]
     public CubePickupManager manager;
-    private float secondsLeft = 0.0f;
+    private float despawnTime = 0.0f;
     private float despawnDelay = 5.0f;
-    private float playerMagnitude = 2.5f;
+    private float magnetRadius = 2.5f;
     private float collectionRadius = 1f;
     private float magnetizationForce = 40f;
     private float playerVelocityEffect = 4f;
@@ -75,9 +75,9 @@ public class CubePickup : MonoBehaviour
 
         // randomize deactivation time 
         despawnDelay = UnityEngine.Random.Range(5, 10);
-        // secondsLeft holds an absolute time to compare against Time.time, not a remaining
+        // despawnTime holds an absolute time to compare against Time.time, not a remaining
         // duration.
-        secondsLeft = Time.time + despawnDelay;
+        despawnTime = Time.time + despawnDelay;
 
         gameObject.SetActive(true);
 
@@ -96,7 +96,7 @@ public class CubePickup : MonoBehaviour
     {
         // Deactivating does not stop the rest of this frame's Update, so the cube can still be
         // pulled or collected this frame.
-        if (Time.time >= secondsLeft) this.gameObject.SetActive(false);
+        if (Time.time >= despawnTime) this.gameObject.SetActive(false);
         if (!player) return;
         
 
@@ -104,11 +104,11 @@ public class CubePickup : MonoBehaviour
         Vector3 vectorToPlayer = player.transform.position - position;
         float distanceSqr = Vector3.SqrMagnitude(vectorToPlayer);
 
-        Debug.DrawLine(position, position + vectorToPlayer.normalized * playerMagnitude, Color.yellow);
+        Debug.DrawLine(position, position + vectorToPlayer.normalized * magnetRadius, Color.yellow);
 
         // Within 2.5 units (6.25 squared) velocity is replaced, not added, moving the cube
         // straight at the offset point at 40 units per second.
-        if (distanceSqr < playerMagnitude * playerMagnitude)
+        if (distanceSqr < magnetRadius * magnetRadius)
         {
             rb.velocity = (playerPositionOffset - this.transform.position).normalized * magnetizationForce;
         }
