@@ -111,7 +111,7 @@ public class LinearLevelManager : MonoBehaviour
     private Vector3 newFrameRotation;
     private float m_TutorialDelay = 0;
 
-    private bool abortTutorial = false;
+    private bool rotationRecorded = false;
 
     [HideInInspector]
     public bool finished = false;
@@ -249,9 +249,9 @@ public class LinearLevelManager : MonoBehaviour
 
         // At 2 seconds the player's rotation is recorded once. The flag only stops this from
         // repeating every frame.
-        if (m_TutorialDelay >= 2.0f && !abortTutorial)
+        if (m_TutorialDelay >= 2.0f && !rotationRecorded)
         {
-            abortTutorial = true;
+            rotationRecorded = true;
             oldFrameRotation = player.transform.rotation.eulerAngles;
         }
         if(m_TutorialDelay >=3.0f)
