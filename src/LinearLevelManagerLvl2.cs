@@ -94,7 +94,7 @@ public class LinearLevelManagerLvl2 : MonoBehaviour
 	
 	private UIManager uiManager;
 	private UIGamePlay gameplay;
-	private UIInformationManager samplerStatsText;
+	private UIInformationManager informationManager;
 
 
     /// <summary>
@@ -115,14 +115,14 @@ public class LinearLevelManagerLvl2 : MonoBehaviour
 		uiManager = Locator.Get<UIManager>();
 		gameplay = Locator.Get<UIGamePlay>();
 		player = Locator.Get<FPSPlayer>();
-		samplerStatsText = UIInformationManager.Instance;
+		informationManager = UIInformationManager.Instance;
 		
 		// Every entry must be assigned; a null slot throws here and the rest of Start is skipped.
 		for (int i = 0; i < OriginalDeactivate.Length; i++)
 		{
 			OriginalDeactivate[i].SetActive(true);
 		}
-		samplerStatsText.m_EnemyText.transform.parent.gameObject.SetActive(false);
+		informationManager.m_EnemyText.transform.parent.gameObject.SetActive(false);
 	}
 	
 	/// <summary>
@@ -600,8 +600,8 @@ public class LinearLevelManagerLvl2 : MonoBehaviour
     void Crouch()
     {
         // Looked up on every poll; the stage ends on the first frame the walker reports crouched.
-        FPSRigidBodyWalker rigidbody = Locator.Get<FPSRigidBodyWalker>();
-        if (rigidbody.crouched)
+        FPSRigidBodyWalker walker = Locator.Get<FPSRigidBodyWalker>();
+        if (walker.crouched)
         {
             for (int i = 0; i < CrouchTutorial.Length; i++)
             {
@@ -849,7 +849,7 @@ public class LinearLevelManagerLvl2 : MonoBehaviour
 	{
 		// Advancing by one relies on the enum listing the stages in play order. Inserting,
 		// removing or reordering a member changes which handler runs next.
-		state = (TutorialStage)state + 1;
+		state = state + 1;
 		// Resetting the timer means the next stage's handler only starts running 3 seconds later,
 		// after Update's timer reaches 3.0 again. Its hints are already shown by the previous
 		// handler, so the player sees them for those 3 seconds before any completion check.
