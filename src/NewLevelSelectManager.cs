@@ -100,7 +100,7 @@ public class NewLevelSelectManager : MonoBehaviour
     private Color normalColor;
     private Color normalOutlineColor;
     private int currentDifficulty;
-    private string levelUnlockned = string.Empty;
+    private string levelUnlockedKey = string.Empty;
     private DynamicDifficultyManager difficultyManager;
     private UIManager uIManager;
     void Awake() {
@@ -184,8 +184,8 @@ public class NewLevelSelectManager : MonoBehaviour
         cameraAnimator.SetInteger("selectedLevel", currentLevel);
         // currentLevel is 1-based (1 to 6), while levelsInScene is 0-based. Level 3 reads
         // levelsInScene[2].
-        bool state = levelsInScene[currentLevel-1].GetState();
-        levelInfoManager.SetInfo(currentLevel, state);
+        bool isLocked = levelsInScene[currentLevel-1].GetState();
+        levelInfoManager.SetInfo(currentLevel, isLocked);
 
         //Reset the difficulty buttons to the default one - Medium
         SelectMediumMode();
@@ -216,8 +216,8 @@ public class NewLevelSelectManager : MonoBehaviour
         // level must be between 1 and 6, because it indexes levelsInScene[level - 1].
         currentLevel = level;
         cameraAnimator.SetInteger("selectedLevel", currentLevel);
-        bool state = levelsInScene[level - 1].GetState();
-        levelInfoManager.SetInfo(level, state);
+        bool isLocked = levelsInScene[level - 1].GetState();
+        levelInfoManager.SetInfo(level, isLocked);
 
         if(!panelIsOpen) {
             panelIsOpen = true;
@@ -264,9 +264,9 @@ public class NewLevelSelectManager : MonoBehaviour
         for (int i = 1; i < 7; i++) { //1-6
             // Keys run from "levelUnlocked1" to "levelUnlocked6". PlayerPrefs.GetInt returns 0 for
             // a missing key, so a key that was never written counts as locked.
-            levelUnlockned = string.Format("levelUnlocked{0}", i);
+            levelUnlockedKey = string.Format("levelUnlocked{0}", i);
 
-            if (PlayerPrefs.GetInt(levelUnlockned) == 1 || i == 1) {//If the level is unlocked
+            if (PlayerPrefs.GetInt(levelUnlockedKey) == 1 || i == 1) {//If the level is unlocked
                 numLevelsUnlocked++; //1-6
                 levelAnimIndex = i;
                 LevelSelected levelSelected = levelsInScene[i - 1];
