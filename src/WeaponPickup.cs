@@ -14,20 +14,20 @@ public class WeaponPickup : MonoBehaviour
     public bool removeOnUse = true;
 
     GameObject player;
-    PlayerWeapons pistol;
+    PlayerWeapons weapons;
 
     void Start()
     {
         player = Locator.Get<FPSPlayer>().gameObject;
-        pistol = Locator.Get<PlayerWeapons>();
+        weapons = Locator.Get<PlayerWeapons>();
     }
 
     void PickUpItem()
     {
         // Taken before any change, so RemoveDuplicate compares against the weapon held at pickup
         // time.
-        Weapon p = pistol.activeWeapon;
-        Weapon w = pistol[weaponID];
+        Weapon heldWeapon = weapons.activeWeapon;
+        Weapon w = weapons[weaponID];
 
         // Ammo is checked before unlocking, so a weapon unlocked here gets no ammo from the same
         // pickup.
@@ -43,24 +43,24 @@ public class WeaponPickup : MonoBehaviour
         if (!w)
             return;
 
-        RemoveDuplicate(w, p);
+        RemoveDuplicate(w, heldWeapon);
 
         // Destroy is deferred to the end of the frame, so the selection below still runs.
         DestroyObject();
 
-        pistol.SelectWeapon(w.id);
+        weapons.SelectWeapon(w.id);
     }
 
     void Unlock(Weapon weapon)
     {
         weapon.unlocked = true;
         weapon.dropWillDupe = !removeOnUse;
-        pistol.UpdateTotalWeapons();
+        weapons.UpdateTotalWeapons();
     }
 
     Weapon SpawnWeapon()
     {
-        Weapon w = pistol.SpawnWeapon(weaponID);
+        Weapon w = weapons.SpawnWeapon(weaponID);
         if (!w)
             return null;
         Unlock(w);
@@ -91,19 +91,19 @@ public class WeaponPickup : MonoBehaviour
         // Only when the count is one over capacity and the new weapon counts toward it. The held
         // weapon is dropped if it is droppable and different. Otherwise the first droppable,
         // unlocked other weapon is used.
-        if (pistol.totalWeapons == pistol.maxWeapons + 1 && spawnedWeapon.addsToTotalWeaps)
+        if (weapons.totalWeapons == weapons.maxWeapons + 1 && spawnedWeapon.addsToTotalWeaps)
         {
             if (previousWeapon.droppable
                 && spawnedWeapon.id != previousWeapon.id)
             {
-                pistol.DropWeapon(pistol.currentWeaponID);
+                weapons.DropWeapon(weapons.currentWeaponID);
             }
             else
             {
                 Weapon w = null;
-                for (int i = 0; i < pistol.Weapons.Count; i++)
+                for (int i = 0; i < weapons.Weapons.Count; i++)
                 {
-                    w = pistol[i];
+                    w = weapons[i];
                     if (w.droppable && spawnedWeapon.id != w.id && w.unlocked)
                         break;
                     w = null;
@@ -111,7 +111,7 @@ public class WeaponPickup : MonoBehaviour
 
                 if (w && removeOnUse && !spawnedWeapon.dropWillDupe)
                 {
-                    pistol.DropWeapon(w.id);
+                    weapons.DropWeapon(w.id);
                 }
                 else if (w)
                 {
@@ -142,7 +142,7 @@ public class WeaponPickup : MonoBehaviour
         if (player == null)
             return;
 
-        if (o.transform == player.transform && pistol.totalWeapons == 0)
+        if (o.transform == player.transform && weapons.totalWeapons == 0)
             PickUpItem();
     }
 
@@ -151,7 +151,7 @@ public class WeaponPickup : MonoBehaviour
         if (player == null)
             return;
 
-        if (o.transform == player.transform && pistol.totalWeapons == 0)
+        if (o.transform == player.transform && weapons.totalWeapons == 0)
             PickUpItem();
     }
 
@@ -162,18 +162,18 @@ public class WeaponPickup : MonoBehaviour
     [ContextMenu("Set ID")]
     void SetID()
     {
-        var a = (Array)WeaponID.GetValues(typeof(WeaponID));
-        string levelNumString = string.Empty;
+        var ids = WeaponID.GetValues(typeof(WeaponID));
+        string idName = string.Empty;
         string nameString = string.Empty;
 
-        for (int i = 0; i < a.Length; i++)
+        for (int i = 0; i < ids.Length; i++)
         {
-            levelNumString = a.GetValue(i).ToString();
-            levelNumString = levelNumString.ToLower();
+            idName = ids.GetValue(i).ToString();
+            idName = idName.ToLower();
             nameString = name.ToLower();
-            if (nameString.Contains(levelNumString))
+            if (nameString.Contains(idName))
             {
-                weaponID = (WeaponID)a.GetValue(i);
+                weaponID = (WeaponID)ids.GetValue(i);
             }
         }
     }

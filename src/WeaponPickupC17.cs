@@ -8,7 +8,7 @@ using System;
 public class WeaponPickupC17 : MonoBehaviour
 {
     private GameObject player;
-    private PlayerWeapons pistol;
+    private PlayerWeapons weapons;
 
     public WeaponID weaponID;
     /// <summary>
@@ -24,13 +24,13 @@ public class WeaponPickupC17 : MonoBehaviour
     void Start()
     {
         player = Locator.Get<FPSPlayer>().gameObject;
-        pistol = Locator.Get<PlayerWeapons>();
+        weapons = Locator.Get<PlayerWeapons>();
     }
 
     public void PickUpItem()
     {
-        Weapon p = pistol.activeWeapon;
-        Weapon w = pistol[weaponID];
+        Weapon heldWeapon = weapons.activeWeapon;
+        Weapon w = weapons[weaponID];
 
         if (w && w.unlocked)
             AddAmmo(w);
@@ -42,9 +42,9 @@ public class WeaponPickupC17 : MonoBehaviour
 
         // Switches only when nothing is selected, so picking up doesn't interrupt the held weapon.
         // w is null if spawning failed.
-        if (pistol.currentWeaponID == WeaponID.NONE)
+        if (weapons.currentWeaponID == WeaponID.NONE)
         if (w != null)
-            pistol.SelectWeapon(w.id);
+            weapons.SelectWeapon(w.id);
     }
 
     void Unlock(Weapon weapon)
@@ -52,12 +52,12 @@ public class WeaponPickupC17 : MonoBehaviour
         weapon.unlocked = true;
         // dropWillDupe is set when the pickup stays in the world.
         weapon.dropWillDupe = !removeOnUse;
-        pistol.UpdateTotalWeapons();
+        weapons.UpdateTotalWeapons();
     }
 
     Weapon SpawnWeapon()
     {
-        Weapon w = pistol.SpawnWeapon(weaponID);
+        Weapon w = weapons.SpawnWeapon(weaponID);
         if (!w)
             return null;
         Unlock(w);
@@ -84,26 +84,26 @@ public class WeaponPickupC17 : MonoBehaviour
 
     void RemoveDuplicate(Weapon spawnedWeapon, Weapon previousWeapon)
     {
-        if (pistol.totalWeapons == pistol.maxWeapons + 1 && spawnedWeapon.addsToTotalWeaps)
+        if (weapons.totalWeapons == weapons.maxWeapons + 1 && spawnedWeapon.addsToTotalWeaps)
         {
             if (previousWeapon.droppable
                 && spawnedWeapon.id != previousWeapon.id)
             {
-                pistol.DropWeapon(pistol.currentWeaponID);
+                weapons.DropWeapon(weapons.currentWeaponID);
             }
             else
             {
                 Weapon w = null;
-                for (int i = 0; i < pistol.Weapons.Count; i++)
+                for (int i = 0; i < weapons.Weapons.Count; i++)
                 {
-                    w = pistol[i];
+                    w = weapons[i];
                     if (w.droppable && spawnedWeapon.id != w.id && w.unlocked)
                         break;
                 }
 
                 if (w && removeOnUse && !spawnedWeapon.dropWillDupe)
                 {
-                    pistol.DropWeapon(w.id);
+                    weapons.DropWeapon(w.id);
                 }
                 else if (w)
                 {
@@ -160,18 +160,18 @@ public class WeaponPickupC17 : MonoBehaviour
     [ContextMenu("Set ID")]
     void SetID()
     {
-        var a = (Array)WeaponID.GetValues(typeof(WeaponID));
-        string levelNumString = string.Empty;
+        var ids = WeaponID.GetValues(typeof(WeaponID));
+        string idName = string.Empty;
         string nameString = string.Empty;
 
-        for (int i = 0; i < a.Length; i++)
+        for (int i = 0; i < ids.Length; i++)
         {
-            levelNumString = a.GetValue(i).ToString();
-            levelNumString = levelNumString.ToLower();
+            idName = ids.GetValue(i).ToString();
+            idName = idName.ToLower();
             nameString = name.ToLower();
-            if (nameString.Contains(levelNumString))
+            if (nameString.Contains(idName))
             {
-                weaponID = (WeaponID)a.GetValue(i);
+                weaponID = (WeaponID)ids.GetValue(i);
             }
         }
     }
